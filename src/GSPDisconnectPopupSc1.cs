@@ -1,0 +1,54 @@
+using System;
+using UnityEngine;
+using Boo.Lang.Runtime;
+using UnityScript.Lang;
+
+/// <summary>
+/// Confirmation popup: button 0 closes it, button 1 asks InAppControl to disconnect and then closes
+/// it.
+/// </summary>
+[Serializable]
+public class GSPDisconnectPopupSc1 : MonoBehaviour
+{
+	private PopUpControlSc PopC;
+
+	private Core_SesStatControlSc SSC;
+
+	public Menu_BtnPopSc[] Btns;
+
+	public GSPDisconnectPopupSc1()
+	{
+	}
+
+	public void Start()
+	{
+		PopC = (PopUpControlSc)GameObject.Find("PopupControl").GetComponent(typeof(PopUpControlSc));
+		SSC = (Core_SesStatControlSc)GameObject.Find("SceneControl").GetComponent(typeof(Core_SesStatControlSc));
+	}
+
+	public void Update()
+	{
+		BtnUpdate();
+	}
+
+	public void BtnUpdate()
+	{
+		if (Btns[0].Active)
+		{
+			Btns[0].Active = false;
+			StartCoroutine_Auto(PopC.ClosePopUp());
+		}
+		if (Btns[1].Active)
+		{
+			Btns[1].Active = false;
+			// The message name must match the receiving method exactly, spelling included, or
+			// nothing is called.
+			GameObject.Find("InAppControl").BroadcastMessage("DisconnectToPlaySertivce");
+			StartCoroutine_Auto(PopC.ClosePopUp());
+		}
+	}
+
+	public void Main()
+	{
+	}
+}

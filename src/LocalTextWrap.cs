@@ -1,0 +1,60 @@
+using UnityEngine;
+
+[DisallowMultipleComponent]
+public class LocalTextWrap : MonoBehaviour
+{
+	private bool isLocalCheck;
+
+	private UnityEngine.UI.Text textComponent;
+
+	private TextMesh textMeshComponent;
+
+	public LocalTextWrap()
+	{
+	}
+
+	private void Awake()
+	{
+		this.textComponent = base.GetComponent<UnityEngine.UI.Text>();
+		if (this.textComponent == null)
+		{
+			this.textMeshComponent = base.GetComponent<TextMesh>();
+			if (this.textMeshComponent == null)
+			{
+				UnityEngine.Debug.LogError("LocalTextWrap: Can't find Text or TextMesh Component");
+			}
+		}
+		this.CheckForLocals();
+	}
+
+	/// <summary>
+	/// Translates only once, in Awake; later text changes stay untranslated.
+	/// </summary>
+	private void CheckForLocals()
+	{
+		if (!this.isLocalCheck)
+		{
+			this.isLocalCheck = true;
+			if (Singleton<LocalizationController>.Instance != null)
+			{
+				if (this.textComponent != null)
+				{
+					string str = Singleton<LocalizationController>.Instance.GetStr(this.textComponent.text);
+					this.textComponent.font = Singleton<LocalizationController>.Instance.GetLocalFont(this.textComponent.font);
+					this.textComponent.text = str;
+				}
+				else
+				{
+					// Reached only when the Text component is missing, so a missing TextMesh makes
+					// this throw.
+					string str2 = Singleton<LocalizationController>.Instance.GetStr(this.textMeshComponent.text);
+					this.textMeshComponent.font = Singleton<LocalizationController>.Instance.GetLocalFont(this.textMeshComponent.font);
+					this.textMeshComponent.text = str2;
+					// After a font swap the renderer keeps the old font texture, so the new atlas
+					// is copied over.
+					this.textMeshComponent.renderer.material.mainTexture = this.textMeshComponent.font.material.mainTexture;
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,13 @@
+using System;
+
+[Serializable]
+public class RevardTicket
+{
+    public string TextureS;
+    public string Description;
+    public int Level;
+
+    public RevardTicket()
+    {
+    }
+}
