@@ -470,7 +470,7 @@ using UnityEngine;
                     DropSpeedOrigin = RunSpeed;
                 }
 
-                if (type == TriggerType.Clear)
+                if (type == TriggerType.Crush)
                 {
                     Dead = true;
                     CS.Anim_Crush();

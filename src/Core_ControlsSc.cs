@@ -4,12 +4,6 @@ using UnityEngine;
 #pragma warning disable 0168
 #pragma warning disable 0219
 
-public enum ControlInput
-{
-    Keyboard,
-    Tablet,
-    Gamepad
-}
 /// <summary>
 /// This script handles user input across all platforms.
 /// Setting up input to keys/gamepad/Moga GamePad is also done here.

@@ -6,11 +6,6 @@ using UnityEngine;
 #pragma warning disable 0168
 #pragma warning disable 0219
 
-public enum skyboxChangeType
-{
-    HeatSkybox,
-    IceSkybox
-}
 /// <summary>
 /// This script handles track generation.
 /// </summary>

@@ -44,10 +44,13 @@ public class Core_InAppControlSc : MonoBehaviour
             ((TextMesh)GameObject.Find("PopUpMesh_RecivedGiftGem(Clone)").transform.FindChild("Pop_Text2").GetComponent(typeof(TextMesh))).text = freeGems.ToString() + " " + Singleton<LocalizationController>.Instance.GetStr("GEMS_ID_IN_RECIVE_POPUP");
     }
 
-    public Core_SesStatControlSc get_Core_SesStatControlSc()
+    public Core_SesStatControlSc Core_SesStatControlSc
     {
-        if (SSC == null) SSC = (Core_SesStatControlSc)GameObject.Find("SceneControl").GetComponent(typeof(Core_SesStatControlSc));
-        return SSC;
+        get
+        {
+            if (SSC == null) SSC = (Core_SesStatControlSc)GameObject.Find("SceneControl").GetComponent(typeof(Core_SesStatControlSc));
+            return SSC;
+        }
     }
 
     public void BuyInApp(int index)

@@ -37,7 +37,7 @@ public class Core_LevelControlSc : MonoBehaviour
                 tmp.LevelReward = new LevelRewardObject[tmp.LevelChallange.rewards.Length];
                 for(int i = 0; i < tmp.LevelChallange.rewards.Length; i++)
                 {
-                    tmp.LevelReward[i] = tmp.LevelChallange.rewards[i].RewardToLvlRewardObject();
+                    tmp.LevelReward[i] = Converter.RewardToLvlRewardObject(tmp.LevelChallange.rewards[i]);
                 }
             }
         }
@@ -65,7 +65,7 @@ public class Core_LevelControlSc : MonoBehaviour
             PredefinedLevelList = new PredefinedLevelData[Singleton<ChallengeController>.Instance.rewardInfo.Count];
             for(int i = 0; i < PredefinedLevelList.Length; i++)
             {
-                var newReward = new PredefinedLevelData(i + 1,Singleton<ChallengeController>.Instance.rewardInfo[i].RewardToLvlRewardObject());
+                var newReward = new PredefinedLevelData(i + 1,Converter.RewardToLvlRewardObject(Singleton<ChallengeController>.Instance.rewardInfo[i]));
                 PredefinedLevelList[i] = newReward;
             }
         }

@@ -485,7 +485,7 @@ public class Gui_InRunInappSc : MonoBehaviour
 				buffV.y = buffX;
 				subOption.transform.localPosition = buffV;
 
-				if (curMenuOptions [i].Type == MenuOptionType.InAppBuy) {
+				if (curMenuOptions [i].Type == MenuOptionType.inApp) {
 					ChangeBtnMat(InAppMenus [index].MenuBtn [i], 0);
 				}
 				if (curMenuOptions[i].Type == MenuOptionType.func) {
@@ -505,7 +505,7 @@ public class Gui_InRunInappSc : MonoBehaviour
 	/// </summary>
 	public IEnumerator ProcessBtn(int index)
 	{
-		if (curMenuOptions [index].Type == MenuOptionType.InAppBuy) {
+		if (curMenuOptions [index].Type == MenuOptionType.inApp) {
 				
 				InAppC.BuyInApp (curMenuOptions [index].typeInstruction);
 

@@ -1465,7 +1465,7 @@ public class Menu_MainSc : MonoBehaviour
                 (IntEnc.DeSerializeFromStr("Player_Souls", 0) + (IntEnc)500).SerializeStr("Player_Souls");
                 IPC.playSpawn();
                 PlayerPrefs.Save();
-                IPC.get_Core_SesStatControlSc().UpdateCurrentStats();
+                IPC.Core_SesStatControlSc.UpdateCurrentStats();
             }, null);
         }
         // Back key: it leaves the score or level-up screen first, then closes sub-menus, and asks

@@ -62,7 +62,7 @@ public class OverPanelManager : MonoBehaviour
 				TipsPanelManager.instance.ShowTips(0, this.Sc.lastSession_Souls * 3);
 				// Saves right away so the reward survives if the app is closed.
 				PlayerPrefs.Save();
-				AdMangager.Instance.InAppControl.get_Core_SesStatControlSc().UpdateCurrentStats();
+				AdMangager.Instance.InAppControl.Core_SesStatControlSc.UpdateCurrentStats();
 				this.Video_Triple.gameObject.SetActive(false);
 				this.isWatchVideo = true;
 				// Sets isWatchVideo first so that Update stops the count-up and does not overwrite

@@ -47,7 +47,7 @@ public class PausePanelManager : MonoBehaviour
                 (IntEnc.DeSerializeFromStr("Player_Gems", 0) + (IntEnc)2).SerializeStr("Player_Gems");
                 TipsPanelManager.instance.ShowTips(1, 2);
                 PlayerPrefs.Save();
-                AdMangager.Instance.InAppControl.get_Core_SesStatControlSc().UpdateCurrentStats();
+                AdMangager.Instance.InAppControl.Core_SesStatControlSc.UpdateCurrentStats();
             }, null);
             return;
         }

@@ -366,7 +366,7 @@ public class TempPauseBtn : MonoBehaviour
                 AdDelayTime = 0;
                 // The reward callback adds 2 gems to the stored value and saves them before
                 // refreshing the displayed stats.
-                AdTool.ShowAdAndVideo(AdTool.AdShowType.VideoAd02, () => { IntEnc val = IntEnc.DeSerializeFromStr("Player_Gems") + 2; val.SerializeStr("Player_Gems"); PlayerPrefs.Save(); AdMangager.Instance.InAppControl.get_Core_SesStatControlSc().UpdateCurrentStats(); });
+                AdTool.ShowAdAndVideo(AdTool.AdShowType.VideoAd02, () => { IntEnc val = IntEnc.DeSerializeFromStr("Player_Gems", 0) + 2; val.SerializeStr("Player_Gems"); PlayerPrefs.Save(); AdMangager.Instance.InAppControl.Core_SesStatControlSc.UpdateCurrentStats(); });
 
             }
             if (this.pauseBtn.gameObject.active)
