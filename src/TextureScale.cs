@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Bilinear resize of a texture in place. The texture keeps its size, so the resized picture is
-/// written into its lower-left newWidth x newHeight corner and the rest is cleared to transparent.
+/// Bilinear resize of a texture in place: the texture takes the new size and its picture is
+/// sampled from the old pixels.
 /// </summary>
 public static class TextureScale
 {
@@ -17,17 +17,12 @@ public static class TextureScale
 
 		float ratioX = newWidth > 1 ? (float)(w - 1) / (newWidth - 1) : 0f;
 		float ratioY = newHeight > 1 ? (float)(h - 1) / (newHeight - 1) : 0f;
-		Color clear = new Color(0f, 0f, 0f, 0f);
+		tex.Resize(newWidth, newHeight);
 
-		for (int y = 0; y < h; y++)
+		for (int y = 0; y < newHeight; y++)
 		{
-			for (int x = 0; x < w; x++)
+			for (int x = 0; x < newWidth; x++)
 			{
-				if (x >= newWidth || y >= newHeight)
-				{
-					tex.SetPixel(x, y, clear);
-					continue;
-				}
 				float fx = x * ratioX;
 				float fy = y * ratioY;
 				int x0 = Mathf.FloorToInt(fx);
