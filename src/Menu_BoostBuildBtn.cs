@@ -20,11 +20,12 @@ public class Menu_BoostBuildBtn : MonoBehaviour {
 	private Gui_InRunInappSc IM;
 
 	public IEnumerator Start() {
+		// Update reads the cancel icon from the first frame on.
+		cancelIcon = transform.FindChild("Boost_Cancel").renderer;
 		// Waits a frame so the start position is read after layout has run.
 		yield return null;
 		IniPos = transform.position;
 		GuiCam = GameObject.Find("Menu Camera").camera;
-		cancelIcon = transform.FindChild("Boost_Cancel").renderer;
 		yield return null;
 		// The cancel icon is moved to the parent so it stays put while this slot is dragged.
 		cancelIcon.transform.parent = transform.parent;
