@@ -202,7 +202,8 @@ namespace UnityEngine
 
 	public class TextMesh : Component
 	{
-		public string text { get; set; } = "";
+		string m_Text = "";
+		public string text { get { return m_Text; } set { m_Text = value ?? ""; } }
 		public Color color { get; set; } = new Color(1f, 1f, 1f, 1f);
 		public Font font { get; set; }
 		public TextAnchor anchor { get; set; }
