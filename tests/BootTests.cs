@@ -22,15 +22,7 @@ public class BootTests
 	[Fact]
 	public void MainMenuShowsTheSavedSoulsGemsAndLevel()
 	{
-		string dir = Harness.Boot();
-		Harness.Run(1);
-		((IntEnc)1234).SerializeStr("Player_Souls");
-		((IntEnc)56).SerializeStr("Player_Gems");
-		((IntEnc)3).SerializeStr("Player_Level");
-		PlayerPrefs.SetInt("InroDone", 1);
-		PlayerPrefs.Save();
-
-		Harness.Boot(dir);
+		Harness.BootSaved(3, 1234, 56);
 		Harness.Run(5);
 		UiMainMenu ui = Object.FindObjectOfType<UiMainMenu>();
 		Assert.Equal("56", ui.CoinText.text);

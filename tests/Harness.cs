@@ -22,6 +22,26 @@ static class Harness
 		return dataDir;
 	}
 
+	// Boots a saved game: level, souls and gems in the encoded save, the intro already seen.
+	public static string BootSaved(int level, int souls, int gems)
+	{
+		string dataDir = Boot();
+		Run(1);
+		((IntEnc)souls).SerializeStr("Player_Souls");
+		((IntEnc)gems).SerializeStr("Player_Gems");
+		((IntEnc)level).SerializeStr("Player_Level");
+		PlayerPrefs.SetInt("InroDone", 1);
+		PlayerPrefs.Save();
+		return Boot(dataDir);
+	}
+
+	// Taps the active uGUI button of that name, as the Player's `tap` does, and runs one frame.
+	public static void Tap(string buttonName)
+	{
+		GameObject.Find(buttonName).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+		EngineHost.Frame();
+	}
+
 	public static void Run(float seconds)
 	{
 		int frames = Math.Max(1, (int)Math.Round(seconds / EngineHost.FixedStep));
