@@ -95,13 +95,13 @@ public class BlendControlSc : MonoBehaviour
 				{
 					_timer += Time.deltaTime * 3f;
 					_self.blandMat.SetFloat("_Blend", _self.GlowAnim.Evaluate(_timer));
+					return Yield(2, null);
 				}
 				else
 				{
 					// After one final yield the next step lands in state 1 and the coroutine ends.
-					YieldDefault(1);
+					return YieldDefault(1);
 				}
-				return false;
 			}
 		}
 	}
@@ -167,6 +167,7 @@ public class BlendControlSc : MonoBehaviour
 					// The curve is read backwards from 0.7 down to about 0.2, so it stops short of
 					// the fade-in start value.
 					_self.blandMat.SetFloat("_Blend", _self.GlowAnim.Evaluate(0.7f - _timer));
+					return Yield(2, null);
 				}
 				else
 				{
@@ -177,9 +178,8 @@ public class BlendControlSc : MonoBehaviour
 					{
 						_objects[_count].SetActive(false);
 					}
-					YieldDefault(1);
+					return YieldDefault(1);
 				}
-				return false;
 			}
 		}
 	}

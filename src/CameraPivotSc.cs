@@ -87,9 +87,7 @@ public class CameraPivotSc : MonoBehaviour
 	/// </summary>
 	public void FastShift()
 	{
-		Quaternion rotation = transform.rotation;
-		// This is the quaternion y component, not an angle in degrees.
-		float y = rotation.y;
+		float y = CC.eulerAngles.y;
 		Vector3 eulerAngles = transform.eulerAngles;
 		eulerAngles.y = y;
 		transform.eulerAngles = eulerAngles;

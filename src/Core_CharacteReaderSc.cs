@@ -107,9 +107,7 @@ public class Core_CharacteReaderSc : MonoBehaviour
 			CharSubControler.CharacterMat02Obj = transform.GetChild(0).Find("heropoint").gameObject;
 		}
 		string text = "Characters/" + CharacterData[CharNo].MorfMesh;
-		// This check always passes because the prefix is never empty, so a MorfMesh entry is
-		// always loaded.
-		if (text.Length > 0)
+		if (!string.IsNullOrEmpty(CharacterData[CharNo].MorfMesh))
 		{
 			Transform transform2 = (Transform)UnityEngine.Object.Instantiate((Transform)Resources.Load("Characters/" + CharacterData[CharNo].MorfMesh, typeof(Transform)), base.transform.position, base.transform.rotation);
 			transform2.name = text;

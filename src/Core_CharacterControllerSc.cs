@@ -267,9 +267,7 @@ using UnityEngine;
        
         StartCoroutine(((Core_CameraSc)GameInfo.MainCamera.GetComponent(typeof(Core_CameraSc))).SlowMoFx());
 
-        // This overwrites the saved speed with the current RunSpeed, which during a speed run is
-        // the boosted speed.
-        Boost_OriginSpeed = RunSpeed;
+        if (Boost_InviRun <= 0) Boost_OriginSpeed = RunSpeed;
 
         // The speed never drops below the starting speed.
         if(RunSpeed < StartRunSpeed)
@@ -777,9 +775,7 @@ using UnityEngine;
         {
             SC.ReachLava = true;
         }
-        // This checks the same biome value as the Lava flag above, so Snow is set together with
-        // Lava.
-        if (CurrentBiome == 3)
+        if (CurrentBiome == 4)
         {
             SC.ReachSnow = true;
         }

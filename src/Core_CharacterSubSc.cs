@@ -678,10 +678,9 @@ public class Core_CharacterSubSc : MonoBehaviour
 			Vector3 eulerAngles = CharacterPivot.eulerAngles;
 			eulerAngles.x = x2;
 			CharacterPivot.eulerAngles = eulerAngles;
-			// This block runs only while RunSpeed equals the stored value to within 1E-05, so the
-			// Run clip speed is refreshed while the speed holds steady, e.g. RunSpeed 2 gives 0.8
-			// + 2 * 0.2 = 1.2.
-			if (Math.Abs(StoredRunSpeed - CC.RunSpeed) < 1E-05f)
+			// This block runs when RunSpeed changes by 1E-05 or more from the stored value, so the
+			// Run clip speed follows the run speed, e.g. RunSpeed 2 gives 0.8 + 2 * 0.2 = 1.2.
+			if (Math.Abs(StoredRunSpeed - CC.RunSpeed) >= 1E-05f)
 			{
 				StoredRunSpeed = CC.RunSpeed;
 				AnimTrg["Run"].speed = 0.8f + CC.RunSpeed * 0.2f;

@@ -85,8 +85,7 @@ public class Core_PickUpMasterSc : MonoBehaviour
         TmpPos.y = tmpOut;
         transform.position = TmpPos;
         transform.DetachChildren();
-        // Starts at 1, so the model at index 0 is never hidden here and stays in its last state.
-        for (int i = 1; i < PickPrefabRef.Length; i++)
+        for (int i = 0; i < PickPrefabRef.Length; i++)
         {
             MiniPool[i].SetActive(false);
         }
@@ -131,7 +130,7 @@ public class Core_PickUpMasterSc : MonoBehaviour
         if (tmp)
         {
             Mod = _mod;
-            for (int i = 1; i < PickPrefabRef.Length; i++)
+            for (int i = 0; i < PickPrefabRef.Length; i++)
             {
                 MiniPool[i].SetActive(false);
             }

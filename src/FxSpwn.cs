@@ -28,7 +28,7 @@ public class FxSpwn : MonoBehaviour
 	/// </summary>
 	public IEnumerator AnimateSpwn()
 	{
-		((Component)GlowTr).gameObject.SetActive(false);
+		((Component)GlowTr).gameObject.SetActive(true);
 		animated = true;
 		float changeAnim = 0f;
 		while (changeAnim < 1f)

@@ -43,7 +43,7 @@ public class MagnetFx : MonoBehaviour {
 		if(this.activeAnim > 0.001f){
 			
 			if(!this.spiralTrailsR.active)
-				this.spiralTrailsR.SetActive(false);
+				this.spiralTrailsR.SetActive(true);
 			
 			if(!ParticleManager.instance.MagnetParticle.active)
 				ParticleManager.instance.ShowMagnetPart(true);

@@ -44,7 +44,7 @@ public class PickUpFx : MonoBehaviour
 			// seconds.
 			PickAnim -= Time.deltaTime * 0.5f;
 
-			if (!SpyralRen.enabled) SpyralRen.enabled = false;
+			if (!SpyralRen.enabled) SpyralRen.enabled = true;
 
 			if (!ParticleManager.instance.PickUpParticle.active)
 				ParticleManager.instance.ShowPickUpPart(true);

@@ -44,8 +44,6 @@ public class ShieldFx : MonoBehaviour
 
     public void LateUpdate()
     {
-        // Root is turned off every frame; only the activation coroutine turns it back on.
-        this.Root.SetActive(false);
         // Starts the activation animation when the shield value rises from below 0.1, i.e. when it
         // is picked up again.
         if (this.lastValue - 0.1f < 0.0f && this.lastValue < this.CC.Boost_Shield)
@@ -81,7 +79,7 @@ public class ShieldFx : MonoBehaviour
                 this.UpdatePos();
                 if (!this.Root.active)
                 {
-                    this.Root.SetActive(false);
+                    this.Root.SetActive(true);
                 }
 
                 if (!ParticleManager.instance.ShieldParticle.active)

@@ -89,13 +89,13 @@ public class SoulBoostFx : MonoBehaviour
                 this.SpwnSoulParticle(1);
             }
         }
-        // Once the fade passes 0.01 the first three casters are hidden and the shared soul
+        // Once the fade passes 0.01 the first three casters are shown and the shared soul
         // particle is shown; SoulCaster must hold at least three entries.
         if ((!(SoulAnim <= 0.01f)) && (!ParticleManager.instance.SoulParticle.active))
         {
-            SoulCaster[0].gameObject.SetActive(false);
-            SoulCaster[1].gameObject.SetActive(false);
-            SoulCaster[2].gameObject.SetActive(false);
+            SoulCaster[0].gameObject.SetActive(true);
+            SoulCaster[1].gameObject.SetActive(true);
+            SoulCaster[2].gameObject.SetActive(true);
             ParticleManager.instance.ShowSoulPart(true);
         }
         // When the fade drops below 0.01 the shared particle is hidden again, so the two tests
@@ -132,9 +132,9 @@ public class SoulBoostFx : MonoBehaviour
         }
         if ((!(ScoreAnim <= 0.01f)) && (!ParticleManager.instance.ScoreParticle.active))
         {
-            ScoreCaster[0].gameObject.SetActive(false);
-            ScoreCaster[1].gameObject.SetActive(false);
-            ScoreCaster[2].gameObject.SetActive(false);
+            ScoreCaster[0].gameObject.SetActive(true);
+            ScoreCaster[1].gameObject.SetActive(true);
+            ScoreCaster[2].gameObject.SetActive(true);
             ParticleManager.instance.ShowScorePart(true);
         }
         if ((!(ScoreAnim >= 0.01f)) && ParticleManager.instance.ScoreParticle.active)

@@ -56,7 +56,7 @@ public class SuperRunFx : MonoBehaviour
             {
                 for (index = 0; index < TrilesArr.Length; index++)
                 {
-                    TrilesArr[index].SetActive(false);
+                    TrilesArr[index].SetActive(true);
                 }
             }
 
