@@ -116,7 +116,7 @@ public class AndroidNativeReciverJs : MonoBehaviour
 					{
 						((Core_SesStatControlSc)GameObject.Find("SceneControl").GetComponent(typeof(Core_SesStatControlSc))).Cur_Gems += (IntEnc)itrgValue;
 						((PopUpControlSc)GameObject.Find("PopupControl").GetComponent(typeof(PopUpControlSc))).CallPopUp(11);
-						break;
+						return Yield(2, new WaitForSeconds(0.1f));
 					}
 					case 1:
 					{
@@ -130,8 +130,7 @@ public class AndroidNativeReciverJs : MonoBehaviour
 						{
 							((TextMesh)GameObject.Find("PopUpMesh_RecivedGiftGem(Clone)").transform.FindChild("Pop_Text2").GetComponent(typeof(TextMesh))).text = itrgValue + " " + Singleton<LocalizationController>.Instance.GetStr("GEMS_ID_IN_RECIVE_POPUP");
 						}
-						YieldDefault(1);
-						break;
+						return YieldDefault(1);
 					}
 				}
 				return false;
@@ -180,7 +179,7 @@ public class AndroidNativeReciverJs : MonoBehaviour
 					{
 						((Core_SesStatControlSc)GameObject.Find("SceneControl").GetComponent(typeof(Core_SesStatControlSc))).Cur_Souls += (IntEnc)itrgValue;
 						((PopUpControlSc)GameObject.Find("PopupControl").GetComponent(typeof(PopUpControlSc))).CallPopUp(12);
-						break;
+						return Yield(2, new WaitForSeconds(0.1f));
 					}
 					case 1:
 					{
@@ -194,8 +193,7 @@ public class AndroidNativeReciverJs : MonoBehaviour
 						{
 							((TextMesh)GameObject.Find("PopUpMesh_RecivedGiftSoul(Clone)").transform.FindChild("Pop_Text2").GetComponent(typeof(TextMesh))).text = itrgValue + " " + Singleton<LocalizationController>.Instance.GetStr("SOULS_ID_IN_RECIVE_POPUP");
 						}
-						YieldDefault(1);
-						break;
+						return YieldDefault(1);
 					}
 				}
 				return false;

@@ -106,6 +106,7 @@ public class Core_InAppControlSc : MonoBehaviour
                             break;
                     }
                     PlayerPrefs.Save();
+                    transactionResult = 1;
                 },
                 delegate ()
                 {
@@ -144,6 +145,7 @@ public class Core_InAppControlSc : MonoBehaviour
                      }
                      PlayerPrefs.Save();
                      StartCoroutine_Auto(popUpControll.CloseLoad());
+                     transactionResult = 1;
                  },
                  delegate ()
                  {
@@ -156,8 +158,8 @@ public class Core_InAppControlSc : MonoBehaviour
         // place, so it has to be set before the wait loop begins.
         transactionResult = -100;
         float __timeout = 0;
-        // Waits until something sets transactionResult away from -100. After 6 seconds
-        // TransactionFaild sets it to 2, which ends the loop; a later call only logs.
+        // Waits until a callback sets transactionResult away from -100 (1 on success). After 6
+        // seconds TransactionFaild sets it to 2, which ends the loop; a later call only logs.
         while (transactionResult == -100)
         {
             __timeout += Time.deltaTime;
@@ -166,13 +168,13 @@ public class Core_InAppControlSc : MonoBehaviour
             yield return 1;
         }
         StartCoroutine_Auto(PopC.ClosePopUp());
+        InAppLock = false;
         if (transactionResult == 1)
         {
             Debug.Log("Transaction Successfull, proceeding to consume InApp");
         }
         if (transactionResult == 2)
         {
-            InAppLock = false;
             Debug.Log("Transaction Failed");
         }
         transactionResult = 0;            
@@ -416,9 +418,8 @@ public class Core_InAppControlSc : MonoBehaviour
         }
         foreach (Character theCharacter in CR.CharacterData)
         {
-            // This filters on InAppRefrence but adds AndroidInAppRefrence to the list. The length
-            // check (more than 2 characters) skips empty or very short references.
-            if (theCharacter.InAppRefrence.Length > 2)
+            // The length check (more than 2 characters) skips empty or very short references.
+            if (theCharacter.AndroidInAppRefrence.Length > 2)
             {
                 _skusList.Add(theCharacter.AndroidInAppRefrence);
             }
@@ -427,6 +428,7 @@ public class Core_InAppControlSc : MonoBehaviour
 		// already hold the product ids at init time.
 		gameObject.BroadcastMessage("inBroadcast_ReciveBillingList", _skusList);
 		gameObject.BroadcastMessage("inBroadcast_initBilling", _key);
+		InAppReady = true;
         yield break;
     }
 

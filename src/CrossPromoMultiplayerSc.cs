@@ -29,6 +29,8 @@ public class CrossPromoMultiplayerSc : MonoBehaviour {
 
 	void Start () {
 		Debug.LogError (gameObject.name);
+		PopC = (PopUpControlSc)GameObject.Find("PopupControl").GetComponent(typeof(PopUpControlSc));
+		SSC = (Core_SesStatControlSc)GameObject.Find("SceneControl").GetComponent(typeof(Core_SesStatControlSc));
 	}
 
 	public void Close() 

@@ -212,8 +212,7 @@ public class DataSender : MonoBehaviour
 
     public string ScreenShotName()
     {
-        // No separator is added, so the file name joins directly onto the directory path.
-        return Application.persistentDataPath + "screen.png";
+        return System.IO.Path.Combine(Application.persistentDataPath, "screen.png");
     }
 
     /// <summary>

@@ -33,9 +33,9 @@ public static class Sound
     [NonSerialized]
     private static AudioSource LoopWindSource;
     [NonSerialized]
-    private static float CoinPitch;
+    private static float CoinPitch = 1f;
     [NonSerialized]
-    private static float GemsPitch;
+    private static float GemsPitch = 1f;
     [NonSerialized]
     private static float loopAnim_Magnet;
     [NonSerialized]

@@ -64,8 +64,7 @@ namespace UnityGardeFen
             // The stored count includes this session, while the field keeps the prior count, so a
             // rule sees 0 on the very first launch.
             SFLocalCache.Instance.SetNumberOfSessions(numberOfPriorSessions + 1);
-            // timeInApp is a snapshot of time saved by earlier pauses and does not grow while the
-            // app runs.
+            // timeInApp starts from the time saved by earlier pauses; each pause adds its span.
             timeInApp = SFLocalCache.Instance.TimeInApp;
             appStartTime = DateTime.UtcNow;
             experimentsStartTimes = SFLocalCache.Instance.ExperimentsStartTimes;
@@ -79,9 +78,7 @@ namespace UnityGardeFen
             // from adding the same span again.
             TimeSpan extraTime = DateTime.UtcNow - appStartTime;
             appStartTime = DateTime.UtcNow;
-            // Only the cache gets the new total, so ToDictionary keeps reporting the value read at
-            // init.
-            SFLocalCache.Instance.SetTimeInApp(timeInApp.Add(extraTime));
+            SFLocalCache.Instance.SetTimeInApp(timeInApp = timeInApp.Add(extraTime));
         }
 
         public void UnpauseApp()

@@ -674,6 +674,7 @@ namespace UnityGardeFen
             
             SFVariation variation = new SFVariation();
             variation.name = savedData["name"] as string;
+            variation.objectId = savedData["objectId"] as string;
             variation.variationData = savedData["data"] as Hashtable;
             variation.experimentName = experimentName;
 

@@ -235,8 +235,8 @@ namespace UnityGardeFen
 			table.Add ("name", name);
 			table.Add ("objectId", objectId);
 			table.Add ("experimentName", experimentName);
-			table.Add ("isDeleted", isDeleted);
-			table.Add ("isWinner", isWinner);
+			table.Add ("is_deleted", isDeleted);
+			table.Add ("is_winner", isWinner);
 			table.Add ("frequency", frequency);
 			table.Add (VARIATION_KEY_SCRIPT, _keyScript);
 			table.Add (VARIATION_VALIDATION_SCRIPTS, _validationScript);
