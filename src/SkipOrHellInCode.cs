@@ -18,11 +18,9 @@ public class SkipOrHellInCode : MonoBehaviour
     {
         this.showUpTimer = 0.0f;
         this.showUp = false;
-        Vector3 currentPosition = this.transform.localPosition;
-        // Moves 7.5% of the way toward the hidden y.
-        float value = Mathf.Lerp(currentPosition.y, (float) -0.786, (float) 0.075);
+        // Snaps to the hidden z.
         Vector3 newPosition = this.transform.localPosition;
-        newPosition.y = value;
+        newPosition.z = (float) -0.786;
         this.transform.localPosition = newPosition;
     }
 
