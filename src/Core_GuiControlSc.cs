@@ -700,7 +700,7 @@ public class Core_GuiControlSc : MonoBehaviour
 			od_root.SetActive(false);
 		}		
 		if(!od_root.active && od_blendAnim > 0.005f){
-			od_root.SetActive(false);
+			od_root.SetActive(true);
 		}
 	}
 	

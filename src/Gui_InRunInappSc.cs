@@ -277,7 +277,7 @@ public class Gui_InRunInappSc : MonoBehaviour
 		MenuOption[] buffMenu = null;
 		buffMenu = buffOPs.ToArray ();
 
-		CallGui (buffMenu, true);
+		CallGui (buffMenu, insfSouls <= 0);
 	}		
 
 

@@ -17,7 +17,7 @@ public class Menu_IntroControlSc : UnityEngine.MonoBehaviour
 
 	public UnityEngine.Animator skipBtn;
 
-	private UnityEngine.Renderer BackPlate;
+	public UnityEngine.Renderer BackPlate;
 
 	public UnityEngine.Transform[] scaleAnchors;
 

@@ -365,8 +365,6 @@ public class Menu_MainSc : MonoBehaviour
 
             Adunion4Unity.Instance.ShowBanner("7");
             PlayerPrefs.SetInt("FirstFreeResurrect", 1);
-            PlayPanelManager.instance.Uimain.gameObject.SetActive(false);
-            PlayPanelManager.instance.Uimain.RemoveAllSkill.SetActive(false);
         }
         else if (MenuStatus == 1)
         {
@@ -681,15 +679,15 @@ public class Menu_MainSc : MonoBehaviour
         if ((IntEnc)lastSouls != SSC.Cur_Souls)
         {
             // For large gaps several of these steps add up in one frame. Example: a gap of 200000
-            // adds 10000 + 1000 + 100 = 11100 per frame. Within 300 the step is 10, so the counter
-            // can overshoot by up to 9 and is then pulled back by the decrement branch.
+            // adds 10000 + 1000 + 100 = 11100 per frame. Within 300 the step is 10, and within 10
+            // the step is 1, so the counter lands on the balance.
             if ((IntEnc)(lastSouls + 100000) < SSC.Cur_Souls)
                 lastSouls += 10000;
             if ((IntEnc)(lastSouls + 5000) < SSC.Cur_Souls)
                 lastSouls += 1000;
             if ((IntEnc)(lastSouls + 300) < SSC.Cur_Souls)
                 lastSouls += 100;
-            else if ((IntEnc)lastSouls < SSC.Cur_Souls)
+            else if ((IntEnc)(lastSouls + 10) < SSC.Cur_Souls)
                 lastSouls += 10;
             else if ((IntEnc)lastSouls < SSC.Cur_Souls)
                 lastSouls += 1;
@@ -1236,6 +1234,8 @@ public class Menu_MainSc : MonoBehaviour
                 // Payment happens only after the compaction and reporting above, and before the
                 // session is pre-activated.
                 SSC.Pay(BoostPrice, GemBoostPrice);
+                PlayPanelManager.instance.Uimain.gameObject.SetActive(false);
+                PlayPanelManager.instance.Uimain.RemoveAllSkill.SetActive(false);
                 // The gem boost level is passed to the character controller before the run starts,
                 // so the run uses the level that was paid for.
                 CC.ActiveBoostLevel = DI.CurrentIndi;

@@ -442,8 +442,8 @@ public class UiMainMenu : MonoBehaviour
                 PopupShopPanel.SetActive(false);
                 break;
             case "RemoveSureButton":
-                // Clears all slots, including the hero's own boost in slot 0, then starts play.
-                for (int i = 0; i < 4; i++)
+                // Clears the paid slots 1 to 3, keeping the hero's own boost in slot 0, then starts play.
+                for (int i = 1; i < 4; i++)
                 { CC.ActiveBoostPowers[i] = BoostPower.None; }
                 Msc.StartBtnKlick();
                 break;
