@@ -24,9 +24,11 @@ public static class Program
 					case "wait": Frames(Seconds(arg)); break;
 					case "key": Key(arg); break;
 					case "tap": Tap(arg); break;
+					case "press": Press(arg); break;
+					case "show": Console.WriteLine(Show(arg)); break;
 					case "state": Console.WriteLine(State()); break;
 					case "quit": PlayerPrefs.Save(); return 0;
-					default: Console.WriteLine("unknown command: " + w[0] + " (wait S, key K [S], tap NAME, state, quit)"); break;
+					default: Console.WriteLine("unknown command: " + w[0] + " (wait S, key K [S], tap NAME, press NAME, show NAME, state, quit)"); break;
 				}
 			}
 			catch (Exception e) when (e is FormatException || e is ArgumentException) { Console.WriteLine("bad command: " + line + " (" + e.Message + ")"); }
@@ -69,6 +71,32 @@ public static class Program
 		EngineHost.SetMouse(screen, true);
 		Frames(1);
 		EngineHost.SetMouse(screen, false);
+		Frames(1);
+	}
+
+	// One line: the active object NAME (e.g. a uGUI panel) with the non-empty uGUI texts of it and its active children.
+	static string Show(string name)
+	{
+		GameObject go = GameObject.Find(name);
+		return go == null ? "show: no active object " + name : name + ":" + Texts(go.transform);
+	}
+
+	static string Texts(Transform t)
+	{
+		UnityEngine.UI.Text u = t.GetComponent<UnityEngine.UI.Text>();
+		string s = u != null && !string.IsNullOrEmpty(u.text) ? " " + t.name + "=" + u.text.Replace("\n", " ") : "";
+		foreach (Transform c in t) if (c.gameObject.activeSelf) s += Texts(c);
+		return s;
+	}
+
+	// A 3D button that the game keeps off screen (the legacy main menu pinned by MM.HideBeforeUi, with the game-service
+	// buttons MainMenuBtn_6..11): sets its Active flag, as its own raycast does on a release, and runs one frame.
+	static void Press(string name)
+	{
+		GameObject go = GameObject.Find(name);
+		Menu_BtnSc b = go != null ? go.GetComponent<Menu_BtnSc>() : null;
+		if (b == null) { Console.WriteLine("press: no active 3D button " + name); return; }
+		b.Active = true;
 		Frames(1);
 	}
 

@@ -181,13 +181,17 @@ public static partial class Scene
 		};
 	}
 
-	static TutTile Tile(int id, bool start = false, int line = 4, int souls = 0) { return new TutTile { TileIndex = new Vector3(1, 1, id), TileStartFlag = start, TileSoulsLine = line, TileSouls = souls }; }
+	// A tile of config 1: type 1 clear, type 7 an obstacle (Prefabs: 1 block left+middle, 2 log, 3 bar, 4 slippery patch + rock).
+	static TutTile Tile(int type, int id, bool start = false, int line = 4, int souls = 0) { return new TutTile { TileIndex = new Vector3(1, type, id), TileStartFlag = start, TileSoulsLine = line, TileSouls = souls }; }
 
-	static TutScenario Scenario(string name, TutScript script, TutAnim anim, string text)
+	// A clear start tile with 10 souls in the middle lane, the lesson's obstacle tiles, a clear end tile.
+	static TutScenario Scenario(string name, TutScript script, TutAnim anim, string text, params int[] obstacles)
 	{
+		List<TutTile> tiles = new List<TutTile> { Tile(1, 1, true, 1, 10) };
+		foreach (int o in obstacles) tiles.Add(Tile(7, o));
+		tiles.Add(Tile(1, 3));
 		return new TutScenario {
-			ScenarioName = name, TutScript = script,
-			TilesArr = new[] { Tile(1, true, 1, 10), Tile(2), Tile(3) },
+			ScenarioName = name, TutScript = script, TilesArr = tiles.ToArray(),
 			MsgArr = new[] { new TutMsg { Text = text, Length = 2, StartTime = 0.1f, TextAnimation = TutMsgAnim.ButtomToTop, ShowAnimation = anim } },
 		};
 	}
@@ -196,9 +200,11 @@ public static partial class Scene
 	{
 		Core_TutorialControlSc tc = Add<Core_TutorialControlSc>(Go("TutorialControl"));
 		tc.Tutorial = new[] {
-			Scenario("Jump", TutScript.CompleteTut1, TutAnim.ArrowBtoU, "Swipe up to jump"),
-			Scenario("Slide", TutScript.CompleteTut2, TutAnim.ArrowUtoB, "Swipe down to slide"),
-			Scenario("Steer", TutScript.CompleteTut3, TutAnim.DeviceTilt, "Tilt to steer"),
+			Scenario("Jump", TutScript.None, TutAnim.ArrowBtoU, "Swipe up to jump", 2),
+			Scenario("Slide", TutScript.None, TutAnim.ArrowUtoB, "Swipe down to slide", 3),
+			Scenario("Steer", TutScript.CompleteTut1, TutAnim.DeviceTilt, "Tilt to steer", 1, 4),
+			Scenario("Souls", TutScript.CompleteTut2, TutAnim.None, "Collect the souls"),
+			Scenario("Beast", TutScript.Morph, TutAnim.FingerTap, "Release your inner beast"),
 			Scenario("End", TutScript.EndTutorial, TutAnim.None, "Get started!"),
 		};
 		tc.ApprovedEmptyTiles = new[] { 1, 2, 3, 4 };
@@ -207,7 +213,7 @@ public static partial class Scene
 		GameObject txt = Child(p, "TutText"); Text(txt, "");
 		tc.TutAnimStuff = new[] { txt.transform, Part(p, "TutArrow").transform, Part(p, "TutFinger").transform, Part(p, "TutDevice").transform };
 		tc.TextAanim = Curve(0, 0, 0.2f, 1, 0.8f, 1, 1, 0); tc.TextPosAnim_1 = Curve(0, -0.1f, 1, 0.1f); tc.TextPosAnim_2 = Curve(0, -0.1f, 1, 0.1f);
-		tc.PickUpRef = pu;
+		tc.PickUpRef = pu; pu.Tutorial = tc;
 		tc._up_time = tc._up_2_time = tc._down_time = tc._right_time = tc._left_time = tc._start_time = 3;
 	}
 

@@ -160,6 +160,14 @@ public static partial class Scene
 		TM(p, "Pop_Text2", "");
 		R(p, "Pop_Image", 0, 0.1f, 0);
 		Menu_BtnPopSc close = PBtn(p, "Pop_Btn", 0, -0.3f, 0);
+		if (index == 10)
+		{
+			GiftPopupSc g = Add<GiftPopupSc>(p);
+			g.Btns = new[] { PBtn(p, "Pop_BtnSend", 0.3f, -0.3f, 0), close, PBtn(p, "Pop_BtnMore", 0.3f, 0, 0), PBtn(p, "Pop_BtnLess", -0.3f, 0, 0),
+				PBtn(p, "Pop_BtnSouls", -0.3f, 0.25f, 0), PBtn(p, "Pop_BtnGems", 0.3f, 0.25f, 0) };
+			g.Headettext = TM(p, "Pop_Header", "", 0, 0.4f); g.valueText = TM(p, "Pop_Value", "", 0, 0);
+			g.trans = new[] { R(p, "Pop_SoulIcon", -0.1f, 0.25f).transform, R(p, "Pop_GemIcon", 0.1f, 0.25f).transform };
+		}
 		if (index == 13) Add<GSPConnectPopupSc>(p).Btns = new[] { close, PBtn(p, "Pop_BtnConnect", 0.3f, -0.3f, 0) };
 		if (index == 14) Add<GSPDisconnectPopupSc1>(p).Btns = new[] { close, PBtn(p, "Pop_BtnDisconnect", 0.3f, -0.3f, 0) };
 		if (index == 17) Add<GSPQuestReward>(p).Btns = new[] { close };
@@ -424,7 +432,7 @@ public static partial class Scene
 		GameObject intro = Go("IntroSystem", null, menuCam.transform.position.x, menuCam.transform.position.y, menuCam.transform.position.z + 2);
 		Menu_IntroControlSc s = Add<Menu_IntroControlSc>(intro);
 		GameObject root = Off(Child(intro, "Root"));
-		s.Root = root.transform; s.Cam = menuCam;
+		s.Root = root.transform; s.Cam = menuCam; s.BackPlate = R(root, "IntroBackPlate").GetComponent<Renderer>();
 		s.IntroAnim = Arr(4, i => new FrameAnimation { FrameTr = R(root, "Frame" + i).transform, StartTime = 2.5f * i, Xpos = Curve(0, 0.5f, 1, 0), Blend = Curve(0, 0, 1, 1, 2.5f, 1, 3, 0) });
 		s.TextDisp = TM(root, "IntroText", "", 0, -0.3f).transform;
 		s.TextAnimPosX = Curve(0, 0, 10, 0); s.TextAnimBlend = Curve(0, 0, 1, 1);

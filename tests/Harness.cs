@@ -1,6 +1,8 @@
 // Boots the Player's scene in a fresh data folder with a fixed seed and runs it frame by frame.
 using System;
+using System.Collections;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -18,8 +20,21 @@ static class Harness
 		dataDir = dataDir ?? NewDataDir();
 		PaymentTool.SetPaidForTests(false);
 		InternetReachabilityVerifier.SimulateOffline = false;
+		ResetGameInfo();
 		Scene.Boot(dataDir, seed);
 		return dataDir;
+	}
+
+	// Each start of the game has fresh statics, but the tests start it many times in one process:
+	// GameInfo's run state goes back to what a new process has.
+	static void ResetGameInfo()
+	{
+		foreach (FieldInfo f in typeof(GameInfo).GetFields(BindingFlags.Public | BindingFlags.Static))
+		{
+			object value = f.GetValue(null);
+			if (value is IList) ((IList)value).Clear();
+			else if (f.FieldType.IsValueType) f.SetValue(null, Activator.CreateInstance(f.FieldType));
+		}
 	}
 
 	// Boots a saved game: level, souls and gems in the encoded save, the intro already seen.
