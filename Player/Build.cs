@@ -86,7 +86,7 @@ public static class Build
 	public static Camera Cam(GameObject go, bool orthographic = false, float size = 5, float fov = 60)
 	{
 		Camera c = go.AddComponent<Camera>();
-		EngineHost.SetOrthographic(c, orthographic);
+		c.orthographic = orthographic;
 		if (orthographic) c.orthographicSize = size; else c.fieldOfView = fov;
 		return c;
 	}

@@ -8,7 +8,6 @@ namespace UnityEngine
 	public class AnimationClip : Object
 	{
 		internal float clipLength = 1f;
-		internal bool loop;
 		internal AnimationClip() { }
 		public float length { get { return clipLength; } }
 	}
@@ -138,8 +137,7 @@ namespace UnityEngine
 			{
 				if (!s.enabled) continue;
 				s.time += dt * s.speed;
-				bool loop = s.clip != null && s.clip.loop;
-				if (!loop && (s.time >= s.length || s.time < 0f)) s.Stop();
+				if (s.time >= s.length || s.time < 0f) s.Stop();
 			}
 			if (queued.Count > 0 && !AnyPlaying())
 			{
