@@ -1,43 +1,20 @@
 // Issue 8: the menus and screens (M2-M16) through the scene as the Player builds it.
 using UnityEngine;
 using Xunit;
+using static Harness;
 
 public class MenuTests
 {
-	static Core_SesStatControlSc SSC { get { return Harness.Get<Core_SesStatControlSc>("SceneControl"); } }
 	static Core_CharacteReaderSc CR { get { return Harness.Get<Core_CharacteReaderSc>("CharacterReader"); } }
-	static Core_CharacterControllerSc CC { get { return Harness.Get<Core_CharacterControllerSc>("CharacterController"); } }
 	static Menu_MainSc MM { get { return Harness.Get<Menu_MainSc>("MenuControl"); } }
 	static UiMainMenu Ui { get { return Object.FindObjectOfType<UiMainMenu>(); } }
-	static int Souls { get { return IntEnc.DeSerializeFromStr("Player_Souls", 0).GetValue(); } }
-	static int Gems { get { return IntEnc.DeSerializeFromStr("Player_Gems", 0).GetValue(); } }
 	static bool Shown(string name) { return GameObject.Find(name) != null; }
 	static UnityEngine.UI.Text PlayText(string name) { return GameObject.Find("PlayText").transform.FindChild(name).GetComponent<UnityEngine.UI.Text>(); }
 
-	// The game's statics a new process starts with; an earlier boot in this process (the first start's intro,
-	// another test's run) leaves them set.
-	static void FreshStatics()
-	{
-		foreach (System.Reflection.FieldInfo f in typeof(GameInfo).GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public))
-			if (f.FieldType.IsValueType) f.SetValue(null, System.Activator.CreateInstance(f.FieldType));
-			else if (f.GetValue(null) is System.Collections.IList list) list.Clear();
-		UiAbilityPanel.LastTrgSlot = 0;
-	}
-
-	// Boots a saved game (as Harness.BootSaved, each start with fresh statics) and lets the menu settle.
+	// Boots a saved game and lets the menu settle.
 	static void Menu(int level, int souls, int gems, string owned = null)
 	{
-		FreshStatics();
-		string dir = Harness.Boot();
-		Harness.Run(1);
-		((IntEnc)souls).SerializeStr("Player_Souls");
-		((IntEnc)gems).SerializeStr("Player_Gems");
-		((IntEnc)level).SerializeStr("Player_Level");
-		PlayerPrefs.SetInt("InroDone", 1);
-		if (owned != null) PlayerPrefs.SetInt("Char_" + owned, 1);
-		PlayerPrefs.Save();
-		FreshStatics();
-		Harness.Boot(dir);
+		Harness.BootSaved(level, souls, gems, owned);
 		Harness.Run(3); // past the promo grant, whose SetAfterBuy hides the price locks
 	}
 
@@ -88,7 +65,7 @@ public class MenuTests
 		Harness.Tap("PlayButton");
 		Harness.Run(1);
 		Assert.Equal(1, PlayerPrefs.GetInt("Char_Shaman"));
-		Assert.Equal(1000, Souls);
+		Assert.Equal(1000, Saved("Player_Souls"));
 		Assert.False(Ui.SoulsLock.activeSelf);
 		Assert.False(GameInfo.SessionInProgress);
 		Assert.Equal(0, EngineHost.ExceptionCount);
@@ -113,7 +90,7 @@ public class MenuTests
 		Assert.False(shop.MenuLock);
 		Assert.False(Shown("PopUpMesh_Loading(Clone)"));
 		Assert.Equal(0, PlayerPrefs.GetInt("Char_Warrior"));
-		Assert.Equal(3, Gems);
+		Assert.Equal(3, Saved("Player_Gems"));
 		Assert.Equal(0, EngineHost.ExceptionCount);
 	}
 
@@ -181,8 +158,8 @@ public class MenuTests
 		Harness.Tap("PlayButton");
 		Harness.Run(3);
 		Assert.True(GameInfo.SessionInProgress);
-		Assert.Equal(1750, SSC.Cur_Souls.GetValue());
-		Assert.Equal(3, SSC.Cur_Gems.GetValue());
+		Assert.Equal(1750, Stats.Cur_Souls.GetValue());
+		Assert.Equal(3, Stats.Cur_Gems.GetValue());
 		Assert.Equal(2, CC.ActiveBoostLevel);
 		Assert.Equal(0, EngineHost.ExceptionCount);
 	}
@@ -227,23 +204,17 @@ public class MenuTests
 		Harness.Run(3);
 		Assert.True(GameInfo.SessionInProgress);
 		Assert.Equal(new[] { BoostPower.ScoreBonus, BoostPower.None, BoostPower.None, BoostPower.None }, CC.ActiveBoostPowers);
-		Assert.Equal(600, SSC.Cur_Souls.GetValue());
+		Assert.Equal(600, Stats.Cur_Souls.GetValue());
 		Assert.Equal(0, EngineHost.ExceptionCount);
 	}
 
 	// ---------------------------------------------------------------- M5, M6, M8 the run's screens
-	static void StartRun(int souls = 0)
-	{
-		Menu(2, souls, 0);
-		Harness.Tap("PlayButton");
-		Harness.Run(4);
-		Assert.True(GameInfo.SessionInProgress);
-	}
-
 	[Fact]
 	public void TheHudCountsThePauseStopsTimeAndResumesAfterTheCountDownAndMenuQuits()
 	{
-		StartRun();
+		Menu(2, 0, 0);
+		Harness.StartRun();
+		Harness.Run(1); // the score has counted up a while
 		PlayPanelManager pp = PlayPanelManager.instance;
 		Assert.NotEqual("0", pp.Score_Text.text);
 		Assert.Equal(Harness.Get<TextMesh>("ScoreText").text, pp.Score_Text.text);
@@ -260,9 +231,7 @@ public class MenuTests
 		Harness.Run(2);
 		Assert.True(Time.timeScale > 0);
 		Assert.NotEqual(score, pp.Score_Text.text);
-		EngineHost.SetKey(KeyCode.Escape, true);
-		EngineHost.Frame();
-		EngineHost.SetKey(KeyCode.Escape, false);
+		Key(KeyCode.Escape);
 		Harness.Run(0.5f);
 		Assert.Equal(0f, Time.timeScale);
 		Harness.Tap("MainButton");
@@ -276,7 +245,8 @@ public class MenuTests
 	[Fact]
 	public void TheScoreScreenCountsTriplesTheSoulsByVideoAndNextReturnsToTheMenu()
 	{
-		StartRun(100);
+		Menu(2, 100, 0);
+		Harness.StartRun();
 		for (int i = 0; i < 120 && !Shown("NoButton"); i++) Harness.Run(0.5f);
 		Harness.Tap("NoButton");
 		for (int i = 0; i < 40 && GameInfo.SessionInProgress; i++) Harness.Run(0.5f);
@@ -284,14 +254,14 @@ public class MenuTests
 		int top = 0;
 		for (int i = 0; i < 180; i++) { EngineHost.Frame(); top = System.Math.Max(top, int.Parse(MM.SoulDisplayElements[0].text, System.Globalization.NumberStyles.AllowThousands)); }
 		Assert.True(Shown("OverPanel"));
-		int won = SSC.lastSession_Souls;
+		int won = Stats.lastSession_Souls;
 		Assert.Equal(100 + won, top);
 		Assert.True(won > 0);
-		Assert.Equal(100 + won, Souls);
+		Assert.Equal(100 + won, Saved("Player_Souls"));
 		Assert.Equal(won.ToString(), Harness.Get<OverScore>("OverPanel").TextRef[1].text);
 		Harness.Tap("triplerewardButton");
 		Harness.Run(1);
-		Assert.Equal(100 + 3 * won, Souls);
+		Assert.Equal(100 + 3 * won, Saved("Player_Souls"));
 		Assert.Equal("+" + 3 * won, TipsPanelManager.instance.num.text);
 		Assert.False(Shown("triplerewardButton"));
 		Harness.Tap("Nextbutton");
@@ -304,7 +274,8 @@ public class MenuTests
 	[Fact]
 	public void AnObjectiveSkippedInThePauseShowsTheCompletedBannerAfterResume()
 	{
-		StartRun();
+		Menu(2, 0, 0);
+		Harness.StartRun();
 		Core_GuiControlSc gui = Harness.Get<Core_GuiControlSc>("GameGui");
 		Harness.Tap("PauseButton");
 		Harness.Run(0.5f);
@@ -332,15 +303,15 @@ public class MenuTests
 		Harness.Tap("USEButton1");
 		Harness.Run(1);
 		Assert.False(Shown("PopupShopPanel"));
-		Assert.Equal(1, Gems);
+		Assert.Equal(1, Saved("Player_Gems"));
 		try
 		{
 			PaymentTool.SetPaidForTests(true);
 			Harness.Tap("PlusButton");
 			Harness.Tap("USEButton2");
 			Harness.Run(1);
-			Assert.Equal(61, Gems);
-			Assert.Equal(61, SSC.Cur_Gems.GetValue());
+			Assert.Equal(61, Saved("Player_Gems"));
+			Assert.Equal(61, Stats.Cur_Gems.GetValue());
 		}
 		finally { PaymentTool.SetPaidForTests(false); }
 		Assert.Equal(0, EngineHost.ExceptionCount);
@@ -352,14 +323,14 @@ public class MenuTests
 		Menu(2, 7, 0);
 		Harness.Tap("FreeButton");
 		Harness.Run(1);
-		Assert.Equal(507, Souls);
+		Assert.Equal(507, Saved("Player_Souls"));
 		Assert.Equal("+500", TipsPanelManager.instance.num.text);
 		Harness.Tap("SureButton");
 		Assert.False(Shown("TipsPanel"));
 		FreeRewardPanelManager.instance.showFreeRewardPanel(true);
 		Harness.Tap("FreeGemButton");
 		Harness.Run(1);
-		Assert.Equal(2, Gems);
+		Assert.Equal(2, Saved("Player_Gems"));
 		Assert.False(Shown("FreeRewardPanel"));
 		Assert.True(Shown("TipsPanel"));
 		Assert.Equal(0, EngineHost.ExceptionCount);
@@ -378,7 +349,7 @@ public class MenuTests
 		Harness.Tap("BuyButton");
 		Harness.Run(1);
 		Assert.True(Shown("GiftPackPanel"));
-		Assert.Equal(0, Souls);
+		Assert.Equal(0, Saved("Player_Souls"));
 		try
 		{
 			PaymentTool.SetPaidForTests(true);
@@ -386,8 +357,8 @@ public class MenuTests
 			Harness.Run(1);
 		}
 		finally { PaymentTool.SetPaidForTests(false); }
-		Assert.Equal(7000, Souls);
-		Assert.Equal(20, Gems);
+		Assert.Equal(7000, Saved("Player_Souls"));
+		Assert.Equal(20, Saved("Player_Gems"));
 		Assert.Equal(1, PlayerPrefs.GetInt("Char_Shaman"));
 		Assert.False(Shown("GiftPackPanel") || Shown("GiftButton"));
 		Assert.Equal(0, EngineHost.ExceptionCount);
@@ -414,26 +385,14 @@ public class MenuTests
 		Assert.Equal(0, EngineHost.ExceptionCount);
 	}
 
-	static void Escape()
-	{
-		EngineHost.SetKey(KeyCode.Escape, true);
-		EngineHost.Frame();
-		EngineHost.SetKey(KeyCode.Escape, false);
-		EngineHost.Frame();
-	}
-
 	[Fact]
 	public void EscapeOnTheMenuAsksToExitCloseKeepsTheGameAndSureQuits()
 	{
 		Menu(2, 0, 0);
 		// Escape opens the dialog (its OnEnable queues the interstitial), but the dialog's own Escape
 		// check runs later in the same frame and closes it again (unity-api.md 8.1)
-		System.IO.TextWriter log = EngineHost.Log;
-		System.IO.StringWriter seen = new System.IO.StringWriter();
-		EngineHost.Log = seen;
-		try { Escape(); Harness.Run(AdMangager.Instance.exitdelaytime + 1); }
-		finally { EngineHost.Log = log; }
-		Assert.Contains("TableScreenAd04", seen.ToString());
+		string log = Logged(() => { Key(KeyCode.Escape); Harness.Run(AdMangager.Instance.exitdelaytime + 1); });
+		Assert.Contains("TableScreenAd04", log);
 		ExitPanelManager.instance.showExitPanel(true);
 		Harness.Tap("CloseButton");
 		Assert.False(Shown("ExitPanel"));
@@ -446,7 +405,6 @@ public class MenuTests
 	[Fact]
 	public void TheFirstLaunchIntroBlocksTheButtonsUntilSkippedAndFadedOut()
 	{
-		FreshStatics();
 		Harness.Boot();
 		Harness.Run(3);
 		Assert.True(Shown("SkipIntroButton"));
@@ -462,7 +420,8 @@ public class MenuTests
 	[Fact]
 	public void TheMusicAndSoundTogglesSaveTheirState()
 	{
-		StartRun();
+		Menu(2, 0, 0);
+		Harness.StartRun();
 		Harness.Tap("PauseButton");
 		Harness.Tap("MusicButton");
 		Assert.NotEqual(1, PlayerPrefs.GetInt("MusicActive", 1));

@@ -2,6 +2,7 @@
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static Harness;
 
 public class ProgressionTests
 {
@@ -36,20 +37,14 @@ public class ProgressionTests
 		EngineHost.Frame();
 	}
 
-	// Boots as a new process would start: the static session flags of an earlier test cleared.
-	static string Boot(string dir = null)
+	// A first start: the level-1 tutorial run started, the game's log from the boot on kept in `log`.
+	static Core_TutorialControlSc StartTutorial(out StringWriter log)
 	{
-		GameInfo.SessionInProgress = false;
-		GameInfo.BtnBlock = false;
-		return Harness.Boot(dir);
-	}
-
-	static void StartRun()
-	{
-		Harness.Run(3);
-		Harness.Tap("PlayButton");
-		for (int f = 0; f < 300 && !GameInfo.SessionInProgress; f++) EngineHost.Frame();
-		Assert.True(GameInfo.SessionInProgress);
+		Harness.Boot();
+		log = new StringWriter();
+		EngineHost.Log = log;
+		Harness.StartRun();
+		return Harness.Get<Core_TutorialControlSc>("TutorialControl");
 	}
 
 	static string Text(string name, string child = null)
@@ -61,11 +56,8 @@ public class ProgressionTests
 	[Fact]
 	public void TutorialPlayedWithInputEndsAtLevel2OnTheLevelUpScreen()
 	{
-		Boot();
-		StringWriter log = new StringWriter();
-		EngineHost.Log = log;
-		StartRun();
-		Core_TutorialControlSc tc = Harness.Get<Core_TutorialControlSc>("TutorialControl");
+		StringWriter log;
+		Core_TutorialControlSc tc = StartTutorial(out log);
 		Assert.True(tc.TutorialActive);
 		bool[] guide = new bool[6];
 		for (int f = 0; f < 60 * 60 && GameInfo.SessionInProgress; f++)
@@ -79,8 +71,8 @@ public class ProgressionTests
 		Assert.Equal(new[] { true, true, false, false, true, true }, guide);
 		Assert.Equal(new[] { 1, 1, 1 }, new[] { PlayerPrefs.GetInt("Tut_1"), PlayerPrefs.GetInt("Tut_2"), PlayerPrefs.GetInt("Tut_3") });
 		Assert.False(tc.TutorialActive);
-		Assert.Equal(2, IntEnc.DeSerializeFromStr("Player_Level", 0).GetValue());
-		Assert.Equal(5, IntEnc.DeSerializeFromStr("Player_Gems", 0).GetValue()); // level 2's reward
+		Assert.Equal(2, Saved("Player_Level"));
+		Assert.Equal(5, Saved("Player_Gems")); // level 2's reward
 
 		// the level-up screen: 1 -> 2, the tutor tasks drawn full, the level-2 popup; Next leads to the score screen
 		Harness.Run(2);
@@ -103,20 +95,16 @@ public class ProgressionTests
 	[Fact]
 	public void ADeathInTheTutorialRestartsTheScenarioAndCountsNoObjective()
 	{
-		Boot();
-		StringWriter log = new StringWriter();
-		EngineHost.Log = log;
-		StartRun();
-		Core_TutorialControlSc tc = Harness.Get<Core_TutorialControlSc>("TutorialControl");
-		Core_CharacterControllerSc cc = Harness.Get<Core_CharacterControllerSc>("CharacterController");
+		StringWriter log;
+		Core_TutorialControlSc tc = StartTutorial(out log);
 		// no input: the runner hits the log of the jump lesson
 		int f = 0;
 		while (!log.ToString().Contains("Char Dead tr") && f++ < 60 * 15) EngineHost.Frame();
-		Assert.True(cc.Dead);
+		Assert.True(CC.Dead);
 		Harness.Run(4);
 		Assert.Contains("Tutorial ressurection call", log.ToString());
 		Assert.Contains("ScenarioFail", log.ToString());
-		Assert.True(GameInfo.SessionInProgress && tc.TutorialActive && !cc.Dead);
+		Assert.True(GameInfo.SessionInProgress && tc.TutorialActive && !CC.Dead);
 		Assert.Equal(0, tc.ActieScenario);
 		Assert.Equal(2, log.ToString().Split("Massage 0 Spwned").Length - 1); // the lesson's message shows again
 		// nothing is counted: no tutor flag, no objective done
@@ -132,8 +120,8 @@ public class ProgressionTests
 	[Fact]
 	public void QuittingTheTutorialSlidesItsSkipButtonBackOutOfView()
 	{
-		Boot();
-		StartRun();
+		Harness.Boot();
+		Harness.StartRun();
 		Harness.Run(2);
 		SkipOrHellInCode skip = Harness.Get<SkipOrHellInCode>("SkipPlane");
 		Vector3 shown = skip.transform.localPosition;
@@ -148,14 +136,11 @@ public class ProgressionTests
 		Assert.InRange(skip.transform.localPosition.z, -0.786f, -0.76f);
 	}
 
-	static int Saved(string key) { return IntEnc.DeSerializeFromStr(key, 0).GetValue(); }
-
 	[Fact]
 	public void TheLevelRisesOnlyWhenAllThreeObjectivesAreDoneAndReplaysItsRewards()
 	{
 		string dir = Harness.BootSaved(5, 0, 3);
-		Boot(dir);
-		StartRun();
+		Harness.StartRun();
 		Harness.Run(2);
 		Core_LevelControlSc lc = Harness.Get<Core_LevelControlSc>("SceneControl");
 		Core_SceneControlSc sc = Harness.Get<Core_SceneControlSc>("SceneControl");
@@ -170,8 +155,8 @@ public class ProgressionTests
 		PlayerPrefs.Save();
 
 		// the two done objectives survive a restart; the third done in the next run raises the level
-		Boot(dir);
-		StartRun();
+		Harness.Boot(dir);
+		Harness.StartRun();
 		Harness.Run(2);
 		chc = Singleton<ChallengeController>.Instance;
 		lc = Harness.Get<Core_LevelControlSc>("SceneControl");
@@ -197,7 +182,6 @@ public class ProgressionTests
 	public void TheProgressPanelShowsTheNextLevelsTasksAndAnObjectiveIsSkippedByGemsOrByVideo()
 	{
 		string dir = Harness.BootSaved(41, 0, 3);
-		Boot(dir);
 		Harness.Run(3);
 		Harness.Tap("MessageButton");
 		Harness.Tap("Progressbutton");
@@ -221,7 +205,7 @@ public class ProgressionTests
 		PlayerPrefs.Save();
 
 		// after a restart: still skipped; short of gems the press does nothing, the video skips
-		Boot(dir);
+		Harness.Boot(dir);
 		Harness.Run(3);
 		tasks = Singleton<ChallengeController>.Instance.challenge.tasks;
 		Assert.True(tasks[1].isCompleted);

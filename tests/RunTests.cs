@@ -3,51 +3,25 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Harness;
 
 public class RunTests
 {
-	static Core_CharacterControllerSc CC { get { return Harness.Get<Core_CharacterControllerSc>("CharacterController"); } }
-	static Core_SesStatControlSc Stats { get { return Harness.Get<Core_SesStatControlSc>("SceneControl"); } }
 	static Core_PickUpMasterSc PickUps { get { return CC.pickUpM; } }
-	static int SavedSouls { get { return IntEnc.DeSerializeFromStr("Player_Souls", -1).GetValue(); } }
-	static int SavedGems { get { return IntEnc.DeSerializeFromStr("Player_Gems", -1).GetValue(); } }
 
-	// A saved game at level 3 in the main menu; the run starts with PlayButton and the runner is moving.
-	static string StartRun(int souls = 5000, int gems = 20, BoostPower slot1 = BoostPower.None)
+	// A saved game at level 3 in the main menu (5000 souls, 20 gems); the run starts with PlayButton and the runner is moving.
+	static string StartSavedRun(BoostPower slot1 = BoostPower.None)
 	{
-		// the run state that GameInfo keeps in statics outlives a scene; a new process starts with it empty
-		GameInfo.SessionInProgress = false;
-		GameInfo.RunPath_Main.Clear(); GameInfo.RunPath_Sub_Left.Clear(); GameInfo.RunPath_Sub_Right.Clear();
-		string dir = Harness.BootSaved(3, souls, gems);
-		PlayerPrefs.SetInt("GemBoosterPOP_after", 1);
+		string dir = Harness.BootSaved(3, 5000, 20);
 		Harness.Run(3);
 		CC.ActiveBoostPowers[1] = slot1;
-		Harness.Tap("PlayButton");
 		GameObject glow = GameObject.Find("Fx_CharSpwn").transform.Find("Glow").gameObject;
 		spawnGlowSeen = false;
-		Assert.True(RunUntil(() => { spawnGlowSeen |= glow.activeSelf; return CC.RunSpeed > 0; }, 3));
+		Harness.StartRun(() => spawnGlowSeen |= glow.activeSelf);
 		return dir;
 	}
 
 	static bool spawnGlowSeen;
-
-	static bool RunUntil(Func<bool> done, float seconds)
-	{
-		for (int i = 0; i < seconds / EngineHost.FixedStep; i++)
-		{
-			if (done()) return true;
-			EngineHost.Frame();
-		}
-		return done();
-	}
-
-	static void Key(KeyCode k, float seconds = 0)
-	{
-		EngineHost.SetKey(k, true);
-		Harness.Run(seconds);
-		EngineHost.SetKey(k, false);
-		EngineHost.Frame();
-	}
 
 	static float LocalX(Component tile) { return tile.transform.InverseTransformPoint(CC.transform.position).x; }
 
@@ -79,9 +53,9 @@ public class RunTests
 	[Fact]
 	public void PlayButtonPaysTheChosenBoostAndStartsTheRunnerOnTheFirstTile()
 	{
-		StartRun(5000, 20, BoostPower.ScoreBonus);
+		StartSavedRun(BoostPower.ScoreBonus);
 		Assert.True(GameInfo.SessionInProgress);
-		Assert.Equal(4500, SavedSouls);
+		Assert.Equal(4500, Saved("Player_Souls"));
 		Assert.Equal(4500, Stats.Cur_Souls.GetValue());
 		Assert.Equal(BoostPower.SoulBonus, CC.ActiveBoostPowers[0]);
 		Assert.Equal(BoostPower.ScoreBonus, CC.ActiveBoostPowers[1]);
@@ -97,7 +71,7 @@ public class RunTests
 	[Fact]
 	public void TrackIsBuiltInZoneSetsRecycledBehindAndLaterZonesOpenWithDistance()
 	{
-		StartRun();
+		StartSavedRun();
 		Core_PoolSc pool = Harness.Get<Core_PoolSc>("PoolControl");
 		System.Collections.Generic.List<Core_Tile_ControlSc> seen = new System.Collections.Generic.List<Core_Tile_ControlSc>();
 		CC.Immortal = true; CC.AutoTurn = true; CC.RunSpeed = 16;
@@ -129,7 +103,7 @@ public class RunTests
 	[Fact]
 	public void SnowFlagIsSetOnSnowTilesAndNotOnLava()
 	{
-		StartRun();
+		StartSavedRun();
 		Core_PoolSc pool = Harness.Get<Core_PoolSc>("PoolControl");
 		Tile lava = new Tile(), snow = new Tile();
 		pool.FetchPart(lava, 3, 1);
@@ -146,7 +120,7 @@ public class RunTests
 	[Fact]
 	public void ArrowKeysAndADSteerTheRunnerAndTheCamera()
 	{
-		StartRun();
+		StartSavedRun();
 		Transform sub = GameObject.Find("CharacterSubController").transform, camPivot = GameObject.Find("CamPivot").transform;
 		CC.Immortal = true;
 		Key(KeyCode.RightArrow, 0.5f);
@@ -160,7 +134,7 @@ public class RunTests
 	[Fact]
 	public void QOrETurnsAtACornerAndAMissedCornerEndsInARailCrash()
 	{
-		StartRun();
+		StartSavedRun();
 		Approach(4, 0, 0.6f);
 		Assert.True(CC.NextCorner);
 		float yaw = CC.transform.eulerAngles.y;
@@ -185,7 +159,7 @@ public class RunTests
 	[Fact]
 	public void WJumpsTheLogAndSSlidesUnderTheBar()
 	{
-		StartRun();
+		StartSavedRun();
 		Approach(7, 2, 0.35f);
 		Key(KeyCode.W);
 		Harness.Run(1);
@@ -204,7 +178,7 @@ public class RunTests
 	[Fact]
 	public void SoulsLaidAlongTheRailsAreCollectedIntoTheRunScoreAndBoost()
 	{
-		StartRun();
+		StartSavedRun();
 		CC.Immortal = true; CC.AutoTurn = true;
 		Assert.True(RunUntil(() => Stats.Souls.GetValue() >= 10, 30));
 		Harness.Run(1);
@@ -228,7 +202,7 @@ public class RunTests
 	[Fact]
 	public void EachPickUpGivesItsPowerAndHidesItsModel()
 	{
-		StartRun(5000, 20);
+		StartSavedRun();
 		PickUp(0);
 		Assert.True(CC.Boost_Magnet > 0);
 		Assert.True(Stats.MagnetSouls > 0 || CC.Boost_Magnet > 0);
@@ -266,7 +240,7 @@ public class RunTests
 	[Fact]
 	public void BeastFormAtFullBoostRunsThePowersOfTheChosenBoosts()
 	{
-		StartRun(5000, 20, BoostPower.ShieldBoost);
+		StartSavedRun(BoostPower.ShieldBoost);
 		CC.Immortal = true; CC.AutoTurn = true;
 		CC.Boost = 50;
 		Key(KeyCode.C);
@@ -292,7 +266,7 @@ public class RunTests
 	[Fact]
 	public void ASlowDownDuringASuperRunStillHoldsAfterIt()
 	{
-		StartRun();
+		StartSavedRun();
 		CC.Immortal = true; CC.AutoTurn = true;
 		CC.Boost_AddInviRun(4);
 		Harness.Run(1.5f);
@@ -319,7 +293,7 @@ public class RunTests
 	[Fact]
 	public void ASlipBringsTheGolemAndASecondSlipEndsTheRun()
 	{
-		StartRun();
+		StartSavedRun();
 		CC.SlipActiveTime = 120;
 		CC.Boost = 30;
 		Approach(7, 4, 0.4f);
@@ -338,17 +312,17 @@ public class RunTests
 	[Fact]
 	public void ACrashOffersRevivesByGemsAndVideoThenNoEndsTheRunOnTheScoreScreen()
 	{
-		string dir = StartRun(5000, 20);
+		string dir = StartSavedRun();
 		Crash();
 		Harness.Tap("YesButton");
 		Assert.True(RunUntil(() => !CC.Dead && CC.RunSpeed > 0, 5));
-		Assert.Equal(19, SavedGems);
+		Assert.Equal(19, Saved("Player_Gems"));
 		Assert.Equal(1, Stats.Ressurections);
 
 		Crash();
 		Harness.Tap("FreeButton");
 		Assert.True(RunUntil(() => !CC.Dead && CC.RunSpeed > 0, 5));
-		Assert.Equal(19, SavedGems);
+		Assert.Equal(19, Saved("Player_Gems"));
 		Assert.Equal(0, PlayerPrefs.GetInt("FirstFreeResurrect"));
 
 		Crash();
@@ -360,7 +334,7 @@ public class RunTests
 		Assert.False(GameInfo.SessionInProgress);
 		Assert.Equal(1, Harness.Get<Menu_MainSc>("MenuControl").MenuStatus);
 		Assert.False(GameObject.Find("BlendControl").GetComponent<BlendControlSc>().Objects[0].activeSelf);
-		Assert.Equal(5000 + souls, SavedSouls);
+		Assert.Equal(5000 + souls, Saved("Player_Souls"));
 		Assert.Equal(score, PlayerPrefs.GetInt("Global Score"));
 		Assert.InRange(PlayerPrefs.GetInt("Global Distance"), distance, distance + 1);
 
@@ -376,7 +350,7 @@ public class RunTests
 	[Fact]
 	public void TheReviveOfferTimesOutIntoTheScoreScreen()
 	{
-		StartRun();
+		StartSavedRun();
 		Crash();
 		Harness.Run(9);
 		Assert.True(GameInfo.SessionInProgress);
@@ -411,7 +385,7 @@ public class RunTests
 	[Fact]
 	public void SoulShardsLieOnTheTrackWhileTheNextLevelHasAShardTask()
 	{
-		StartRun();
+		StartSavedRun();
 		Core_LevelControlSc lc = Harness.Get<Core_LevelControlSc>("SceneControl");
 		MainTask task = lc.GetLevelData(lc.PlayerLevel + 1).LevelChallange.tasks[0];
 		task.type = MainTask.Type.TASK_SHARDS; task.limmit = 1000; task.counter = 0; task.isCompleted = false;
@@ -423,7 +397,7 @@ public class RunTests
 	[Fact]
 	public void TheCameraFollowsTheRunnerFromBehind()
 	{
-		StartRun();
+		StartSavedRun();
 		CC.Immortal = true; CC.AutoTurn = true;
 		Harness.Run(5);
 		Transform cam = GameObject.Find("Main Camera").transform, pivot = GameObject.Find("CamPivot").transform;

@@ -1,11 +1,10 @@
 // Issue 4: currencies saved masked through IntEnc and SPlayerPrefs, as the game's stats keeper saves and reloads them.
 using UnityEngine;
 using Xunit;
+using static Harness;
 
 public class SaveTests
 {
-	static Core_SesStatControlSc Stats { get { return Harness.Get<Core_SesStatControlSc>("SceneControl"); } }
-
 	static string Boot(string dir = null)
 	{
 		dir = Harness.Boot(dir);

@@ -1,29 +1,15 @@
 // Issue 9: the services (store, ads, texts, game services, gifts, promotions, A/B kit, data sender, sound) through the game's code.
 using System;
-using System.Collections;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
 using UnityGardeFen;
 using Xunit;
+using static Harness;
 
 public class ServiceTests
 {
-	static Core_InAppControlSc Store { get { return Harness.Get<Core_InAppControlSc>("InAppControl"); } }
-	static Core_SesStatControlSc Stats { get { return Harness.Get<Core_SesStatControlSc>("SceneControl"); } }
 	static AndroidNativeReciverJs Native { get { return Harness.Get<AndroidNativeReciverJs>("InAppControl"); } }
-	static int Saved(string key) { return IntEnc.DeSerializeFromStr(key, 0).GetValue(); }
-
-	// Runs the action and returns what the game logged meanwhile.
-	static string Logged(Action action)
-	{
-		TextWriter log = EngineHost.Log;
-		StringWriter seen = new StringWriter();
-		EngineHost.Log = seen;
-		try { action(); }
-		finally { EngineHost.Log = log; }
-		return seen.ToString();
-	}
 
 	// A 3D main-menu button, which the game keeps off screen (MM.HideBeforeUi): pressed as its own raycast would.
 	static void Press(int button)
@@ -52,19 +38,10 @@ public class ServiceTests
 		Assert.Equal(3, cr.ActiveChar);
 	}
 
-	static void StartRun()
-	{
-		Harness.Run(1.5f); // the play button is locked for a while after the menu opens
-		PlayerPrefs.SetInt("GemBoosterPOP_after", 1); // the one-time gem-boost offer would replace the start
-		Harness.Tap("PlayButton");
-		Harness.Run(0.5f);
-		Assert.True(GameInfo.SessionInProgress);
-	}
-
 	// Starts a run and plays it to its end, declining the revive offer.
 	static void RunToEnd()
 	{
-		StartRun();
+		Harness.StartRun();
 		for (int i = 0; i < 120 && GameInfo.SessionInProgress; i++)
 		{
 			if (RevivePanelManager.instance.revivePanel.activeInHierarchy) RevivePanelManager.instance.ButtonOnClick("NoButton");
@@ -91,7 +68,6 @@ public class ServiceTests
 	[Fact]
 	public void StoreCatalogueHoldsTheCommoditysEntriesInFileOrderAndTheTwoCodeBuiltCharacters()
 	{
-		NewProcess();
 		Harness.Boot();
 		Harness.Run(0.5f);
 		Core_InAppControlSc store = Store;
@@ -116,7 +92,7 @@ public class ServiceTests
 	[Fact]
 	public void PaidSoulsStarterPackAndCharacterPurchasesAreCreditedAndEndAsSuccessWithoutTheTimeout()
 	{
-		BootSaved(2, 100, 1);
+		Harness.BootSaved(2, 100, 1);
 		Harness.Run(2);
 		Core_InAppControlSc store = Store;
 		PaymentTool.SetPaidForTests(true);
@@ -149,7 +125,7 @@ public class ServiceTests
 	[Fact]
 	public void RefusedCharacterPurchaseUnlocksNothingAndEndsFailedAtTheTimeout()
 	{
-		BootSaved(2, 100, 1);
+		Harness.BootSaved(2, 100, 1);
 		Harness.Run(2);
 		ShowPanda();
 		string log = Logged(() => { Harness.Tap("PlayButton"); Harness.Run(1); });
@@ -165,7 +141,7 @@ public class ServiceTests
 	[Fact]
 	public void RewardedVideosPayFreeSoulsAndThePauseGems()
 	{
-		BootSaved(2, 100, 1);
+		Harness.BootSaved(2, 100, 1);
 		Harness.Run(2);
 		FreeRewardPanelManager.instance.showFreeRewardPanel(true);
 		FreeRewardPanelManager.instance.ButtonOnClick("FreeSoulButton");
@@ -173,7 +149,7 @@ public class ServiceTests
 		Assert.Equal(600, Saved("Player_Souls"));
 		Assert.False(FreeRewardPanelManager.instance.freeRewardPanel.activeSelf);
 
-		StartRun();
+		Harness.StartRun();
 		Harness.Run(3);
 		Harness.Tap("PauseButton");
 		PausePanelManager.instance.ButtonOnClick("FreeButton");
@@ -184,7 +160,6 @@ public class ServiceTests
 	[Fact]
 	public void LocalizedTextsComeFromTheFileAndAMissingKeyShowsTheKey()
 	{
-		NewProcess();
 		Harness.Boot();
 		Harness.Run(0.2f);
 		LocalizationController loc = Singleton<LocalizationController>.Instance;
@@ -206,7 +181,7 @@ public class ServiceTests
 	[Fact]
 	public void GameServicesConnectOpenTheirScreensAndDisconnect()
 	{
-		BootSaved(2, 100, 1);
+		Harness.BootSaved(2, 100, 1);
 		Harness.Run(3);
 		// not signed in: the connect popup, whose second button signs in through the Android side
 		Press(6);
@@ -232,7 +207,7 @@ public class ServiceTests
 	[Fact]
 	public void ARunShowsTheBannerAndAfterItsEndItsScoreReachesTheLeaderboardsAndTheInterstitialShows()
 	{
-		BootSaved(2, 100, 1);
+		Harness.BootSaved(2, 100, 1);
 		Harness.Run(1);
 		AndroidPlayServicesReceiver boards = Harness.Get<AndroidPlayServicesReceiver>("InAppControl");
 		Native.inBroadcast_GameServiceSigned(true);
@@ -248,7 +223,7 @@ public class ServiceTests
 	[Fact]
 	public void GiftOfGemsIsChosenInThePopupSentAndPaid()
 	{
-		BootSaved(2, 300, 3);
+		Harness.BootSaved(2, 300, 3);
 		Harness.Run(3);
 		Native.inBroadcast_GameServiceSigned(true);
 		Press(9);
@@ -269,7 +244,7 @@ public class ServiceTests
 	[Fact]
 	public void ReceivedGiftsAreCreditedAndThePopupShowsTheAmount()
 	{
-		BootSaved(2, 100, 1);
+		Harness.BootSaved(2, 100, 1);
 		Harness.Run(1);
 		GameObject.Find("InAppControl").BroadcastMessage("inBroadcast_ReciveGift_Gems", 4);
 		Harness.Run(0.5f);
@@ -288,7 +263,7 @@ public class ServiceTests
 	[Fact]
 	public void PromotionRateAndQuitPopupsOpenTheirUrlsPayOrQuitAndTheCountryIsAvailable()
 	{
-		BootSaved(2, 100, 1);
+		Harness.BootSaved(2, 100, 1);
 		Harness.Run(1);
 		Assert.True(Harness.Get<Menu_MainSc>("MenuControl").countryTest.isCountryAwailable);
 		Menu_BtnPopSc[] rate, promo, quit, multi;
@@ -308,28 +283,19 @@ public class ServiceTests
 		Assert.True(EngineHost.QuitRequested);
 	}
 
-	static string Experiments(string dir)
+	// Runs the test in a new data folder where the A/B kit is served two experiments: RunExperiment (variation A) and
+	// GemExperiment (its winner W).
+	static void WithExperiments(Action<string> test)
 	{
+		string dir = Harness.NewDataDir();
+		Directory.CreateDirectory(dir);
 		string path = Path.Combine(dir, "experiments.json");
 		File.WriteAllText(path, "{\"userId\":\"u1\",\"variations\":[" +
 			"{\"objectId\":\"v1\",\"name\":\"A\",\"experimentName\":\"RunExperiment\",\"data\":{},\"frequency\":1,\"is_winner\":false,\"is_deleted\":false}," +
 			"{\"objectId\":\"w1\",\"name\":\"W\",\"experimentName\":\"GemExperiment\",\"data\":{},\"frequency\":1,\"is_winner\":true,\"is_deleted\":false}]}");
-		return path;
-	}
-
-	// What a new start of the app has and a reboot in this test process keeps: no run in progress, no popup
-	// blocking the buttons, and an empty read cache of the A/B kit's saved variations.
-	static void NewProcess()
-	{
-		GameInfo.SessionInProgress = false;
-		GameInfo.BtnBlock = false;
-		typeof(SFManager).Assembly.GetType("UnityGardeFen.SFLocalCache").GetField("_localVariations", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-	}
-
-	static string BootSaved(int level, int souls, int gems)
-	{
-		NewProcess();
-		return Harness.BootSaved(level, souls, gems);
+		SFBackendConnector.ExperimentsPath = path;
+		try { test(dir); }
+		finally { SFBackendConnector.ExperimentsPath = null; }
 	}
 
 	static string LatestRequestUrl()
@@ -342,12 +308,8 @@ public class ServiceTests
 	[Fact]
 	public void ExperimentsAreServedCachedAndTrackedAtRunStart()
 	{
-		string dir = Harness.NewDataDir();
-		Directory.CreateDirectory(dir);
-		SFBackendConnector.ExperimentsPath = Experiments(dir);
-		try
+		WithExperiments(dir =>
 		{
-			NewProcess();
 			Harness.Boot(dir);
 			Harness.Run(1);
 			Assert.NotNull(GameObject.Find("GardeFen"));
@@ -355,29 +317,23 @@ public class ServiceTests
 			// the winner is saved as the kit reads it back
 			Assert.Contains("\"is_winner\":true", cached.Replace(" ", ""));
 			Assert.Equal(1, PlayerPrefs.GetInt("__sf_cvt_no_of_sessions"));
-			StartRun();
+			Harness.StartRun();
 			Harness.Run(3); // the run reports one second after its start animation
 			string hit = LatestRequestUrl();
 			Assert.Contains("ec=RunExperiment&ea=A&el=RunStarted", hit);
-		}
-		finally { SFBackendConnector.ExperimentsPath = null; }
+		});
 	}
 
 	[Fact]
 	public void SavedFailedValidationMockKeepsTheExperimentOffAndPausesAddUpTheTimeInApp()
 	{
-		string dir = Harness.NewDataDir();
-		Directory.CreateDirectory(dir);
-		SFBackendConnector.ExperimentsPath = Experiments(dir);
-		try
+		WithExperiments(dir =>
 		{
-			NewProcess();
 			Harness.Boot(dir);
 			Harness.Run(0.5f);
 			PlayerPrefs.SetString("__sf_loval_variations", "{\"__sf_experiment_data_RunExperiment\":{\"objectId\":\"offlineVariationFailedValidation\",\"name\":\"offlineVariationFailedValidation\",\"experimentName\":\"RunExperiment\",\"data\":{}}}");
 			PlayerPrefs.SetInt("__sf_sampleCohort", 1);
 			PlayerPrefs.Save();
-			NewProcess();
 			Harness.Boot(dir);
 			Harness.Run(0.5f);
 			Assert.Null(SFManager.Instance.initExperiment("RunExperiment"));
@@ -389,19 +345,16 @@ public class ServiceTests
 			kit.SendMessage("OnApplicationPause", false);
 			kit.SendMessage("OnApplicationPause", true);
 			Assert.True(TimeSpan.Parse(PlayerPrefs.GetString("__sf_time_in_app")) >= first);
-		}
-		finally { SFBackendConnector.ExperimentsPath = null; }
+		});
 	}
 
 	[Fact]
 	public void LikeRewardPaysAGemOnceAndTheScreenshotLiesInTheDataFolder()
 	{
-		NewProcess();
 		string dir = Harness.Boot();
 		Harness.Run(0.5f);
 		SPlayerPrefs.SetInt("TryFB", 1);
 		PlayerPrefs.Save();
-		NewProcess();
 		Harness.Boot(dir);
 		Harness.Run(3);
 		Assert.Equal(1, Saved("Player_Gems"));
@@ -413,7 +366,6 @@ public class ServiceTests
 	[Fact]
 	public void MusicPlaysAsTheSettingsSayAndSoundsAreOnByDefault()
 	{
-		NewProcess();
 		string dir = Harness.Boot();
 		Harness.Run(2);
 		Assert.Equal(1, PlayerPrefs.GetInt("SounActive"));
@@ -421,7 +373,6 @@ public class ServiceTests
 		Assert.True(Harness.Get<AudioSource>("Audio_Music").isPlaying);
 		PlayerPrefs.SetInt("MusicActive", 0);
 		PlayerPrefs.Save();
-		NewProcess();
 		Harness.Boot(dir);
 		Harness.Run(2);
 		Assert.False(Sound.MusicActive);

@@ -1,14 +1,10 @@
 // Issue 3: the store and rewarded videos through the game's own code, as the scene joins them to the SDK stand-ins.
-using System.IO;
 using UnityEngine;
 using Xunit;
+using static Harness;
 
 public class StoreTests
 {
-	static Core_InAppControlSc Store { get { return Harness.Get<Core_InAppControlSc>("InAppControl"); } }
-
-	static int Gems { get { return IntEnc.DeSerializeFromStr("Player_Gems", 0).GetValue(); } }
-
 	static int GemPack(Core_InAppControlSc store)
 	{
 		return store.LoadedInAppList.FindIndex(e => e.Type == InAppType.Gems && e.Value > 0);
@@ -17,21 +13,8 @@ public class StoreTests
 	// Boots (offline if asked: set before the first frame), runs the given seconds and returns the game's log.
 	static string BootAndRun(float seconds, bool offline)
 	{
-		TextWriter log = EngineHost.Log;
-		StringWriter seen = new StringWriter();
-		EngineHost.Log = seen;
-		try
-		{
-			Harness.Boot();
-			InternetReachabilityVerifier.SimulateOffline = offline;
-			Harness.Run(seconds);
-		}
-		finally
-		{
-			EngineHost.Log = log;
-			InternetReachabilityVerifier.SimulateOffline = false;
-		}
-		return seen.ToString();
+		try { return Logged(() => { Harness.Boot(); InternetReachabilityVerifier.SimulateOffline = offline; Harness.Run(seconds); }); }
+		finally { InternetReachabilityVerifier.SimulateOffline = false; }
 	}
 
 	[Fact]
@@ -61,7 +44,7 @@ public class StoreTests
 		PopUpControlSc popups = Harness.Get<PopUpControlSc>("PopupControl");
 		int pack = GemPack(store);
 		Assert.True(pack >= 0);
-		int before = Gems;
+		int before = Saved("Player_Gems");
 
 		store.BuyInApp(pack);
 		EngineHost.Frame();
@@ -70,7 +53,7 @@ public class StoreTests
 		// well before the 6 s timeout: the refusal itself closed the loading popup
 		Assert.False(popups.PopUpActive);
 		Assert.Null(GameObject.Find("PopUpMesh_Loading(Clone)"));
-		Assert.Equal(before, Gems);
+		Assert.Equal(before, Saved("Player_Gems"));
 		Harness.Run(6);
 
 		PaymentTool.SetPaidForTests(true);
@@ -78,7 +61,7 @@ public class StoreTests
 		{
 			store.BuyInApp(pack);
 			Harness.Run(1);
-			Assert.Equal(before + store.LoadedInAppList[pack].Value, Gems);
+			Assert.Equal(before + store.LoadedInAppList[pack].Value, Saved("Player_Gems"));
 			Assert.False(popups.PopUpActive);
 		}
 		finally { PaymentTool.SetPaidForTests(false); }
@@ -91,12 +74,12 @@ public class StoreTests
 		Harness.Run(1);
 		FreeRewardPanelManager panel = FreeRewardPanelManager.instance;
 		panel.showFreeRewardPanel(true);
-		int before = Gems;
+		int before = Saved("Player_Gems");
 
 		panel.ButtonOnClick("FreeGemButton");
 		Harness.Run(0.2f);
 
-		Assert.Equal(before + 2, Gems);
+		Assert.Equal(before + 2, Saved("Player_Gems"));
 		Assert.False(panel.freeRewardPanel.activeSelf);
 	}
 }
