@@ -196,6 +196,7 @@ public static partial class Scene
 		TM(mm.MenuRootEl[3].gameObject, "LevelText", "LV 1");
 		mm.SoulDisplayElements = new[] { TM(mm.MenuRootEl[1].gameObject, "SoulsDisplay", "0"), TM(mm.MenuRootEl[1].gameObject, "GemsDisplay", "0") };
 		mm.MainMenuBtns = Arr(14, i => MBtn(mm.MenuRootEl[i % 7].gameObject, "MainMenuBtn_" + i, 0.1f * i));
+		Add<FreeSoulsBtn>(mm.MainMenuBtns[13].gameObject); // the free-souls video button slides in while a video can be shown
 		mm.WatchVideo = MBtn(m3d, "WatchVideo", 0, 0.6f, 0);
 		mm.watch = Off(Child(m3d, "Watch"));
 		mm.video_btn_Gems = PBtn(mm.watch, "Video_Gems"); mm.video_btn_Souls = PBtn(mm.watch, "Video_Souls"); mm._back = PBtn(mm.watch, "Watch_Back");

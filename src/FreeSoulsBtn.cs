@@ -22,6 +22,6 @@ public class FreeSoulsBtn : MonoBehaviour
         Vector3 transformLocal = base.gameObject.transform.localPosition;
         float nextPositionX = Mathf.Lerp(transformLocal.x, valueX, Time.deltaTime * 2f);
 
-        base.gameObject.transform.localPosition = new Vector3(valueX, base.gameObject.transform.localPosition.y, base.gameObject.transform.localPosition.z);
+        base.gameObject.transform.localPosition = new Vector3(nextPositionX, base.gameObject.transform.localPosition.y, base.gameObject.transform.localPosition.z);
     }
 }

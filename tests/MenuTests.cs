@@ -431,4 +431,16 @@ public class MenuTests
 		Assert.Equal(1, PlayerPrefs.GetInt("MusicActive"));
 		Assert.Equal(0, EngineHost.ExceptionCount);
 	}
+
+	[Fact]
+	public void TheFreeSoulsButtonSlidesInOnceAVideoCanBeShown()
+	{
+		Harness.BootSaved(2, 0, 0);
+		Transform button = GameObject.Find("MainMenuBtn_13").transform;
+		Harness.Run(1);
+		float first = button.localPosition.x;
+		Harness.Run(1);
+		Assert.InRange(button.localPosition.x, 0.0978f + 0.01f, first - 0.01f);
+		Assert.Equal(0, EngineHost.ExceptionCount);
+	}
 }
