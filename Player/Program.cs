@@ -8,8 +8,9 @@ public static class Program
 	public static int Main(string[] args)
 	{
 		string dir = "playerdata";
-		for (int i = 0; i + 1 < args.Length; i++) if (args[i] == "--data") dir = args[i + 1];
-		Scene.Boot(dir, Environment.TickCount);
+		int seed = Environment.TickCount; // --seed N replays a session: same seed, save and commands, same game
+		for (int i = 0; i + 1 < args.Length; i++) if (args[i] == "--data") dir = args[i + 1]; else if (args[i] == "--seed") seed = int.Parse(args[i + 1], CultureInfo.InvariantCulture);
+		Scene.Boot(dir, seed);
 		Frames(1); // the scripts' Start (the saved game is read there)
 		string line;
 		while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null)
