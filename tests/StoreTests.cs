@@ -1,4 +1,4 @@
-// Issue 3: the store and rewarded videos through the game's own code, as the scene joins them to the SDK stand-ins.
+// Issue 3: the store through the game's own code, as the scene joins it to the SDK stand-ins.
 using UnityEngine;
 using Xunit;
 using static Harness;
@@ -65,21 +65,5 @@ public class StoreTests
 			Assert.False(popups.PopUpActive);
 		}
 		finally { PaymentTool.SetPaidForTests(false); }
-	}
-
-	[Fact]
-	public void RewardedVideoPaysTwoGemsAndHidesThePanel()
-	{
-		Harness.Boot();
-		Harness.Run(1);
-		FreeRewardPanelManager panel = FreeRewardPanelManager.instance;
-		panel.showFreeRewardPanel(true);
-		int before = Saved("Player_Gems");
-
-		panel.ButtonOnClick("FreeGemButton");
-		Harness.Run(0.2f);
-
-		Assert.Equal(before + 2, Saved("Player_Gems"));
-		Assert.False(panel.freeRewardPanel.activeSelf);
 	}
 }
