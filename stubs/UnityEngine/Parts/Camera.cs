@@ -60,12 +60,6 @@ namespace UnityEngine
 			return ViewportToWorldPoint(new Vector3(s.x / Math.Max(1, Screen.width), s.y / Math.Max(1, Screen.height), s.z));
 		}
 
-		public Vector3 WorldToScreenPoint(Vector3 p)
-		{
-			Vector3 v = WorldToViewportPoint(p);
-			return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
-		}
-
 		// A ray from the near plane through the screen point (pixels, (0,0) bottom-left).
 		public Ray ScreenPointToRay(Vector3 s)
 		{
