@@ -18,12 +18,12 @@ namespace UnityEngine
 		public string tag { get { return go.tag; } set { go.tag = value; } }
 		public bool active { get { return go.active; } set { go.active = value; } }
 
-		public Renderer renderer { get { return GetComponent(typeof(Renderer)) as Renderer; } }
-		public Rigidbody rigidbody { get { return GetComponent(typeof(Rigidbody)) as Rigidbody; } }
-		public Collider collider { get { return GetComponent(typeof(Collider)) as Collider; } }
-		public Camera camera { get { return GetComponent(typeof(Camera)) as Camera; } }
-		public Animation animation { get { return GetComponent(typeof(Animation)) as Animation; } }
-		public AudioSource audio { get { return GetComponent(typeof(AudioSource)) as AudioSource; } }
+		public Renderer renderer { get { return go.renderer; } }
+		public Rigidbody rigidbody { get { return go.rigidbody; } }
+		public Collider collider { get { return go.collider; } }
+		public Camera camera { get { return go.camera; } }
+		public Animation animation { get { return go.animation; } }
+		public AudioSource audio { get { return go.audio; } }
 
 		public Component GetComponent(Type type) { return go.GetComponent(type); }
 		public T GetComponent<T>() where T : Component { return go.GetComponent(typeof(T)) as T; }
