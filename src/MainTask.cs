@@ -27,7 +27,6 @@ public class MainTask
 	}
 
 	public Type type;
-	public string tname;
 	public string message;
 	public string shortMessage;
 	public int index;
@@ -51,7 +50,6 @@ public class MainTask
 	public MainTask(MainTask other)
 	{
 		type = other.type;
-		tname = other.tname;
 		message = other.message;
 		shortMessage = other.shortMessage;
 		index = other.index;
@@ -76,7 +74,6 @@ public class MainTask
 
 	public MainTask(List<MainTask> tasks, string tname, string message, float limmitFactor, AnimationCurve growCurve, float chance, ChallengeCheckers.CompareType compareType, Type type, SubTask.Type[] subTaskTypes = null)
 	{
-		this.tname = tname;
 		this.message = message;
 		this.limmitFactor = limmitFactor;
 		this.growCurve = growCurve;
