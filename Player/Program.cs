@@ -40,7 +40,7 @@ public static class Program
 
 	static float Seconds(string s) { return s.Length == 0 ? 0 : float.Parse(s, CultureInfo.InvariantCulture); }
 
-	// Runs n frames of 1/60 s, stopping early once the game asked to quit.
+	// Runs S seconds as frames of 1/60 s (at least one), stopping early once the game asked to quit.
 	static void Frames(float seconds) { Frames(Math.Max(1, (int)Math.Round(seconds / EngineHost.FixedStep))); }
 	static void Frames(int n) { for (int i = 0; i < n && !EngineHost.QuitRequested; i++) EngineHost.Frame(); }
 

@@ -37,7 +37,6 @@ public static partial class Scene
 	static Material[] Mats(int n) { return Arr(n, i => Mat()); }
 
 	// uGUI
-	static GameObject UGo(Transform parent, string name, bool active = true) { GameObject g = Go(name, parent); g.SetActive(active); return g; }
 	static UText UT(Transform parent, string name, string text = "") { UText t = UiText(parent, name, text); t.font = menuFont; return t; }
 	static UText UL(Transform parent, string name, string key) { UText t = UT(parent, name, key); Add<LocalTextWrap>(t.gameObject); return t; }
 	static UImage Img(Transform parent, string name) { return Add<UImage>(Go(name, parent)); }
@@ -90,11 +89,6 @@ public static partial class Scene
 		});
 	}
 
-	static Transform MenuFxAsset(string name)
-	{
-		return Asset(() => { GameObject p = Go(name); Add<MenuSoulParticleFx>(p).Speed = 1; Ps(Child(p, "Particle System")); return p; }).transform;
-	}
-
 	// Two music/sound toggles (3D, Menu_MusicBtnSc) under a "SounBtns" child.
 	static void SoundBtns3D(GameObject parent, Camera cam)
 	{
@@ -126,8 +120,8 @@ public static partial class Scene
 		Camera guiCam = GameObject.Find("GuiCamera").GetComponent<Camera>();
 		GameObject m3d = Go("Menu3D", menuCam.transform, 0, 0, 1);
 
-		GameObject popups = BuildPopups(menuCam);
-		Menu_MainSc mm = BuildMenuControl(m3d, menuCam);
+		GameObject popups = BuildPopups();
+		Menu_MainSc mm = BuildMenuControl(m3d);
 		BuildStartAndBoosts(m3d, mm);
 		GameObject gameGui = BuildGameGui(guiCam, mm);
 		BuildRunInApp("MainM_RunInApp", menuCam);
@@ -138,7 +132,7 @@ public static partial class Scene
 	}
 
 	// ---------------------------------------------------------------- PopupControl (M15)
-	static GameObject BuildPopups(Camera menuCam)
+	static GameObject BuildPopups()
 	{
 		GameObject pc = Go("PopupControl");
 		PopUpControlSc pcs = Add<PopUpControlSc>(pc);
@@ -181,7 +175,7 @@ public static partial class Scene
 	}
 
 	// ---------------------------------------------------------------- MenuControl (M1-M4, M9, M11, M14)
-	static Menu_MainSc BuildMenuControl(GameObject m3d, Camera menuCam)
+	static Menu_MainSc BuildMenuControl(GameObject m3d)
 	{
 		GameObject mc = Go("MenuControl");
 		Menu_MainSc mm = Add<Menu_MainSc>(mc);
@@ -202,7 +196,7 @@ public static partial class Scene
 		mm.video_btn_Gems = PBtn(mm.watch, "Video_Gems"); mm.video_btn_Souls = PBtn(mm.watch, "Video_Souls"); mm._back = PBtn(mm.watch, "Watch_Back");
 		mm.buygiftbag = Off(Child(m3d, "BuyGiftBag"));
 		mm.buygiftbagbtn = MBtn(mm.MenuRootEl[6].gameObject, "BuyGiftBagBtn"); mm._back_inbuygift = PBtn(mm.buygiftbag, "BuyGift_Back");
-		mm.menuParticles = MenuFxAsset("MenuSoulParticle"); mm.menuGemsParticles = MenuFxAsset("MenuGemsParticle");
+		mm.menuParticles = MenuParticle("MenuSoulParticle"); mm.menuGemsParticles = MenuParticle("MenuGemsParticle");
 		mm.timeToDelayPlayBtnLock = 1;
 
 		GameObject timer = Child(mm.MenuRootEl[6].gameObject, "StartUpTimer");
@@ -236,13 +230,13 @@ public static partial class Scene
 		sm.MenuHeader = TM(slide, "MenuHeader", "", 0, 0.5f, 0);
 		sm.ClampZone = new Vector2(-1, 1);
 		sm.BtnMats = new Texture[] { Load<Texture2D>("Menu/Btn_Use"), Load<Texture2D>("Menu/Btn_Remove"), Load<Texture2D>("Menu/Btn_Active") };
-		sm.LevelIndi = BuildLevelIndi(m3d, menuCam);
+		sm.LevelIndi = BuildLevelIndi(m3d);
 		sm.LevelUpIndi = BuildLevelUpIndi(m3d);
 		return mm;
 	}
 
 	// the 3D character/progress panel (Menu_LevelIndiSc); active at load so its lines start before MM opens it
-	static GameObject BuildLevelIndi(GameObject m3d, Camera menuCam)
+	static GameObject BuildLevelIndi(GameObject m3d)
 	{
 		GameObject li = Child(m3d, "LevelIndi", 0, 0.2f, 0.2f);
 		Menu_LevelIndiSc s = Add<Menu_LevelIndiSc>(li);
@@ -438,8 +432,7 @@ public static partial class Scene
 		s.TextDisp = TM(root, "IntroText", "", 0, -0.3f).transform;
 		s.TextAnimPosX = Curve(0, 0, 10, 0); s.TextAnimBlend = Curve(0, 0, 1, 1);
 		s.scaleAnchors = new[] { Child(root, "AnchorTop", 0, 0.5f).transform, Child(root, "AnchorLeft", -0.5f, 0).transform };
-		Menu_IntroControlSc sc = s;
-		GameObject skip = UB(root.transform, "SkipIntroButton", n => sc.SkipIntro());
+		GameObject skip = UB(root.transform, "SkipIntroButton", n => s.SkipIntro());
 		s.skipBtn = Add<Animator>(skip);
 	}
 

@@ -23,7 +23,5 @@ public static class AdTool
 	{
 		yield return new WaitForSeconds(delay);
 		Debug.Log("AdTool: interstitial " + type + " shown");
-		if (onSuccess != null)
-			onSuccess();
 	}
 }

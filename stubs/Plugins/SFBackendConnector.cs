@@ -48,7 +48,7 @@ namespace UnityGardeFen
 			});
 		}
 
-		// Merges data's variations into the stored manifest (by objectId; a newer entry replaces an older one,
+		// Merges data's variations into the stored manifest (by objectId; an entry of data replaces the stored one,
 		// a deleted one drops it), saves the manifest when data has anything, and returns the live variations.
 		public List<SFVariation> MergeAndSaveLatestVariations(Hashtable data)
 		{

@@ -15,7 +15,6 @@ namespace UnityEngine
 
 		public Transform transform { get { return go is null ? null : go.tr; } }
 		public GameObject gameObject { get { return go; } }
-		public string tag { get { return go.tag; } set { go.tag = value; } }
 		public bool active { get { return go.active; } set { go.active = value; } }
 
 		public Renderer renderer { get { return go.renderer; } }

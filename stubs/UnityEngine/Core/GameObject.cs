@@ -48,11 +48,11 @@ namespace UnityEngine
 		public void SetActive(bool value) { EngineHost.SetActive(this, value); }
 
 		public Renderer renderer { get { return GetComponent(typeof(Renderer)) as Renderer; } }
-		public Rigidbody rigidbody { get { return GetComponent(typeof(Rigidbody)) as Rigidbody; } }
-		public Collider collider { get { return GetComponent(typeof(Collider)) as Collider; } }
+		internal Rigidbody rigidbody { get { return GetComponent(typeof(Rigidbody)) as Rigidbody; } }
+		internal Collider collider { get { return GetComponent(typeof(Collider)) as Collider; } }
 		public Camera camera { get { return GetComponent(typeof(Camera)) as Camera; } }
-		public Animation animation { get { return GetComponent(typeof(Animation)) as Animation; } }
-		public AudioSource audio { get { return GetComponent(typeof(AudioSource)) as AudioSource; } }
+		internal Animation animation { get { return GetComponent(typeof(Animation)) as Animation; } }
+		internal AudioSource audio { get { return GetComponent(typeof(AudioSource)) as AudioSource; } }
 
 		public Component GetComponent(Type type)
 		{

@@ -190,12 +190,10 @@ namespace UnityEngine
 			return values.TryGetValue(key, out v) && v[0] == "i" ? int.Parse(v[1], CultureInfo.InvariantCulture) : defaultValue;
 		}
 
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
-
-		public static float GetFloat(string key, float defaultValue)
+		public static float GetFloat(string key)
 		{
 			string[] v;
-			return values.TryGetValue(key, out v) && v[0] == "f" ? float.Parse(v[1], CultureInfo.InvariantCulture) : defaultValue;
+			return values.TryGetValue(key, out v) && v[0] == "f" ? float.Parse(v[1], CultureInfo.InvariantCulture) : 0f;
 		}
 
 		public static string GetString(string key) { return GetString(key, ""); }

@@ -23,8 +23,6 @@ namespace UnityEngine.Events
 		}
 
 		public void AddListener(UnityAction call) { Calls.Add(call); }
-		public void RemoveListener(UnityAction call) { Calls.Remove(call); }
-
 		public void Invoke()
 		{
 			foreach (UnityAction a in Calls.ToArray()) a();
