@@ -111,6 +111,7 @@ public class Core_InAppControlSc : MonoBehaviour
                 delegate ()
                 {
                     StartCoroutine_Auto(popUpControll.CloseLoad());
+                    TransactionFaild();
                 });
             }
             else
@@ -150,6 +151,7 @@ public class Core_InAppControlSc : MonoBehaviour
                  delegate ()
                  {
                      StartCoroutine_Auto(popUpControll.CloseLoad());
+                     TransactionFaild();
                  });
             }
         }
@@ -158,8 +160,9 @@ public class Core_InAppControlSc : MonoBehaviour
         // place, so it has to be set before the wait loop begins.
         transactionResult = -100;
         float __timeout = 0;
-        // Waits until a callback sets transactionResult away from -100 (1 on success). After 6
-        // seconds TransactionFaild sets it to 2, which ends the loop; a later call only logs.
+        // Waits until a callback sets transactionResult away from -100 (1 on success, 2 on
+        // failure). After 6 seconds TransactionFaild sets it to 2, which ends the loop; a later
+        // call only logs.
         while (transactionResult == -100)
         {
             __timeout += Time.deltaTime;

@@ -123,17 +123,15 @@ public class ServiceTests
 	}
 
 	[Fact]
-	public void RefusedCharacterPurchaseUnlocksNothingAndEndsFailedAtTheTimeout()
+	public void RefusedCharacterPurchaseUnlocksNothingAndEndsFailedWithoutTheTimeout()
 	{
 		Harness.BootSaved(2, 100, 1);
 		Harness.Run(2);
 		ShowPanda();
 		string log = Logged(() => { Harness.Tap("PlayButton"); Harness.Run(1); });
 		Assert.Contains("refused (unpaid)", log);
-		Assert.Null(GameObject.Find("PopUpMesh_Loading(Clone)"));
-		Assert.Equal(0, PlayerPrefs.GetInt("Char_Panda", 0));
-		log = Logged(() => Harness.Run(6));
 		Assert.Contains("Transaction Failed", log);
+		Assert.Null(GameObject.Find("PopUpMesh_Loading(Clone)"));
 		Assert.False(Store.InAppLock);
 		Assert.Equal(0, PlayerPrefs.GetInt("Char_Panda", 0));
 	}
