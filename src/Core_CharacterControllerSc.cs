@@ -332,6 +332,8 @@ using UnityEngine;
 		CurrentZPos = 0;
 		ZOverride = 0;
 		SlipStatus = false;
+		DropSpeed = false;
+		BackDropSpeed = false;
 		ResetStatus();
 	}
 

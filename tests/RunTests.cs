@@ -348,6 +348,22 @@ public class RunTests
 	}
 
 	[Fact]
+	public void ARunEndedDuringTheCrashSlowDownLeavesTheNextRunOnItsFirstTile()
+	{
+		StartSavedRun();
+		Approach(7, 1, 0.5f);
+		Assert.True(RunUntil(() => CC.Dead && GameObject.Find("NoButton") != null, 0.3f));
+		Harness.Tap("NoButton");
+		Harness.Run(3);
+		Harness.Tap("Nextbutton");
+		Harness.Run(3);
+		Harness.StartRun();
+		Core_Tile_ControlSc first = GameInfo.RunPath_Main[0];
+		Assert.True(first.TileActive);
+		Assert.InRange(LocalX(first), -0.5f, 1f);
+	}
+
+	[Fact]
 	public void TheReviveOfferTimesOutIntoTheScoreScreen()
 	{
 		StartSavedRun();
