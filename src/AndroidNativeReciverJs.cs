@@ -207,6 +207,7 @@ public class AndroidNativeReciverJs : MonoBehaviour
 
 	public void ReportAchivement(string achId)
 	{
+		gameObject.BroadcastMessage("inBroadcast_ReportAchivement", achId);
 	}
 
 	public void Start()

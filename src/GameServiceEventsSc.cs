@@ -46,6 +46,7 @@ public class GameServiceEventsSc : MonoBehaviour
 
 	public void ReportEvent(GSEventType type, int val)
 	{
+		gameObject.BroadcastMessage("inBroadcast_ReportEvent", new KeyValuePair<GSEventType, int>(type, val));
 	}
 
 	public void Start()

@@ -203,7 +203,7 @@ public class ServiceTests
 	}
 
 	[Fact]
-	public void ARunShowsTheBannerAndAfterItsEndItsScoreReachesTheLeaderboardsAndTheInterstitialShows()
+	public void ARunShowsTheBannerItsStartAndEndReachTheGameServicesAndTheInterstitialShows()
 	{
 		Harness.BootSaved(2, 100, 1);
 		Harness.Run(1);
@@ -216,6 +216,8 @@ public class ServiceTests
 		Assert.Equal(new[] { stats.lastSession_Score }, boards.Scores.ToArray());
 		Assert.Equal(new[] { (int)stats.lastSession_Distance }, boards.Distances.ToArray());
 		Assert.True(stats.lastSession_Score > 0);
+		Assert.Equal(new[] { "ACHIEVEMENT_ID_LEVEL_2" }, boards.Achievements.ToArray());
+		Assert.Equal(1, boards.EventTotals[GSEventType.RunStarted]);
 	}
 
 	[Fact]

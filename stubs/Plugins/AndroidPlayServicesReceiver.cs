@@ -1,6 +1,7 @@
 // Stand-in for the Android-side billing and Play-services glue that receives the messages broadcast on
-// "InAppControl": it signs in and out, keeps the committed scores and distances, confirms sent gifts,
-// accepts quests and logs the rest, answering through the game's own entry points on this object.
+// "InAppControl": it signs in and out, keeps the committed scores and distances, the unlocked achievements
+// and the event totals, confirms sent gifts, accepts quests and logs the rest, answering through the game's
+// own entry points on this object.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -8,6 +9,8 @@ public class AndroidPlayServicesReceiver : MonoBehaviour
 {
 	public List<int> Scores = new List<int>();
 	public List<int> Distances = new List<int>();
+	public List<string> Achievements = new List<string>();
+	public Dictionary<GSEventType, int> EventTotals = new Dictionary<GSEventType, int>();
 
 	AndroidNativeReciverJs Native
 	{
@@ -36,6 +39,18 @@ public class AndroidPlayServicesReceiver : MonoBehaviour
 		Distances.Add(distance);
 	}
 
+	public void inBroadcast_ReportAchivement(string achId)
+	{
+		if (!Achievements.Contains(achId)) Achievements.Add(achId);
+	}
+
+	public void inBroadcast_ReportEvent(KeyValuePair<GSEventType, int> e)
+	{
+		int total;
+		EventTotals.TryGetValue(e.Key, out total);
+		EventTotals[e.Key] = total + e.Value;
+	}
+
 	public void inBroadcast_GetLeaderboards()
 	{
 		Debug.Log("Play services: leaderboards: scores [" + string.Join(", ", Scores) + "], distances [" + string.Join(", ", Distances) + "]");
@@ -43,7 +58,7 @@ public class AndroidPlayServicesReceiver : MonoBehaviour
 
 	public void inBroadcast_GetAchievements()
 	{
-		Debug.Log("Play services: achievements");
+		Debug.Log("Play services: achievements: unlocked [" + string.Join(", ", Achievements) + "]");
 	}
 
 	public void inBroadcast_GetGiftBox()
@@ -53,7 +68,7 @@ public class AndroidPlayServicesReceiver : MonoBehaviour
 
 	public void inBroadcast_GetQuestUI()
 	{
-		Debug.Log("Play services: quest accepted");
+		Debug.Log("Play services: quests: event totals " + string.Join(", ", EventTotals) + "; quest accepted");
 		((GameServiceEventsSc)GetComponent(typeof(GameServiceEventsSc))).QuestAccepted();
 	}
 
