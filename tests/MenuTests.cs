@@ -389,15 +389,14 @@ public class MenuTests
 	public void EscapeOnTheMenuAsksToExitCloseKeepsTheGameAndSureQuits()
 	{
 		Menu(2, 0, 0);
-		// Escape opens the dialog (its OnEnable queues the interstitial), but the dialog's own Escape
-		// check runs later in the same frame and closes it again (unity-api.md 8.1)
+		// Escape opens the dialog (its OnEnable queues the interstitial); it stays open after a close and a second Escape
 		string log = Logged(() => { Key(KeyCode.Escape); Harness.Run(AdMangager.Instance.exitdelaytime + 1); });
 		Assert.Contains("TableScreenAd04", log);
-		ExitPanelManager.instance.showExitPanel(true);
 		Harness.Tap("CloseButton");
 		Assert.False(Shown("ExitPanel"));
 		Assert.False(EngineHost.QuitRequested);
-		ExitPanelManager.instance.showExitPanel(true);
+		Key(KeyCode.Escape);
+		Assert.True(Shown("ExitPanel"));
 		GameObject.Find("ExitPanel").transform.FindChild("SureButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 		Assert.True(EngineHost.QuitRequested);
 	}

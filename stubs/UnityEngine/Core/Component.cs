@@ -12,6 +12,7 @@ namespace UnityEngine
 		internal long order;
 		internal ScriptInfo info;
 		internal bool awoken, enabledCalled, started, startQueued;
+		internal int enabledFrame; // the frame it was last enabled in: its updates start with the next one
 
 		public Transform transform { get { return go is null ? null : go.tr; } }
 		public GameObject gameObject { get { return go; } }

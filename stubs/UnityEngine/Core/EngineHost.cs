@@ -157,7 +157,7 @@ namespace UnityEngine
 
 		static bool CanRun(Component c)
 		{
-			return !c.destroyed && c.started && ((Behaviour)c).enabled && c.go.activeInHierarchy;
+			return !c.destroyed && c.started && ((Behaviour)c).enabled && c.go.activeInHierarchy && c.enabledFrame < frame;
 		}
 
 		// A component added to a live active object gets Awake and OnEnable at once.
@@ -179,7 +179,7 @@ namespace UnityEngine
 			if (!c.startQueued && !c.started) { c.startQueued = true; pendingStart.Add(c); }
 			if (!c.destroyed && ((Behaviour)c).enabled && !c.enabledCalled && c.go.activeInHierarchy)
 			{
-				c.enabledCalled = true;
+				c.enabledCalled = true; c.enabledFrame = frame;
 				if (c.info.onEnable is not null) Call(c, c.info.onEnable, null);
 			}
 		}
@@ -206,7 +206,7 @@ namespace UnityEngine
 			if (b.info is null || Quiet(b) || !b.awoken || !b.go.activeInHierarchy) return;
 			if (b.enabled && !b.enabledCalled)
 			{
-				b.enabledCalled = true;
+				b.enabledCalled = true; b.enabledFrame = frame;
 				if (!b.started && !b.startQueued) { b.startQueued = true; pendingStart.Add(b); }
 				if (b.info.onEnable is not null) Call(b, b.info.onEnable, null);
 			}
@@ -254,7 +254,7 @@ namespace UnityEngine
 				if (!c.awoken) Wake(c);
 				else if (((Behaviour)c).enabled && !c.enabledCalled)
 				{
-					c.enabledCalled = true;
+					c.enabledCalled = true; c.enabledFrame = frame;
 					if (!c.started && !c.startQueued) { c.startQueued = true; pendingStart.Add(c); }
 					if (c.info.onEnable is not null) Call(c, c.info.onEnable, null);
 				}
