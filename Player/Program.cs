@@ -85,7 +85,9 @@ public static class Program
 	static string Texts(Transform t)
 	{
 		UnityEngine.UI.Text u = t.GetComponent<UnityEngine.UI.Text>();
-		string s = u != null && !string.IsNullOrEmpty(u.text) ? " " + t.name + "=" + u.text.Replace("\n", " ") : "";
+		TextMesh m = t.GetComponent<TextMesh>();
+		string text = u != null ? u.text : m != null ? m.text : null;
+		string s = !string.IsNullOrEmpty(text) ? " " + t.name + "=" + text.Replace("\n", " ") : "";
 		foreach (Transform c in t) if (c.gameObject.activeSelf) s += Texts(c);
 		return s;
 	}
