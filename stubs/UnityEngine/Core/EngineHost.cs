@@ -177,11 +177,15 @@ namespace UnityEngine
 			c.awoken = true;
 			if (c.info.awake is not null) Call(c, c.info.awake, null);
 			if (!c.startQueued && !c.started) { c.startQueued = true; pendingStart.Add(c); }
-			if (!c.destroyed && ((Behaviour)c).enabled && !c.enabledCalled && c.go.activeInHierarchy)
-			{
-				c.enabledCalled = true; c.enabledFrame = frame;
-				if (c.info.onEnable is not null) Call(c, c.info.onEnable, null);
-			}
+			if (!c.destroyed && ((Behaviour)c).enabled && !c.enabledCalled && c.go.activeInHierarchy) Enable(c);
+		}
+
+		// OnEnable; Start is queued if it has not run, and the updates begin with the next frame.
+		static void Enable(Component c)
+		{
+			c.enabledCalled = true; c.enabledFrame = frame;
+			if (!c.started && !c.startQueued) { c.startQueued = true; pendingStart.Add(c); }
+			if (c.info.onEnable is not null) Call(c, c.info.onEnable, null);
 		}
 
 		static void RunStarts()
@@ -204,12 +208,7 @@ namespace UnityEngine
 		internal static void EnabledChanged(Behaviour b)
 		{
 			if (b.info is null || Quiet(b) || !b.awoken || !b.go.activeInHierarchy) return;
-			if (b.enabled && !b.enabledCalled)
-			{
-				b.enabledCalled = true; b.enabledFrame = frame;
-				if (!b.started && !b.startQueued) { b.startQueued = true; pendingStart.Add(b); }
-				if (b.info.onEnable is not null) Call(b, b.info.onEnable, null);
-			}
+			if (b.enabled && !b.enabledCalled) Enable(b);
 			else if (!b.enabled && b.enabledCalled)
 			{
 				b.enabledCalled = false;
@@ -252,12 +251,7 @@ namespace UnityEngine
 			{
 				if (c.info is null || c.destroyed || !c.go.activeInHierarchy) continue;
 				if (!c.awoken) Wake(c);
-				else if (((Behaviour)c).enabled && !c.enabledCalled)
-				{
-					c.enabledCalled = true; c.enabledFrame = frame;
-					if (!c.started && !c.startQueued) { c.startQueued = true; pendingStart.Add(c); }
-					if (c.info.onEnable is not null) Call(c, c.info.onEnable, null);
-				}
+				else if (((Behaviour)c).enabled && !c.enabledCalled) Enable(c);
 			}
 		}
 
