@@ -42,10 +42,10 @@ public static class CRSpline
         int numSections = pts.Length - 3; // = pts.length - 4 since we use 4 points for our calculations + 1
         float totalDist = 0f;
         // Chord lengths between neighbouring control points stand in for arc length, so the speed
-        // is only roughly constant.
+        // is only roughly constant. Only the drawn sections 1..numSections count towards the total.
         float[] lengths = new float[pts.Length - 1];
 
-        for(int i = 0; i < pts.Length-1;i++){
+        for(int i = 1; i <= numSections;i++){
             totalDist +=  lengths[i] = (pts[i+1] - pts[i]).magnitude;
         }
 
@@ -55,8 +55,7 @@ public static class CRSpline
         float distSoFar = 0f;
         double num, denom, frac;
         // The loop walks the sections from index 1 until t falls inside the section's share of the
-        // total chord length. If none matches, it stops one past the last section and the Clamp01
-        // below pins frac to 1.
+        // total chord length; t = 1 ends in the last section with frac 1.
         do{
 
             num = distSoFar / totalDist;

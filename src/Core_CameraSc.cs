@@ -150,6 +150,7 @@ public class Core_CameraSc : MonoBehaviour
 			}
 			base.camera.fieldOfView = FovAnim.Evaluate(sloMAnim);
 			GameInfo.TimeSlowMo = SloTimeAnim.Evaluate(sloMAnim);
+			slowMoCamerarot = SloRotAnim.Evaluate(sloMAnim);
 			yield return null;
 		}
 		// Restores normal time and a 44 field of view when the effect finishes.

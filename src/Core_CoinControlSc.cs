@@ -701,7 +701,7 @@ public class Core_CoinControlSc : UnityEngine.MonoBehaviour
 		}
 		else
 		{
-			if (this.LastCoinR)
+			if (Dir != 1 && this.LastCoinR)
 			{
 				this.LastCoin = this.LastCoinR;
 			}

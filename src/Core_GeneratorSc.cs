@@ -529,8 +529,7 @@ public class Core_GeneratorSc : MonoBehaviour
         {
             while (TrgTile == TileRepCheck[0] || TrgTile == TileRepCheck[1] || TrgTile == TileRepCheck[2] || TrgTile == TileRepCheck[3])
             {
-                // Redraws start from 1, so id 0 is only possible on the first draw.
-                TrgTile = new Vector3(TrgTile.x, TrgTile.y, UnityEngine.Random.Range(1, Cap));
+                TrgTile = new Vector3(TrgTile.x, TrgTile.y, UnityEngine.Random.Range(0, Cap));
             }
         }
         // Shifts the history so that it always holds the last four tiles picked.

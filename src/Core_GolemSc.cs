@@ -107,8 +107,8 @@ public class Core_GolemSc : MonoBehaviour {
 		Vector3 t;
 		
 		// Jump height follows JumpAnim only while the time since JumpTimer is within the curve's
-		// length. Afterwards the offset is flat, so the curve should end at zero height.
-		if(JumpAnim.length > Time.time - JumpTimer)
+		// last key. Afterwards the offset is flat, so the curve should end at zero height.
+		if(JumpAnim.keys[JumpAnim.length - 1].time > Time.time - JumpTimer)
 		{
         t = CT.TransformPoint(new Vector3(-ActiveDistance, JumpAnim.Evaluate(Time.time - JumpTimer), 0f));
 		}

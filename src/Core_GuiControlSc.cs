@@ -254,8 +254,8 @@ public class Core_GuiControlSc : MonoBehaviour
     /// </summary>
     public bool DisplayObjectiveComplition (int index)
 	{
-		// The lock is cleared before the start, so a new call always gets to run the display body.
-		od_functionLock = false;
+		// While another objective is on display the call is refused, and the caller tries again later.
+		if (od_functionLock) return false;
 		StartCoroutine (DisplayObjectiveComplitionloop (index));
 		return od_functionLock;
 	}
@@ -652,8 +652,8 @@ public class Core_GuiControlSc : MonoBehaviour
 		}
 		
 		if (mb_anim > 0.01f && mb_anim < 1f) {
-			mb_mat.SetFloat("_Blend",0f);
-			mg_mat.SetFloat("_Blend",0f);
+			mb_mat.SetFloat("_Blend",mb_anim);
+			mg_mat.SetFloat("_Blend",mb_anim);
 		}
 	}
 

@@ -337,7 +337,7 @@ public class Core_TutorialControlSc : MonoBehaviour
 		//=============Enable=====================================
 		if (IAnim == TutAnim.ArrowLtoR || IAnim == TutAnim.ArrowRtoL || IAnim == TutAnim.ArrowBtoU || IAnim == TutAnim.ArrowUtoB) {
 			if(!TutAnimStuff[1].GetComponent<Renderer>().enabled){
-			TutAnimStuff[1].GetComponent<Renderer>().enabled = false;
+			TutAnimStuff[1].GetComponent<Renderer>().enabled = true;
 			}
 		}else{
 			if(TutAnimStuff[1].GetComponent<Renderer>().enabled){
@@ -347,7 +347,7 @@ public class Core_TutorialControlSc : MonoBehaviour
 		
 		if (IAnim == TutAnim.DeviceTilt ) {
 			if(!TutAnimStuff[3].GetComponent<Renderer>().enabled){
-			TutAnimStuff[3].GetComponent<Renderer>().enabled = false;
+			TutAnimStuff[3].GetComponent<Renderer>().enabled = true;
 			}
 		}else{
 			if(TutAnimStuff[3].GetComponent<Renderer>().enabled){
@@ -357,7 +357,7 @@ public class Core_TutorialControlSc : MonoBehaviour
 		
 		if (IAnim == TutAnim.FingerTap) {
 			if(!TutAnimStuff[2].GetComponent<Renderer>().enabled){
-			TutAnimStuff[2].GetComponent<Renderer>().enabled = false;
+			TutAnimStuff[2].GetComponent<Renderer>().enabled = true;
 			TutAnimStuff[2].localPosition = new Vector3(TutAnimStuff[2].localPosition.x + 3, TutAnimStuff[2].localPosition.y, TutAnimStuff[2].localPosition.z);
 			TutAnimStuff[2].localPosition = new Vector3(TutAnimStuff[2].localPosition.x, TutAnimStuff[2].localPosition.y - 11, TutAnimStuff[2].localPosition.z);
 			}
@@ -530,7 +530,7 @@ public class Core_TutorialControlSc : MonoBehaviour
 			}
 			}
 		TextTrgAlphaAnimT = Time.time;
-		TutAnimStuff [0].GetComponent<TextMesh>().text = string.Empty;
+		TutAnimStuff [0].GetComponent<TextMesh>().text = Text;
 		TextAnimLength = Length;
 		TextAnimType = (int)MsgAnim;
 		IAnim = ImageAnim;

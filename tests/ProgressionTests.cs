@@ -60,11 +60,16 @@ public class ProgressionTests
 		Core_TutorialControlSc tc = StartTutorial(out log);
 		Assert.True(tc.TutorialActive);
 		bool[] guide = new bool[6];
+		// the 3D hint: the message's text, then the arrow, finger and tilt icons of their messages
+		bool[] hint = new bool[4];
 		for (int f = 0; f < 60 * 60 && GameInfo.SessionInProgress; f++)
 		{
 			PlayFrame();
 			for (int i = 0; i < 6; i++) guide[i] |= PlayPanelManager.instance.guideProcess[i].activeSelf;
+			hint[0] |= tc.TutAnimStuff[0].GetComponent<TextMesh>().text == "Swipe up to jump";
+			for (int i = 1; i < 4; i++) hint[i] |= tc.TutAnimStuff[i].GetComponent<Renderer>().enabled;
 		}
+		Assert.Equal(new[] { true, true, true, true }, hint);
 		Assert.DoesNotContain("ScenarioFail", log.ToString());
 		Assert.Equal(6, log.ToString().Split("ScenarioSuccess").Length - 1);
 		// jump, slide, tilt and "Get started!" (the localized text) were shown; the arrows left/right are not used

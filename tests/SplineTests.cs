@@ -53,6 +53,8 @@ public class SplineTests
 		Assert.True((Spline.InterpConstantSpeed(Rail, 1f, EasingType.Sine, true, true) - Rail[3]).magnitude < 1e-4f);
 		Assert.True((Spline.InterpConstantSpeed(Rail, -0.5f, EasingType.Sine, true, true) - Rail[0]).magnitude < 1e-4f);
 		Assert.True((Spline.InterpConstantSpeed(Rail, 1.5f, EasingType.Sine, true, true) - Rail[3]).magnitude < 1e-4f);
+		// CRSpline's own form draws between the inner control points: t = 1 ends on the last of them
+		Assert.True((CRSpline.InterpConstantSpeed(Rail, 1f) - Rail[2]).magnitude < 1e-4f);
 
 		// on a straight two-point path, eased in and out: a quarter of the time covers less than a quarter of the way
 		Vector3[] line = { new Vector3(0, 0, 0), new Vector3(0, 0, 4) };
