@@ -25,6 +25,8 @@ public class CountryTest : MonoBehaviour
         // Short or unexpected responses mark the country unavailable.
         if (web.text.Length > 80 && web.text.Contains(contain))
         {
+            // Available only if a header below names an allowed country.
+            isCountryAwailable = false;
             string redirection;
             if (web.responseHeaders.TryGetValue("SET-COOKIE", out redirection))
             {

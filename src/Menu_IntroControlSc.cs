@@ -85,7 +85,8 @@ public class Menu_IntroControlSc : UnityEngine.MonoBehaviour
 		totalTime = this.IntroAnim[3].StartTime + 6f;
 		float animTime;
 		animTime = 0f;
-		while (this.skip == false)
+		// Plays until skipped or until totalTime has passed.
+		while (this.skip == false && animTime < totalTime)
 		{
 			animTime += UnityEngine.Time.deltaTime;
 			int frameIndex;

@@ -355,9 +355,9 @@ public class Menu_LevelIndiSc : MonoBehaviour
 	            LevelRewardPickUp iPickUpCast = (LevelRewardPickUp)iLevelReward;
 				PickUpData TrgPickUp = BD.GetPickUpData(iPickUpCast.PickupType);
 				NewPickUpReward.TextureS = TrgPickUp.GetTexture();
-				// This indexes CurrentLevel + 1 without a bound. The multiplier branch below
-				// clamps the same index to the last description instead.
-				NewPickUpReward.Description = TrgPickUp.LevelDiscr[TrgPickUp.CurrentLevel + 1];
+				// A pick-up past its last description keeps showing the last one, as the multiplier
+				// branch below does.
+				NewPickUpReward.Description = TrgPickUp.LevelDiscr[Mathf.Clamp(TrgPickUp.CurrentLevel + 1, 0, TrgPickUp.LevelDiscr.Length - 1)];
                 NewPickUpReward.Level = TrgPickUp.GetLevel();
 				Rewards.Add(NewPickUpReward);
 			}
@@ -377,7 +377,7 @@ public class Menu_LevelIndiSc : MonoBehaviour
 				RevardTicket NewCoinLevelReward = new RevardTicket();
 				PickUpData TrgCoinLevelData = BD.GetCoinLevelData() as PickUpData;
 				NewCoinLevelReward.TextureS = TrgCoinLevelData.GetTexture();
-				NewCoinLevelReward.Description = TrgCoinLevelData.LevelDiscr[TrgCoinLevelData.CurrentLevel + 1] as string;
+				NewCoinLevelReward.Description = TrgCoinLevelData.LevelDiscr[Mathf.Clamp(TrgCoinLevelData.CurrentLevel + 1, 0, TrgCoinLevelData.LevelDiscr.Length - 1)] as string;
                 NewCoinLevelReward.Level = TrgCoinLevelData.GetLevel();
 				Rewards.Add(NewCoinLevelReward);
 			}

@@ -80,6 +80,7 @@ public class Menu_LevelUpSc : MonoBehaviour
 		
 		
 		CurrentDots = 0;
+		TrgDots = 0;
 		
 		
 		//Update Reward screen

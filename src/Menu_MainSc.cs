@@ -933,7 +933,7 @@ public class Menu_MainSc : MonoBehaviour
                     Arrow.AnimateLock(Singleton<LocalizationController>.Instance.GetStr("FREE_ARROW_ID"), lockPriceType.Promo);
                 }
             }
-            else if ((IntEnc)SoulPrice > SSC.Cur_Souls || (IntEnc)GemPrice > SSC.Cur_Gems)
+            else if ((IntEnc)SoulPrice > SSC.Cur_Souls || (IntEnc)(GemPrice + DI.CurrentIndi) > SSC.Cur_Gems)
             {
                 Arrow.AnimateTo(2);
             }

@@ -265,8 +265,8 @@ public class PlayPanelManager : MonoBehaviour
             bottomMessage.SetActive(true);
             bottom_Icon.GetComponent<Image>().sprite = Uimain.HeadIcon.sprite;
             bottomMessage.transform.FindChild("MessageText2").gameObject.GetComponent<Text>().text = des;
-            // Every call schedules another hide, so a second message shown within three seconds
-            // can be hidden early by the first timer.
+            // A newer message restarts the three seconds.
+            CancelInvoke("HidebottomMessage");
             Invoke("HidebottomMessage", 3.0f);
         }
     }

@@ -62,6 +62,8 @@ public class PopUpControlSc : MonoBehaviour
 
 	void _delayCallEnd()
 	{
+		// Waits until no other pop-up is shown, closing or queued, so the text goes into this one.
+		if (PopUpActive || ClosePopUpLock || PopList.Count > 0) { Invoke("_delayCallEnd", 0.1f); return; }
 		// Update runs before and after queueing so the pop-up is created now and pop_activeTr
 		// points to it before its text is set.
 		Update();
@@ -204,9 +206,9 @@ public class PopUpControlSc : MonoBehaviour
 
 	public void Update()
 	{
-		// Queued pop-ups are started in order, a new one only after the current close sets
-		// PopUpActive to false.
-		if (!PopUpActive && PopList.Count > 0)
+		// Queued pop-ups are started in order, a new one only after the current close has
+		// finished.
+		if (!PopUpActive && !ClosePopUpLock && PopList.Count > 0)
 		{
 			StartCoroutine(SetPopUp(PopList[0]));
 			PopList.RemoveAt(0);

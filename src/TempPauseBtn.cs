@@ -139,7 +139,7 @@ public class TempPauseBtn : MonoBehaviour
     {
 
         PausePanelManager.instance.showPausePanel(false);
-        IsActive = true;
+        IsActive = false;
         Menu_BackPlate.gameObject.SetActive(false);
         resBtn.gameObject.SetActive(false);
         menuBtn.gameObject.SetActive(false);

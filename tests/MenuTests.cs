@@ -289,6 +289,15 @@ public class MenuTests
 		bool seen = false;
 		for (int i = 0; i < 240 && !seen; i++) { EngineHost.Frame(); seen = gui.GuiParts[6].gameObject.activeSelf; }
 		Assert.True(seen);
+
+		// back on the menu, a video that skips an objective reopens the menu's character panel
+		for (int i = 0; i < 120 && !Shown("NoButton"); i++) Harness.Run(0.5f);
+		Harness.Tap("NoButton");
+		for (int i = 0; i < 40 && GameInfo.SessionInProgress; i++) Harness.Run(0.5f);
+		Harness.Tap("Nextbutton");
+		Harness.Run(1);
+		Singleton<ChallengeController>.Instance.DefaultRewardCallBack(true);
+		Assert.Equal(2, Harness.Get<Menu_SubMenuSc>("MenuControl").ActiveMenu);
 		Assert.Equal(0, EngineHost.ExceptionCount);
 	}
 
@@ -412,6 +421,12 @@ public class MenuTests
 		Harness.Run(17);
 		Assert.False(GameInfo.BtnBlock);
 		Assert.False(Shown("IntroSystem"));
+		Assert.Equal(1, PlayerPrefs.GetInt("IntroSuperDone"));
+
+		// watched without the skip, it ends by itself
+		Harness.Boot();
+		Harness.Run(45);
+		Assert.False(GameInfo.BtnBlock);
 		Assert.Equal(1, PlayerPrefs.GetInt("IntroSuperDone"));
 		Assert.Equal(0, EngineHost.ExceptionCount);
 	}

@@ -258,6 +258,14 @@ public class ServiceTests
 		Harness.Run(0.5f);
 		Assert.Equal(350, Stats.Cur_Souls.GetValue());
 		Assert.Equal("250 souls", PopupText("PopUpMesh_RecivedGiftSoul").text);
+
+		// a popup called while the last one is closing opens after that close, and stays
+		popups.StartCoroutine(popups.ClosePopUp());
+		EngineHost.Frame();
+		popups.CallPopUp(11);
+		Harness.Run(1);
+		Assert.Null(GameObject.Find("PopUpMesh_RecivedGiftSoul(Clone)"));
+		Assert.NotNull(GameObject.Find("PopUpMesh_RecivedGiftGem(Clone)"));
 	}
 
 	[Fact]

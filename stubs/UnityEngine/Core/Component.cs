@@ -57,7 +57,9 @@ namespace UnityEngine
 			EngineHost.AddTimer(this, methodName, time, repeatRate, true);
 		}
 
-		public void CancelInvoke() { EngineHost.CancelTimers(this); }
+		public void CancelInvoke() { EngineHost.CancelTimers(this, null); }
+
+		public void CancelInvoke(string methodName) { EngineHost.CancelTimers(this, methodName); }
 
 		public static void print(object message) { Debug.Log(message); }
 	}

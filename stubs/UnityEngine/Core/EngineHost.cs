@@ -406,9 +406,10 @@ namespace UnityEngine
 			timers.Add(new Timer { owner = owner, method = method, due = time + delay, rate = rate, repeat = repeat });
 		}
 
-		internal static void CancelTimers(MonoBehaviour owner)
+		// A null method cancels all of the owner's timers.
+		internal static void CancelTimers(MonoBehaviour owner, string method)
 		{
-			foreach (Timer t in timers) if (ReferenceEquals(t.owner, owner)) t.dead = true;
+			foreach (Timer t in timers) if (ReferenceEquals(t.owner, owner) && (method == null || t.method == method)) t.dead = true;
 		}
 
 		static void RunTimers()
