@@ -300,7 +300,8 @@ public class ServiceTests
 		string path = Path.Combine(dir, "experiments.json");
 		File.WriteAllText(path, "{\"userId\":\"u1\",\"variations\":[" +
 			"{\"objectId\":\"v1\",\"name\":\"A\",\"experimentName\":\"RunExperiment\",\"data\":{},\"frequency\":1,\"is_winner\":false,\"is_deleted\":false}," +
-			"{\"objectId\":\"w1\",\"name\":\"W\",\"experimentName\":\"GemExperiment\",\"data\":{},\"frequency\":1,\"is_winner\":true,\"is_deleted\":false}]}");
+			"{\"objectId\":\"w1\",\"name\":\"W\",\"experimentName\":\"GemExperiment\",\"data\":{},\"frequency\":1,\"is_winner\":true,\"is_deleted\":false}," +
+			@"{""objectId"":""r1"",""name"":""R"",""experimentName"":""RuleExperiment"",""data"":{},""frequency"":1,""validationScript"":""eval(\""(this.speed < \\\""1.9\\\"")\"")""}]}");
 		SFBackendConnector.ExperimentsPath = path;
 		try { test(dir); }
 		finally { SFBackendConnector.ExperimentsPath = null; }
@@ -329,6 +330,11 @@ public class ServiceTests
 			Harness.Run(3); // the run reports one second after its start animation
 			string hit = LatestRequestUrl();
 			Assert.Contains("ec=RunExperiment&ea=A&el=RunStarted", hit);
+			// the experiment's first start sampled the user, so it is found running
+			Assert.NotNull(SFManager.Instance.getExperiment("RunExperiment"));
+			// a rule on a decimal value compares numbers: 1.10 < 1.9
+			SFManager.Instance.setCustomTargeting("speed", "1.10");
+			Assert.NotNull(SFManager.Instance.initExperiment("RuleExperiment"));
 		});
 	}
 

@@ -84,9 +84,9 @@ namespace UnityGardeFen
         public void UnpauseApp()
         {
             appStartTime = DateTime.UtcNow;
-            // Each resume counts as a new session in the cache.
+            // Each resume counts as a new session in the cache, which also holds the current one.
             numberOfPriorSessions++;
-            SFLocalCache.Instance.SetNumberOfSessions(numberOfPriorSessions);
+            SFLocalCache.Instance.SetNumberOfSessions(numberOfPriorSessions + 1);
         }
 
         public void SetCVTVariable(string variableName, string value)
@@ -113,14 +113,14 @@ namespace UnityGardeFen
             string deviceType = SystemInfo.deviceType.ToString();
             if(deviceType == "Handheld")
             {
-                // Despite its name this holds the longer screen side, e.g. 1080x1920 gives 1920.
-                float actualMinLength = Screen.width > Screen.height ? Screen.width : Screen.height;
+                // The shorter screen side, e.g. 1080x1920 gives 1080.
+                float actualMinLength = Screen.width < Screen.height ? Screen.width : Screen.height;
                 // A dpi of 0 means unknown, so it falls back to 160, where one pixel is one
                 // density-independent unit.
                 float dpi = Screen.dpi == 0 ? 160.0f : Screen.dpi;
                 float denormalizedMinLength = actualMinLength / (dpi / 160.0f);
-                // Example: 1920 px at 480 dpi gives 1920 / 3 = 640, which is "pad"; at 160 dpi,
-                // 500 px gives "phone".
+                // Example: 1080 px at 480 dpi gives 1080 / 3 = 360, which is "phone"; at 160 dpi,
+                // 800 px gives "pad".
                 deviceType = denormalizedMinLength < 600.0f ? "phone" : "pad";
             }
 

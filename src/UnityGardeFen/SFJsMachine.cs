@@ -165,8 +165,8 @@ namespace UnityGardeFen
 
             foreach (string k in seperatedKeysString)
             {
-                string[] onlyOneKeyScript = k.Split(':');
-                // A key or rule containing ':' gives more than two parts and is skipped.
+                // Split at the first ':' only, so a rule may contain ':' itself.
+                string[] onlyOneKeyScript = k.Split(new char[] { ':' }, 2);
                 if (onlyOneKeyScript.Length == 2)
                 {
                     string valueString = onlyOneKeyScript[0];
@@ -275,18 +275,18 @@ namespace UnityGardeFen
 		
 		private static object TryGuessType(string varToTest)
 		{
-			DateTime varAsDate;
-			// Dates are tried first, so a value that parses as both a date and a number is
-			// compared as a date; parsing uses the current culture.
-			if(DateTime.TryParse(varToTest, out varAsDate))
-			{
-				return varAsDate;
-			}
-			
+			// Numbers are tried first, so a value such as 1.10 that would also parse as a date is
+			// compared as a number; parsing uses the current culture.
 			float varAsFloat;
 			if(float.TryParse(varToTest, out varAsFloat))
 			{
 				return varAsFloat;
+			}
+
+			DateTime varAsDate;
+			if(DateTime.TryParse(varToTest, out varAsDate))
+			{
+				return varAsDate;
 			}
 			
 			bool varAsBool;

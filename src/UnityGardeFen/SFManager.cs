@@ -422,7 +422,9 @@ namespace UnityGardeFen
             if (winnerVariations.ContainsKey (experimentName))
                 return winnerVariations[experimentName];
             
-            // Sample only sampled users
+            // Sample only sampled users; a user not tested yet is sampled now, at sampleRate
+            if (!IsTestedForSample())
+                SetSampledUser(SampleUser());
             if (IsTestedForSample() && !IsSampledUser ())
                 return null;
             
