@@ -11,6 +11,14 @@ public class MenuTests
 	static bool Shown(string name) { return GameObject.Find(name) != null; }
 	static UnityEngine.UI.Text PlayText(string name) { return GameObject.Find("PlayText").transform.FindChild(name).GetComponent<UnityEngine.UI.Text>(); }
 
+	// Plays on until the runner dies, declines the revive and lets the run end.
+	static void DieAndDecline()
+	{
+		for (int i = 0; i < 120 && !Shown("NoButton"); i++) Harness.Run(0.5f);
+		Harness.Tap("NoButton");
+		for (int i = 0; i < 40 && GameInfo.SessionInProgress; i++) Harness.Run(0.5f);
+	}
+
 	// Boots a saved game and lets the menu settle.
 	static void Menu(int level, int souls, int gems, string owned = null)
 	{
@@ -247,9 +255,7 @@ public class MenuTests
 	{
 		Menu(2, 100, 0);
 		Harness.StartRun();
-		for (int i = 0; i < 120 && !Shown("NoButton"); i++) Harness.Run(0.5f);
-		Harness.Tap("NoButton");
-		for (int i = 0; i < 40 && GameInfo.SessionInProgress; i++) Harness.Run(0.5f);
+		DieAndDecline();
 		// the menu's soul counter rolls up to the new total without passing it
 		int top = 0;
 		for (int i = 0; i < 180; i++) { EngineHost.Frame(); top = System.Math.Max(top, int.Parse(MM.SoulDisplayElements[0].text, System.Globalization.NumberStyles.AllowThousands)); }
@@ -291,9 +297,7 @@ public class MenuTests
 		Assert.True(seen);
 
 		// back on the menu, a video that skips an objective reopens the menu's character panel
-		for (int i = 0; i < 120 && !Shown("NoButton"); i++) Harness.Run(0.5f);
-		Harness.Tap("NoButton");
-		for (int i = 0; i < 40 && GameInfo.SessionInProgress; i++) Harness.Run(0.5f);
+		DieAndDecline();
 		Harness.Tap("Nextbutton");
 		Harness.Run(1);
 		Singleton<ChallengeController>.Instance.DefaultRewardCallBack(true);
