@@ -244,27 +244,27 @@ namespace UnityGardeFen
             OptionalSave();
         }
         
-        public void SetUserId(string _uid)
+        public void SetUserId(string userId)
         {
             if (!isCacheEnabled)
                 return;
-            SetString(BACKEND_USER_ID, _uid);
+            SetString(BACKEND_USER_ID, userId);
             OptionalSave();
         }
 
-        public void SetBackendSessionId(string _s_id)
+        public void SetBackendSessionId(string sessionId)
         {
             if (!isCacheEnabled)
                 return;
-            SetString(BACKEND_SESSION_ID, _s_id);
+            SetString(BACKEND_SESSION_ID, sessionId);
             OptionalSave();
         }
 
-        public void SetBackendUsername(string _s_username)
+        public void SetBackendUsername(string username)
         {
             if (!isCacheEnabled)
                 return;
-            SetString (BACKEND_USERNAME, _s_username);
+            SetString (BACKEND_USERNAME, username);
             OptionalSave ();
         }
         
@@ -354,8 +354,7 @@ namespace UnityGardeFen
 
         string KeyForExperimentData(string experimentName)
         {
-            string key = "__sf_experiment_data_" + experimentName;
-            return key;
+            return "__sf_experiment_data_" + experimentName;
         }
 
         public void SetLocalVariations(Hashtable newVariations)
