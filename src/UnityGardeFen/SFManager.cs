@@ -452,9 +452,9 @@ namespace UnityGardeFen
                 // Calling it again restarts the same object instead of choosing again, so the user
                 // stays on the same variation for the session.
                 SFDebug.LogWarning ("[SFManager] ReInit variation, are you sure? It'll restart your timings");
-                SFVariation _v = runningVariations[experimentName];
-                _v.startVariation(userLanguage);
-                return _v;
+                SFVariation runningVariation = runningVariations[experimentName];
+                runningVariation.startVariation(userLanguage);
+                return runningVariation;
             }
 
             // Choose random (default) or saved variation!
@@ -570,8 +570,8 @@ namespace UnityGardeFen
 
             if (options.ContainsKey("userLanguage") && options["userLanguage"] is String)
             {
-                string l = options["userLanguage"] as string;
-                userLanguage = string.IsNullOrEmpty(l) ? null : l;
+                string language = options["userLanguage"] as string;
+                userLanguage = string.IsNullOrEmpty(language) ? null : language;
             }
 
             if (options.ContainsKey("isDebug") && options["isDebug"] is Boolean)
@@ -702,23 +702,23 @@ namespace UnityGardeFen
             // Weighted pick. With frequencies 1, 3 and r = 2.5 on a total of 4, the running sums
             // are 1 and then 4, so the second variation is chosen. If every frequency is 0, r is 0
             // and the first variation is chosen.
-            Single v = 0;
+            Single frequencySum = 0;
             foreach (SFVariation variation in variationsPassedValidation)
             {
-                v += variation.frequency;
+                frequencySum += variation.frequency;
             }
             
-            double r = random.NextDouble () * v;
+            double r = random.NextDouble () * frequencySum;
             
-            v = 0;
+            frequencySum = 0;
             
             SFVariation selectedVariation = null;
             foreach (SFVariation variation in variationsPassedValidation)
             {
-                v += variation.frequency;
+                frequencySum += variation.frequency;
                 // Using >= makes sure a variation is always found even with float rounding,
                 // because the last running sum equals the total that r was scaled by.
-                if (v >= r) {
+                if (frequencySum >= r) {
                     selectedVariation = variation;
                     break;
                 }
