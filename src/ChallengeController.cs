@@ -140,11 +140,11 @@ public class ChallengeController : Singleton<ChallengeController> {
 	{
 		if(isOk)
 		{
-			int num = Mathf.Clamp(currentChallengeSkipID, 0, 2);
+			int slot = Mathf.Clamp(currentChallengeSkipID, 0, 2);
 
-			challenge.tasks[num].counter	= challenge.tasks[num].limmit;
-			challenge.tasks[num].isCompleted	= true;
-			challenge.isSkiped[num]				= 1;
+			challenge.tasks[slot].counter	= challenge.tasks[slot].limmit;
+			challenge.tasks[slot].isCompleted	= true;
+			challenge.isSkiped[slot]				= 1;
 
 			if(!TempPauseBtn)
 			{
@@ -663,41 +663,41 @@ public class ChallengeController : Singleton<ChallengeController> {
 			PlayerPrefs.SetInt("isSkip1", challenge.isSkiped[1]);
 			PlayerPrefs.SetInt("isSkip2", challenge.isSkiped[2]);
 			
-			int num = 0;
+			int index = 0;
 
 			foreach(RewardInfo rI in challenge.rewards)
 			{
-				SPlayerPrefs.SetInt("ri_type"  + num, (int)rI.type);
-				SPlayerPrefs.SetInt("ri_power" + num, rI.power);
-				SPlayerPrefs.SetInt("ri_value" + num, rI.value);
-				num++;
+				SPlayerPrefs.SetInt("ri_type"  + index, (int)rI.type);
+				SPlayerPrefs.SetInt("ri_power" + index, rI.power);
+				SPlayerPrefs.SetInt("ri_value" + index, rI.value);
+				index++;
 			}
 					
-			num = 0;
+			index = 0;
 			foreach(MainTask mTask in challenge.tasks)
 			{
-				SPlayerPrefs.SetInt("ri_listID"		+ num, mTask.index);
-				SPlayerPrefs.SetFloat("ri_counter"	+ num, mTask.counter);
-				SPlayerPrefs.SetFloat("ri_limmit"	+ num, mTask.limmit);
-				SPlayerPrefs.SetInt("ri_completed"	+ num, mTask.isCompleted ? 1 : 0);
-				SPlayerPrefs.SetInt("ri_isperSession"	+ num, mTask.isPerSession ? 1 : 0);
-				SPlayerPrefs.SetFloat("ri_globTmp"	+ num, mTask.globTmpCounter);
+				SPlayerPrefs.SetInt("ri_listID"		+ index, mTask.index);
+				SPlayerPrefs.SetFloat("ri_counter"	+ index, mTask.counter);
+				SPlayerPrefs.SetFloat("ri_limmit"	+ index, mTask.limmit);
+				SPlayerPrefs.SetInt("ri_completed"	+ index, mTask.isCompleted ? 1 : 0);
+				SPlayerPrefs.SetInt("ri_isperSession"	+ index, mTask.isPerSession ? 1 : 0);
+				SPlayerPrefs.SetFloat("ri_globTmp"	+ index, mTask.globTmpCounter);
 				// -1 marks "no sub-task". DeSerialize only restores a sub-task for values 0 and
 				// up.
-				SPlayerPrefs.SetInt("ri_subID"		+ num, mTask.subTask == null ? -1 : mTask.subTask.index);
-				SPlayerPrefs.SetInt("ri_subValue"	+ num, mTask.subTask == null ? -1 : mTask.subTask.value);
-				num++;
+				SPlayerPrefs.SetInt("ri_subID"		+ index, mTask.subTask == null ? -1 : mTask.subTask.index);
+				SPlayerPrefs.SetInt("ri_subValue"	+ index, mTask.subTask == null ? -1 : mTask.subTask.value);
+				index++;
 			}
 			
-			num = 0;
+			index = 0;
 			PlayerPrefs.SetInt("prevTasks", prevTasks.Count);
 			
 			foreach(PrevTaskInfo prevInfo in prevTasks)
 			{
-			   PlayerPrefs.SetInt("prevTask_ps"		+ num, prevInfo.isPerSession ? 1 : 0);
-			   PlayerPrefs.SetInt("prevTask_tt"		+ num, (int)prevInfo.taskType);
-			   PlayerPrefs.SetInt("prevTask_st"		+ num, (int)prevInfo.subType);
-			   num++;
+			   PlayerPrefs.SetInt("prevTask_ps"		+ index, prevInfo.isPerSession ? 1 : 0);
+			   PlayerPrefs.SetInt("prevTask_tt"		+ index, (int)prevInfo.taskType);
+			   PlayerPrefs.SetInt("prevTask_st"		+ index, (int)prevInfo.subType);
+			   index++;
 			}
 		}
 	}
@@ -819,9 +819,9 @@ public class ChallengeController : Singleton<ChallengeController> {
 			
 			foreach(SubTask subs_it in subTasks)
 			{
-				int strI = it.ignoredSubTask.FindIndex(x => x == subs_it.type);
+				int ignoredIndex = it.ignoredSubTask.FindIndex(x => x == subs_it.type);
 
-				if(strI < 0)
+				if(ignoredIndex < 0)
 				{					
 					availableSubTask.Add(subs_it);
 				}

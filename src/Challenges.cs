@@ -311,7 +311,7 @@ public class ChallengeCheckers
 
         public SubHelper()
         {
-            for (int i = 0; i < 13; i++)
+            for (int i = 0; i < (int)SubTask.Type.TYPE_END; i++)
             {
                 //масиив под все доп таски
                 if (i >= 8)
