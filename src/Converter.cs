@@ -31,41 +31,41 @@ public class Converter : MonoBehaviour
 	/// </summary>
 	public static LevelRewardObject RewardToLvlRewardObject(RewardInfo rewardInfo)
 	{
-		object obj;
+		LevelRewardObject reward;
 		switch (rewardInfo.type)
 		{
 		case RewardInfo.Type.REWARD_BoostLevel:
-			obj = new LevelRewardBoost();
+			reward = new LevelRewardBoost();
 			break;
 		case RewardInfo.Type.REWARD_PickUp:
 			// For pick-up rewards, value holds the PickUpType; for gem rewards, power holds the
 			// amount.
-			obj = new LevelRewardPickUp((PickUpType)rewardInfo.value);
+			reward = new LevelRewardPickUp((PickUpType)rewardInfo.value);
 			break;
 		case RewardInfo.Type.REWARD_Multiplier:
-			obj = new LevelRewardMultiplier();
+			reward = new LevelRewardMultiplier();
 			break;
 		case RewardInfo.Type.REWARD_CollectedSoulValue:
-			obj = new LevelRewardCollectedSoulValue();
+			reward = new LevelRewardCollectedSoulValue();
 			break;
 		case RewardInfo.Type.REWARD_Gems:
-			obj = new LevelRewardGems(rewardInfo.power);
+			reward = new LevelRewardGems(rewardInfo.power);
 			break;
 		default:
-			obj = new LevelRewardMultiplier();
+			reward = new LevelRewardMultiplier();
 			break;
 		}
-		return (LevelRewardObject)obj;
+		return reward;
 	}
 
 	public static LevelRewardObject[] RewardToLvlRewardObject(RewardInfo[] rewardInfo)
 	{
-		LevelRewardObject[] array = new LevelRewardObject[rewardInfo.Length];
+		LevelRewardObject[] rewards = new LevelRewardObject[rewardInfo.Length];
 		for (int i = 0; i < rewardInfo.Length; i++)
 		{
-			array[i] = RewardToLvlRewardObject(rewardInfo[i]);
+			rewards[i] = RewardToLvlRewardObject(rewardInfo[i]);
 		}
-		return array;
+		return rewards;
 	}
 
 	public void Main()

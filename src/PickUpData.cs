@@ -28,12 +28,10 @@ public class PickUpData
 			{
 			case 0:
 			case 1:
-				result = "PicjUp_SoulCoin_lv1";
-				return result;
+				return "PicjUp_SoulCoin_lv1";
 			case 2:
 			case 3:
-				result = "PicjUp_SoulCoin_lv2";
-				return result;
+				return "PicjUp_SoulCoin_lv2";
 			}
 			result = "PicjUp_SoulCoin_lv3";
 		}
