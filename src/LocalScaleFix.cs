@@ -16,10 +16,9 @@ public class LocalScaleFix : MonoBehaviour
 	/// </summary>
 	private void Start()
 	{
-		LocalScaleFix.ScaleForLanguage[] array = this.localization;
-		for (int i = 0; i < (int)array.Length; i++)
+		for (int i = 0; i < this.localization.Length; i++)
 		{
-			LocalScaleFix.ScaleForLanguage scaleForLanguage = array[i];
+			LocalScaleFix.ScaleForLanguage scaleForLanguage = this.localization[i];
 			// Exact string comparison against the system language; the scale stays unchanged when
 			// nothing matches.
 			if (scaleForLanguage.language.Equals(Singleton<LocalizationController>.Instance.SysLanguage))

@@ -39,17 +39,17 @@ public class LocalTextWrap : MonoBehaviour
 			{
 				if (this.textComponent != null)
 				{
-					string str = Singleton<LocalizationController>.Instance.GetStr(this.textComponent.text);
+					string translated = Singleton<LocalizationController>.Instance.GetStr(this.textComponent.text);
 					this.textComponent.font = Singleton<LocalizationController>.Instance.GetLocalFont(this.textComponent.font);
-					this.textComponent.text = str;
+					this.textComponent.text = translated;
 				}
 				else
 				{
 					// Reached only when the Text component is missing, so a missing TextMesh makes
 					// this throw.
-					string str2 = Singleton<LocalizationController>.Instance.GetStr(this.textMeshComponent.text);
+					string translated = Singleton<LocalizationController>.Instance.GetStr(this.textMeshComponent.text);
 					this.textMeshComponent.font = Singleton<LocalizationController>.Instance.GetLocalFont(this.textMeshComponent.font);
-					this.textMeshComponent.text = str2;
+					this.textMeshComponent.text = translated;
 					// After a font swap the renderer keeps the old font texture, so the new atlas
 					// is copied over.
 					this.textMeshComponent.renderer.material.mainTexture = this.textMeshComponent.font.material.mainTexture;
