@@ -232,39 +232,39 @@ public class DataSender : MonoBehaviour
 
         if (watermark != null)
         {
-            var newsc = (Texture2D)Texture2D.Instantiate(watermark);
+            var mark = (Texture2D)Texture2D.Instantiate(watermark);
             var scale = 1.0f;
             if (Screen.width > Screen.height) {
                 // Fits the watermark to the screen, then shrinks it: e.g. a 1920x1080 screen with
                 // a 512x256 mark gives scale 3.75 and 548x274 pixels after dividing by 3.5.
                 scale = Mathf.Min((float)Screen.width / (float)watermark.width, (float)Screen.height / (float)watermark.height);
-                TextureScale.Bilinear(newsc, (int)(watermark.width * scale / 3.5f), (int)(watermark.height * scale / 3.5f));
+                TextureScale.Bilinear(mark, (int)(watermark.width * scale / 3.5f), (int)(watermark.height * scale / 3.5f));
             }
             else {
                 scale = Mathf.Min((float)Screen.width / (float)watermark.width, (float)Screen.height / (float)watermark.height);
-                TextureScale.Bilinear(newsc, (int)(watermark.width * scale / 2.75f), (int)(watermark.height * scale / 2.75f));
+                TextureScale.Bilinear(mark, (int)(watermark.width * scale / 2.75f), (int)(watermark.height * scale / 2.75f));
             }
 
             // Places the mark in the right half, at least 55 pixels right of centre and at most
             // flush with the right and top edges.
-            var placement = new Vector2(Mathf.Max(screenShot.width / 2f + 55, screenShot.width - newsc.width), 
-                Mathf.Min(screenShot.height / 2f * 1.1f + newsc.height, screenShot.height - newsc.height));
+            var placement = new Vector2(Mathf.Max(screenShot.width / 2f + 55, screenShot.width - mark.width), 
+                Mathf.Min(screenShot.height / 2f * 1.1f + mark.height, screenShot.height - mark.height));
 
-            for (int x = 0; x < newsc.width; x++)
+            for (int x = 0; x < mark.width; x++)
             {
-                for (int y = 0; y < newsc.height; y++)
+                for (int y = 0; y < mark.height; y++)
                 {
-                    var color = newsc.GetPixel(x, y);
-                    var color2 = screenShot.GetPixel(x + (int)placement.x, y + (int)placement.y);
+                    var color = mark.GetPixel(x, y);
+                    var shotColor = screenShot.GetPixel(x + (int)placement.x, y + (int)placement.y);
 
                     // Fully transparent pixels are skipped; others are blended at 85 percent of
                     // their alpha over the screenshot.
                     if (color.a != 0)
                     {
                         color.a *= 0.85f;
-                        color.r = color.r * color.a + color2.r * (1.0f - color.a);
-                        color.g = color.g * color.a + color2.g * (1.0f - color.a);
-                        color.b = color.b * color.a + color2.b * (1.0f - color.a);
+                        color.r = color.r * color.a + shotColor.r * (1.0f - color.a);
+                        color.g = color.g * color.a + shotColor.g * (1.0f - color.a);
+                        color.b = color.b * color.a + shotColor.b * (1.0f - color.a);
 
                         screenShot.SetPixel(x + (int)placement.x, y + (int)placement.y, color);
                     }

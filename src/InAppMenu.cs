@@ -20,14 +20,12 @@ public class InAppMenu
 		for (int i = 0; i < MenuText.Length; i++)
 		{
 			Transform par = MenuText[i].transform.parent;
-			float buffX = 0.128f;
 			Vector3 buffV = MenuText[i].transform.localPosition;
-			buffV.x = buffX;
+			buffV.x = 0.128f;
 			MenuText[i].transform.localPosition = buffV;
 
-			buffX = -0.178f;
 			buffV = MenuBtn[i].transform.localPosition;
-			buffV.x = buffX;
+			buffV.x = -0.178f;
 			MenuBtn[i].transform.localPosition = buffV;
 
 			// A missing texture leaves the sprite null, so the slot shows no icon instead of
