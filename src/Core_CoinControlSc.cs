@@ -104,12 +104,12 @@ public class Core_CoinControlSc : UnityEngine.MonoBehaviour
 		this.LC = (Core_LevelControlSc)UnityEngine.GameObject.Find("SceneControl").GetComponent(typeof(Core_LevelControlSc));
 		// A bare scene object is used as a cursor that walks along each tile's rail path while
 		// coins are laid.
-		UnityEngine.GameObject LocalGameObject = new UnityEngine.GameObject();
-		this.CoinDispenser = LocalGameObject.transform;
+		UnityEngine.GameObject dispenserObject = new UnityEngine.GameObject();
+		this.CoinDispenser = dispenserObject.transform;
 		this.CoinDispenser.name = "MainBranch Coin Dispenser";
 		this.RoadWith = ((Core_ControlsSc)UnityEngine.GameObject.Find("GameControls").GetComponent(typeof(Core_ControlsSc))).ZWidth;
 		// First pick-up attempt comes 40 seconds in, then one every 20 seconds.
-		this.InvokeRepeating("PlacePickUp", (float)40, (float)20);
+		this.InvokeRepeating("PlacePickUp", 40f, 20f);
 	}
 	
 	public void Update()
@@ -120,7 +120,7 @@ public class Core_CoinControlSc : UnityEngine.MonoBehaviour
 		}
 		// Each batch only raises the number of coins still owed; ProcessTile lays them as tiles
 		// arrive.
-		this.coinTimer = UnityEngine.Time.time + this.CoinSpwnRate + UnityEngine.Random.Range((float)-1, (float)1);
+		this.coinTimer = UnityEngine.Time.time + this.CoinSpwnRate + UnityEngine.Random.Range(-1f, 1f);
 		this.RandomCoins();
 	}
 	
@@ -128,7 +128,7 @@ public class Core_CoinControlSc : UnityEngine.MonoBehaviour
 	{
 		// The integer Random.Range excludes its upper bound, so "> 3" passes 6 times in 10 and the
 		// pick-up index is 0 to 4.
-		if (!this.TC.TutorialActive && GameInfo.SessionInProgress && !this.PickUpM.gameObject.active && UnityEngine.Random.Range((int)0, (int)10) > 3 && this.PickUpM.PrepereSpawn(UnityEngine.Random.Range((int)0, (int)5)))
+		if (!this.TC.TutorialActive && GameInfo.SessionInProgress && !this.PickUpM.gameObject.active && UnityEngine.Random.Range(0, 10) > 3 && this.PickUpM.PrepereSpawn(UnityEngine.Random.Range(0, 5)))
 		{
 			this.PickUpPending = true;
 		}
@@ -141,7 +141,7 @@ public class Core_CoinControlSc : UnityEngine.MonoBehaviour
 			return;
 		}
 		// Adds 25 to 44 coins to the backlog.
-		this.CoinsForPlasement = this.CoinsForPlasement + UnityEngine.Random.Range((int)25, (int)45);
+		this.CoinsForPlasement = this.CoinsForPlasement + UnityEngine.Random.Range(25, 45);
 	}
 	
 	public void ReturnAllCoins()
@@ -149,12 +149,12 @@ public class Core_CoinControlSc : UnityEngine.MonoBehaviour
 		System.Collections.IEnumerator enumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(this.transform);
 		while (enumerator.MoveNext())
 		{
-			object LocalObject = enumerator.Current;
-			if (!(LocalObject is UnityEngine.Transform))
+			object current = enumerator.Current;
+			if (!(current is UnityEngine.Transform))
 			{
-				LocalObject = Boo.Lang.Runtime.RuntimeServices.Coerce(LocalObject, typeof(UnityEngine.Transform));
+				current = Boo.Lang.Runtime.RuntimeServices.Coerce(current, typeof(UnityEngine.Transform));
 			}
-			UnityEngine.Transform o = (UnityEngine.Transform)LocalObject;
+			UnityEngine.Transform o = (UnityEngine.Transform)current;
 			// Inactive children are already in the pool and are skipped, so a coin is not added to
 			// the pool a second time here.
 			if (o.gameObject.active)
@@ -199,13 +199,13 @@ public class Core_CoinControlSc : UnityEngine.MonoBehaviour
 		}
 		else
 		{
-			UnityEngine.Transform LocalTransform = (UnityEngine.Transform)UnityEngine.Object.Instantiate(this.CoinPref);
-			LocalTransform.parent = this.transform;
-			LocalTransform.name = this.CoinPref.name;
-			result = (Core_CoinSc)LocalTransform.GetComponent(typeof(Core_CoinSc));
+			UnityEngine.Transform coinTransform = (UnityEngine.Transform)UnityEngine.Object.Instantiate(this.CoinPref);
+			coinTransform.parent = this.transform;
+			coinTransform.name = this.CoinPref.name;
+			result = (Core_CoinSc)coinTransform.GetComponent(typeof(Core_CoinSc));
 			// The coin's first child is the mesh that spins, so the prefab must keep it at index
 			// 0.
-			result.MyMesh = LocalTransform.GetChild(0);
+			result.MyMesh = coinTransform.GetChild(0);
 			result.RotSpeed = this.CoinDispence_RotSpeed;
 		}
 		// The value is picked again on every fetch, so a reused coin never keeps its old level.
@@ -221,44 +221,43 @@ public class Core_CoinControlSc : UnityEngine.MonoBehaviour
 	/// </summary>
 	public int GetCoinLevel()
 	{
-		int LocalInt = this.BD.PickUpData[4].CurrentLevel;
-		int LocalInt2 = 0;
-		int LocalInt3 = 0;
+		int upgradeLevel = this.BD.PickUpData[4].CurrentLevel;
+		int tier = 0;
+		int coinLevel = 0;
 		{
-			int LocalInt4 = LocalInt;
-			if (LocalInt4 == 0)
+			if (upgradeLevel == 0)
 			{
-				LocalInt2 = 1;
+				tier = 1;
 			}
 			else
 			{
-				if (LocalInt4 == 1)
+				if (upgradeLevel == 1)
 				{
-					LocalInt2 = ((this.SSC.Distance <= 2000) ? 1 : 2);
+					tier = ((this.SSC.Distance <= 2000) ? 1 : 2);
 				}
 				else
 				{
-					if (LocalInt4 == 2)
+					if (upgradeLevel == 2)
 					{
-						LocalInt2 = ((this.SSC.Distance <= 1500) ? 1 : 2);
+						tier = ((this.SSC.Distance <= 1500) ? 1 : 2);
 					}
 					else
 					{
-						if (LocalInt4 == 3)
+						if (upgradeLevel == 3)
 						{
-							LocalInt2 = ((this.SSC.Distance <= 1000) ? 1 : 2);
+							tier = ((this.SSC.Distance <= 1000) ? 1 : 2);
 						}
 						else
 						{
-							if (LocalInt4 == 4)
+							if (upgradeLevel == 4)
 							{
-								LocalInt2 = ((this.SSC.Distance <= 2000) ? ((this.SSC.Distance <= 1000) ? 1 : 2) : 3);
+								tier = ((this.SSC.Distance <= 2000) ? ((this.SSC.Distance <= 1000) ? 1 : 2) : 3);
 							}
 							else
 							{
-								if (LocalInt4 == 5)
+								if (upgradeLevel == 5)
 								{
-									LocalInt2 = ((this.SSC.Distance <= 1500) ? ((this.SSC.Distance <= 1000) ? 1 : 2) : 3);
+									tier = ((this.SSC.Distance <= 1500) ? ((this.SSC.Distance <= 1000) ? 1 : 2) : 3);
 								}
 							}
 						}
@@ -267,16 +266,15 @@ public class Core_CoinControlSc : UnityEngine.MonoBehaviour
 			}
 		}
 		{
-			int LocalInt5 = LocalInt2;
-			if (LocalInt5 == 1)
+			if (tier == 1)
 			{
-				LocalInt3 = 1;
+				coinLevel = 1;
 			}
 			else
 			{
-				if (LocalInt5 == 2)
+				if (tier == 2)
 				{
-					LocalInt3 = this.c_PatternLevel1[this.c_level_1Counter];
+					coinLevel = this.c_PatternLevel1[this.c_level_1Counter];
 					this.c_level_1Counter++;
 					if (this.c_level_1Counter == this.c_PatternLevel1.Length)
 					{
@@ -285,9 +283,9 @@ public class Core_CoinControlSc : UnityEngine.MonoBehaviour
 				}
 				else
 				{
-					if (LocalInt5 == 3)
+					if (tier == 3)
 					{
-						LocalInt3 = this.c_PatternLevel2[this.c_level_2Counter];
+						coinLevel = this.c_PatternLevel2[this.c_level_2Counter];
 						this.c_level_2Counter++;
 						if (this.c_level_2Counter == this.c_PatternLevel2.Length)
 						{
@@ -297,7 +295,7 @@ public class Core_CoinControlSc : UnityEngine.MonoBehaviour
 				}
 			}
 		}
-		return LocalInt3;
+		return coinLevel;
 	}
 	
 	public UnityEngine.GameObject FetchShard()
@@ -311,10 +309,10 @@ public class Core_CoinControlSc : UnityEngine.MonoBehaviour
 		}
 		else
 		{
-			UnityEngine.Transform LocalTransform = (UnityEngine.Transform)UnityEngine.Object.Instantiate(this.ShardPref);
-			LocalTransform.parent = this.transform;
-			LocalTransform.name = this.ShardPref.name;
-			result = ((UnityEngine.Component)LocalTransform).gameObject;
+			UnityEngine.Transform shardTransform = (UnityEngine.Transform)UnityEngine.Object.Instantiate(this.ShardPref);
+			shardTransform.parent = this.transform;
+			shardTransform.name = this.ShardPref.name;
+			result = shardTransform.gameObject;
 		}
 		return result;
 	}
@@ -329,28 +327,28 @@ public class Core_CoinControlSc : UnityEngine.MonoBehaviour
 		{
 			this.LC = (Core_LevelControlSc)UnityEngine.GameObject.Find("SceneControl").GetComponent(typeof(Core_LevelControlSc));
 		}
-		MainTask LocalMainTask = null;
+		MainTask shardTask = null;
 		// The task list of the level after the player's current one is read, and it must hold at
 		// least three tasks whenever the first two are not shard tasks.
 		if (this.LC.GetLevelData(this.LC.PlayerLevel + 1).LevelChallange.tasks[0].type == MainTask.Type.TASK_SHARDS)
 		{
-			LocalMainTask = this.LC.GetLevelData(this.LC.PlayerLevel + 1).LevelChallange.tasks[0];
+			shardTask = this.LC.GetLevelData(this.LC.PlayerLevel + 1).LevelChallange.tasks[0];
 		}
 		else
 		{
 			if (this.LC.GetLevelData(this.LC.PlayerLevel + 1).LevelChallange.tasks[1].type == MainTask.Type.TASK_SHARDS)
 			{
-				LocalMainTask = this.LC.GetLevelData(this.LC.PlayerLevel + 1).LevelChallange.tasks[1];
+				shardTask = this.LC.GetLevelData(this.LC.PlayerLevel + 1).LevelChallange.tasks[1];
 			}
 			else
 			{
 				if (this.LC.GetLevelData(this.LC.PlayerLevel + 1).LevelChallange.tasks[2].type == MainTask.Type.TASK_SHARDS)
 				{
-					LocalMainTask = this.LC.GetLevelData(this.LC.PlayerLevel + 1).LevelChallange.tasks[2];
+					shardTask = this.LC.GetLevelData(this.LC.PlayerLevel + 1).LevelChallange.tasks[2];
 				}
 			}
 		}
-		return !(LocalMainTask == null) && LocalMainTask.limmit > LocalMainTask.counter;
+		return !(shardTask == null) && shardTask.limmit > shardTask.counter;
 	}
 	
 	/// <summary>
@@ -359,42 +357,39 @@ public class Core_CoinControlSc : UnityEngine.MonoBehaviour
 	/// </summary>
 	public void ProcessTile(Tile TrgTile, int CoinPlacement)
 	{
-		bool LocalBool = false;
+		bool skipCoins = false;
 		if (this.PickUpPending && !this.PickUpM.gameObject.active && TrgTile.TileInfo.PickUp)
 		{
 			// A pick-up spawn with mode 0 keeps the tile free of coins.
-			if ((int)TrgTile.TileInfo.PickUpMod == 0)
+			if (TrgTile.TileInfo.PickUpMod == PickUpMod.PickUpOnly)
 			{
-				LocalBool = true;
+				skipCoins = true;
 			}
 			this.PickUpPending = false;
 			this.PickUpM.transform.position = TrgTile.TileInfo.PickUpSpawn.position;
-			UnityEngine.Vector3 LocalVector3 = TrgTile.TileInfo.PickUpSpawn.eulerAngles;
 			// The pick-up faces 90 degrees round from its spawn point's yaw.
-			float LocalSingle = LocalVector3.y + 90;
-			UnityEngine.Vector3 LocalVector32 = this.PickUpM.transform.eulerAngles;
-			LocalVector32.y = LocalSingle;
-			UnityEngine.Transform LocalTransform = this.PickUpM.transform;
-			UnityEngine.Vector3 LocalVector4 = LocalVector32;
-			LocalTransform.eulerAngles = LocalVector4;
+			float pickUpYaw = TrgTile.TileInfo.PickUpSpawn.eulerAngles.y + 90;
+			UnityEngine.Vector3 pickUpAngles = this.PickUpM.transform.eulerAngles;
+			pickUpAngles.y = pickUpYaw;
+			this.PickUpM.transform.eulerAngles = pickUpAngles;
 			this.PickUpM.gameObject.SetActive(true);
 		}
 		else
 		{
 			// Shards appear on 4 tiles in 10 while the shard task is open. The soul-shard point is
 			// used first, and the pick-up point when that is missing.
-			if (this.GetSoulShardsMod() && UnityEngine.Random.Range((int)0, (int)10) > 5)
+			if (this.GetSoulShardsMod() && UnityEngine.Random.Range(0, 10) > 5)
 			{
 				if (TrgTile.TileInfo.SoulShard || TrgTile.TileInfo.PickUp)
 				{
-					UnityEngine.GameObject LocalGameObject = this.FetchShard();
+					UnityEngine.GameObject shard = this.FetchShard();
 					if (TrgTile.TileInfo.SoulShard)
 					{
-						LocalGameObject.transform.position = TrgTile.TileInfo.SoulShardPos.position;
+						shard.transform.position = TrgTile.TileInfo.SoulShardPos.position;
 					}
 					else
 					{
-						LocalGameObject.transform.position = TrgTile.TileInfo.PickUpSpawn.position;
+						shard.transform.position = TrgTile.TileInfo.PickUpSpawn.position;
 					}
 				}
 			}
@@ -413,172 +408,161 @@ public class Core_CoinControlSc : UnityEngine.MonoBehaviour
 		{
 			this.CoinsForPlasement = 10;
 		}
-		if (!LocalBool && CoinPlacement != 4 && this.CoinsForPlasement > 0)
+		if (!skipCoins && CoinPlacement != 4 && this.CoinsForPlasement > 0)
 		{
 			UnityEngine.Vector3[] TrgPath = null;
-			Core_CoinSc LocalCoinSc = null;
+			Core_CoinSc prevCoin = null;
 			// Branch 2 and branch 3 keep their own last coin and lane, apart from the main path,
 			// so each chain stays continuous across tiles.
 			if (TrgTile.TileInfo.Branch == 2 && this.LastCoinL)
 			{
-				LocalCoinSc = this.LastCoinL;
+				prevCoin = this.LastCoinL;
 			}
 			else
 			{
 				if (TrgTile.TileInfo.Branch == 3 && this.LastCoinR)
 				{
-					LocalCoinSc = this.LastCoinR;
+					prevCoin = this.LastCoinR;
 				}
 				else
 				{
 					if (this.LastCoin)
 					{
-						LocalCoinSc = this.LastCoin;
+						prevCoin = this.LastCoin;
 					}
 				}
 			}
-			int LocalInt = 0;
+			int lane = 0;
 			if (TrgTile.TileInfo.Branch == 2)
 			{
-				LocalInt = this.CoinXPosL;
+				lane = this.CoinXPosL;
 			}
 			else
 			{
 				if (TrgTile.TileInfo.Branch == 3)
 				{
-					LocalInt = this.CoinXPosR;
+					lane = this.CoinXPosR;
 				}
 				else
 				{
-					LocalInt = this.CoinXPos;
+					lane = this.CoinXPos;
 				}
 			}
-			bool LocalBool3 = false;
-			int LocalInt2 = 0;
-			LocalBool3 = TrgTile.TileInfo.CurrentCoinRails != null && TrgTile.TileInfo.CurrentCoinRails.Length > 1;
-			LocalInt2 = CoinPlacement - 1;
-			bool LocalBool5 = false;
+			bool hasCoinRails = TrgTile.TileInfo.CurrentCoinRails != null && TrgTile.TileInfo.CurrentCoinRails.Length > 1;
+			int laneOffset = CoinPlacement - 1;
+			bool jumpArc = false;
 			// Dedicated coin rails are used when they have at least two points; otherwise the
 			// tile's normal rails are used.
-			TrgPath = (LocalBool3 ? TrgTile.TileInfo.CurrentCoinRails : TrgTile.TileInfo.CurrentRails);
+			TrgPath = (hasCoinRails ? TrgTile.TileInfo.CurrentCoinRails : TrgTile.TileInfo.CurrentRails);
 			this.CoinDispenser.position = TrgPath[0];
 			this.Path_Pos = 0;
-			UnityEngine.Quaternion LocalQuaternion = default(UnityEngine.Quaternion);
+			UnityEngine.Quaternion pathRotation = default(UnityEngine.Quaternion);
 			while (!((this.CoinDispenser.position - TrgPath[TrgPath.Length - 1]).magnitude <= this.CoinDispence_Distanse))
 			{
 				if (this.CoinsForPlasement <= 0)
 				{
 					break;
 				}
-				if (LocalBool5 && this.Path_Pos >= 0.30000001f)
+				if (jumpArc && this.Path_Pos >= 0.30000001f)
 				{
 					break;
 				}
-				LocalQuaternion = default(UnityEngine.Quaternion);
+				pathRotation = default(UnityEngine.Quaternion);
 				// LastMovment is the gap left between the last coin and the end of the previous
 				// tile's path. Taking it off the first step keeps the spacing even across the tile
 				// seam; it is cleared right after.
-				this.CoinDispenser.position = Spline.MoveOnPath((Spline.Path)TrgPath, this.CoinDispenser.position, ref this.Path_Pos, ref LocalQuaternion, (this.CoinDispence_Distanse - this.LastMovment) / UnityEngine.Time.deltaTime, 100.00000000f, EasingType.Sine, true, true);
+				this.CoinDispenser.position = Spline.MoveOnPath(TrgPath, this.CoinDispenser.position, ref this.Path_Pos, ref pathRotation, (this.CoinDispence_Distanse - this.LastMovment) / UnityEngine.Time.deltaTime, 100.00000000f, EasingType.Sine, true, true);
 				this.LastMovment = 0;
-				Core_CoinSc LocalCoinSc2 = this.FetchCoin();
+				Core_CoinSc coin = this.FetchCoin();
 				this.CoinsForPlasement = this.CoinsForPlasement - 1;
-				LocalCoinSc2.transform.position = this.CoinDispenser.position + new UnityEngine.Vector3((float)0, 0.15000001f, (float)0);
-				if (LocalBool5)
+				coin.transform.position = this.CoinDispenser.position + new UnityEngine.Vector3(0f, 0.15000001f, 0f);
+				if (jumpArc)
 				{
-					LocalCoinSc2.transform.position = LocalCoinSc2.transform.position + new UnityEngine.Vector3((float)0, this.CoinDispence_DefaultJump.Evaluate(this.Path_Pos), (float)0);
+					coin.transform.position = coin.transform.position + new UnityEngine.Vector3(0f, this.CoinDispence_DefaultJump.Evaluate(this.Path_Pos), 0f);
 				}
 				if (this.CoinDispence_CurveAffectRot)
 				{
-					LocalCoinSc2.transform.eulerAngles = LocalQuaternion.eulerAngles;
+					coin.transform.eulerAngles = pathRotation.eulerAngles;
 				}
 				else
 				{
-					UnityEngine.Vector3 LocalVector32 = LocalQuaternion.eulerAngles;
-					float LocalSingle3 = LocalVector32.y;
-					UnityEngine.Vector3 LocalVector33 = LocalCoinSc2.transform.eulerAngles;
-					LocalVector33.y = LocalSingle3;
-					UnityEngine.Transform LocalTransform = LocalCoinSc2.transform;
-					UnityEngine.Vector3 LocalVector34 = LocalVector33;
-					LocalTransform.eulerAngles = LocalVector34;
+					UnityEngine.Vector3 coinAngles = coin.transform.eulerAngles;
+					coinAngles.y = pathRotation.eulerAngles.y;
+					coin.transform.eulerAngles = coinAngles;
 				}
-				UnityEngine.Vector3 LocalVector36 = default(UnityEngine.Vector3);
-				UnityEngine.Vector3 LocalVector37 = LocalVector36;
-				// With unit scale this moves the coin LocalInt2 road widths along its own local x.
+				// With unit scale this moves the coin laneOffset road widths along its own local x.
 				// For example, CoinPlacement 2 and a RoadWith of 0.5 shift it 0.5 to the side.
-				LocalVector37 = LocalCoinSc2.transform.TransformPoint(-LocalInt2 * this.RoadWith, (float)0, (float)0);
-				LocalCoinSc2.transform.position = LocalCoinSc2.transform.position + (LocalCoinSc2.transform.position - LocalVector37);
-				LocalCoinSc2.MyLastPos = LocalCoinSc2.transform.position;
-				if (LocalCoinSc)
+				UnityEngine.Vector3 lanePoint = coin.transform.TransformPoint(-laneOffset * this.RoadWith, 0f, 0f);
+				coin.transform.position = coin.transform.position + (coin.transform.position - lanePoint);
+				coin.MyLastPos = coin.transform.position;
+				if (prevCoin)
 				{
 					// Each coin's mesh yaw is set CoinDispence_SpinDifference past the previous
 					// coin's, so a line of coins spins as a wave.
-					UnityEngine.Vector3 LocalVector38 = LocalCoinSc.MyMesh.localEulerAngles;
-					float LocalSingle4 = LocalVector38.y + this.CoinDispence_SpinDifference;
-					UnityEngine.Vector3 LocalVector39 = LocalCoinSc2.MyMesh.localEulerAngles;
-					LocalVector39.y = LocalSingle4;
-					UnityEngine.Transform LocalTransform2 = LocalCoinSc2.MyMesh;
-					UnityEngine.Vector3 LocalVector310 = LocalVector39;
-					LocalTransform2.localEulerAngles = LocalVector310;
+					float meshYaw = prevCoin.MyMesh.localEulerAngles.y + this.CoinDispence_SpinDifference;
+					UnityEngine.Vector3 meshAngles = coin.MyMesh.localEulerAngles;
+					meshAngles.y = meshYaw;
+					coin.MyMesh.localEulerAngles = meshAngles;
 				}
-				LocalCoinSc = LocalCoinSc2;
+				prevCoin = coin;
 			}
 			// The lane used here is remembered for this branch's next tile.
-			LocalInt = LocalInt2;
+			lane = laneOffset;
 			this.LastMovment = (this.CoinDispenser.position - TrgPath[TrgPath.Length - 1]).magnitude;
 			if (TrgTile.TileInfo.Branch == 2)
 			{
-				this.LastCoinL = LocalCoinSc;
+				this.LastCoinL = prevCoin;
 			}
 			else
 			{
 				if (TrgTile.TileInfo.Branch == 3)
 				{
-					this.LastCoinR = LocalCoinSc;
+					this.LastCoinR = prevCoin;
 				}
 				else
 				{
-					this.LastCoin = LocalCoinSc;
+					this.LastCoin = prevCoin;
 				}
 			}
 			if (TrgTile.TileInfo.Branch == 2)
 			{
-				this.CoinXPosL = LocalInt;
+				this.CoinXPosL = lane;
 			}
 			else
 			{
 				if (TrgTile.TileInfo.Branch == 3)
 				{
-					this.CoinXPosR = LocalInt;
+					this.CoinXPosR = lane;
 				}
 				else
 				{
-					this.CoinXPos = LocalInt;
+					this.CoinXPos = lane;
 				}
 			}
-			bool LocalBool6 = false;
-			bool LocalBool7 = false;
+			bool fillRight = false;
+			bool fillLeft = false;
 			if (TrgTile.TileInfo.CurrentRails_SubR != null && TrgTile.TileInfo.CurrentRails_SubR.Length > 1)
 			{
-				LocalBool6 = true;
+				fillRight = true;
 			}
 			if (TrgTile.TileInfo.CurrentRails_SubL != null && TrgTile.TileInfo.CurrentRails_SubL.Length > 1)
 			{
-				LocalBool7 = true;
+				fillLeft = true;
 			}
 			// When both side rails exist, only one is filled: "> 5" passes 4 times in 10 and keeps
 			// the left one, otherwise the right one is kept.
-			if (LocalBool6 && LocalBool7)
+			if (fillRight && fillLeft)
 			{
-				if (UnityEngine.Random.Range((int)0, (int)10) > 5)
+				if (UnityEngine.Random.Range(0, 10) > 5)
 				{
-					LocalBool6 = false;
+					fillRight = false;
 				}
 				else
 				{
-					LocalBool7 = false;
+					fillLeft = false;
 				}
 			}
-			if (LocalBool7)
+			if (fillLeft)
 			{
 				// Side rails get 5 extra coins from the shared backlog. The -0.15 start makes the
 				// first step 0.15 longer than the normal spacing.
@@ -591,47 +575,38 @@ public class Core_CoinControlSc : UnityEngine.MonoBehaviour
 					this.Path_Pos = 0;
 					while (!((this.CoinDispenser.position - TrgPath[TrgPath.Length - 1]).magnitude <= this.CoinDispence_Distanse) && this.CoinsForPlasement > 0)
 					{
-						this.CoinDispenser.position = Spline.MoveOnPath((Spline.Path)TrgPath, this.CoinDispenser.position, ref this.Path_Pos, ref LocalQuaternion, (this.CoinDispence_Distanse - this.LastMovment) / UnityEngine.Time.deltaTime, 100.00000000f, EasingType.Sine, true, true);
+						this.CoinDispenser.position = Spline.MoveOnPath(TrgPath, this.CoinDispenser.position, ref this.Path_Pos, ref pathRotation, (this.CoinDispence_Distanse - this.LastMovment) / UnityEngine.Time.deltaTime, 100.00000000f, EasingType.Sine, true, true);
 						this.LastMovment = 0;
-						Core_CoinSc LocalCoinSc3 = this.FetchCoin();
+						Core_CoinSc coin = this.FetchCoin();
 						this.CoinsForPlasement = this.CoinsForPlasement - 1;
-						LocalCoinSc3.transform.position = this.CoinDispenser.position + new UnityEngine.Vector3((float)0, 0.15000001f, (float)0);
+						coin.transform.position = this.CoinDispenser.position + new UnityEngine.Vector3(0f, 0.15000001f, 0f);
 						if (this.CoinDispence_CurveAffectRot)
 						{
-							LocalCoinSc3.transform.eulerAngles = LocalQuaternion.eulerAngles;
+							coin.transform.eulerAngles = pathRotation.eulerAngles;
 						}
 						else
 						{
-							UnityEngine.Vector3 LocalVector313 = LocalQuaternion.eulerAngles;
-							float LocalSingle5 = LocalVector313.y;
-							UnityEngine.Vector3 LocalVector314 = LocalCoinSc3.transform.eulerAngles;
-							LocalVector314.y = LocalSingle5;
-							UnityEngine.Transform LocalTransform3 = LocalCoinSc3.transform;
-							UnityEngine.Vector3 LocalVector315 = LocalVector314;
-							LocalTransform3.eulerAngles = LocalVector315;
+							UnityEngine.Vector3 coinAngles = coin.transform.eulerAngles;
+							coinAngles.y = pathRotation.eulerAngles.y;
+							coin.transform.eulerAngles = coinAngles;
 						}
-						UnityEngine.Vector3 LocalVector316 = default(UnityEngine.Vector3);
-						UnityEngine.Vector3 LocalVector317 = LocalVector316;
 						// Side-rail coins use the lane stored for that side's branch before this
 						// tile, not the lane just used on the main rail.
-						LocalVector317 = LocalCoinSc3.transform.TransformPoint(-this.CoinXPosL * this.RoadWith, (float)0, (float)0);
-						LocalCoinSc3.transform.position = LocalCoinSc3.transform.position + (LocalCoinSc3.transform.position - LocalVector317);
+						UnityEngine.Vector3 lanePoint = coin.transform.TransformPoint(-this.CoinXPosL * this.RoadWith, 0f, 0f);
+						coin.transform.position = coin.transform.position + (coin.transform.position - lanePoint);
 						if (this.LastCoinL)
 						{
-							UnityEngine.Vector3 LocalVector318 = this.LastCoinL.MyMesh.localEulerAngles;
-							float LocalSingle6 = LocalVector318.y + this.CoinDispence_SpinDifference;
-							UnityEngine.Vector3 LocalVector319 = LocalCoinSc3.MyMesh.localEulerAngles;
-							LocalVector319.y = LocalSingle6;
-							UnityEngine.Transform LocalTransform4 = LocalCoinSc3.MyMesh;
-							UnityEngine.Vector3 LocalVector320 = LocalVector319;
-							LocalTransform4.localEulerAngles = LocalVector320;
+							float meshYaw = this.LastCoinL.MyMesh.localEulerAngles.y + this.CoinDispence_SpinDifference;
+							UnityEngine.Vector3 meshAngles = coin.MyMesh.localEulerAngles;
+							meshAngles.y = meshYaw;
+							coin.MyMesh.localEulerAngles = meshAngles;
 						}
-						this.LastCoinL = LocalCoinSc3;
+						this.LastCoinL = coin;
 					}
 					this.LastMovment = (this.CoinDispenser.position - TrgPath[TrgPath.Length - 1]).magnitude;
 				}
 			}
-			if (LocalBool6)
+			if (fillRight)
 			{
 				this.CoinsForPlasement = this.CoinsForPlasement + 5;
 				this.LastMovment = -0.15000001f;
@@ -642,40 +617,31 @@ public class Core_CoinControlSc : UnityEngine.MonoBehaviour
 					this.Path_Pos = 0;
 					while (!((this.CoinDispenser.position - TrgPath[TrgPath.Length - 1]).magnitude <= this.CoinDispence_Distanse) && this.CoinsForPlasement > 0)
 					{
-						this.CoinDispenser.position = Spline.MoveOnPath((Spline.Path)TrgPath, this.CoinDispenser.position, ref this.Path_Pos, ref LocalQuaternion, (this.CoinDispence_Distanse - this.LastMovment) / UnityEngine.Time.deltaTime, 100.00000000f, EasingType.Sine, true, true);
+						this.CoinDispenser.position = Spline.MoveOnPath(TrgPath, this.CoinDispenser.position, ref this.Path_Pos, ref pathRotation, (this.CoinDispence_Distanse - this.LastMovment) / UnityEngine.Time.deltaTime, 100.00000000f, EasingType.Sine, true, true);
 						this.LastMovment = 0;
-						Core_CoinSc LocalCoinSc4 = this.FetchCoin();
+						Core_CoinSc coin = this.FetchCoin();
 						this.CoinsForPlasement = this.CoinsForPlasement - 1;
-						LocalCoinSc4.transform.position = this.CoinDispenser.position + new UnityEngine.Vector3((float)0, 0.15000001f, (float)0);
+						coin.transform.position = this.CoinDispenser.position + new UnityEngine.Vector3(0f, 0.15000001f, 0f);
 						if (this.CoinDispence_CurveAffectRot)
 						{
-							LocalCoinSc4.transform.eulerAngles = LocalQuaternion.eulerAngles;
+							coin.transform.eulerAngles = pathRotation.eulerAngles;
 						}
 						else
 						{
-							UnityEngine.Vector3 LocalVector323 = LocalQuaternion.eulerAngles;
-							float LocalSingle7 = LocalVector323.y;
-							UnityEngine.Vector3 LocalVector324 = LocalCoinSc4.transform.eulerAngles;
-							LocalVector324.y = LocalSingle7;
-							UnityEngine.Transform LocalTransform5 = LocalCoinSc4.transform;
-							UnityEngine.Vector3 LocalVector325 = LocalVector324;
-							LocalTransform5.eulerAngles = LocalVector325;
+							UnityEngine.Vector3 coinAngles = coin.transform.eulerAngles;
+							coinAngles.y = pathRotation.eulerAngles.y;
+							coin.transform.eulerAngles = coinAngles;
 						}
-						UnityEngine.Vector3 LocalVector326 = default(UnityEngine.Vector3);
-						UnityEngine.Vector3 LocalVector327 = LocalVector326;
-						LocalVector327 = LocalCoinSc4.transform.TransformPoint(-this.CoinXPosR * this.RoadWith, (float)0, (float)0);
-						LocalCoinSc4.transform.position = LocalCoinSc4.transform.position + (LocalCoinSc4.transform.position - LocalVector327);
+						UnityEngine.Vector3 lanePoint = coin.transform.TransformPoint(-this.CoinXPosR * this.RoadWith, 0f, 0f);
+						coin.transform.position = coin.transform.position + (coin.transform.position - lanePoint);
 						if (this.LastCoinR)
 						{
-							UnityEngine.Vector3 LocalVector328 = this.LastCoinR.MyMesh.localEulerAngles;
-							float LocalSingle8 = LocalVector328.y + this.CoinDispence_SpinDifference;
-							UnityEngine.Vector3 LocalVector329 = LocalCoinSc4.MyMesh.localEulerAngles;
-							LocalVector329.y = LocalSingle8;
-							UnityEngine.Transform LocalTransform6 = LocalCoinSc4.MyMesh;
-							UnityEngine.Vector3 LocalVector330 = LocalVector329;
-							LocalTransform6.localEulerAngles = LocalVector330;
+							float meshYaw = this.LastCoinR.MyMesh.localEulerAngles.y + this.CoinDispence_SpinDifference;
+							UnityEngine.Vector3 meshAngles = coin.MyMesh.localEulerAngles;
+							meshAngles.y = meshYaw;
+							coin.MyMesh.localEulerAngles = meshAngles;
 						}
-						this.LastCoinR = LocalCoinSc4;
+						this.LastCoinR = coin;
 					}
 					this.LastMovment = (this.CoinDispenser.position - TrgPath[TrgPath.Length - 1]).magnitude;
 				}
