@@ -46,7 +46,7 @@ public class Core_CoinSc : UnityEngine.MonoBehaviour
 	{
 		// The random start offset of up to 0.02 s spreads the coins' 50 Hz checks over different
 		// frames.
-		this.InvokeRepeating("SlowUpdate", UnityEngine.Random.Range((float)0, 0.02f), 0.02f);
+		this.InvokeRepeating("SlowUpdate", UnityEngine.Random.Range(0f, 0.02f), 0.02f);
 		this.GuiCam = GameInfo.GuiCamera;
 		this.MainCam = GameInfo.MainCamera;
 		this.MyCollider = (UnityEngine.SphereCollider)this.transform.GetComponent(typeof(UnityEngine.SphereCollider));
@@ -63,21 +63,17 @@ public class Core_CoinSc : UnityEngine.MonoBehaviour
 		{
 			if (!this.PickUpAnim)
 			{
-				UnityEngine.Vector3 LocalVector3 = this.MyMesh.localEulerAngles;
-				float LocalSingle = LocalVector3.y + this.RotSpeed * UnityEngine.Time.deltaTime;
-				UnityEngine.Vector3 LocalVector32 = this.MyMesh.localEulerAngles;
-				LocalVector32.y = LocalSingle;
-				UnityEngine.Transform LocalTransform = this.MyMesh;
-				UnityEngine.Vector3 LocalVector33 = LocalVector32;
-				LocalTransform.localEulerAngles = LocalVector33;
+				UnityEngine.Vector3 meshAngles = this.MyMesh.localEulerAngles;
+				meshAngles.y += this.RotSpeed * UnityEngine.Time.deltaTime;
+				this.MyMesh.localEulerAngles = meshAngles;
 			}
 			else
 			{
 				// The fly-to-counter animation takes 0.4 seconds (factor 2.5). Lerp clamps at the
 				// end point until the coin is returned.
-				float LocalSingle2 = (UnityEngine.Time.time - this.AnimTimer) * 2.50000000f;
+				float animProgress = (UnityEngine.Time.time - this.AnimTimer) * 2.50000000f;
 				this.transform.position = UnityEngine.Vector3.Lerp(this.AnimStartPont, this.AnimEndPont, (UnityEngine.Time.time - this.AnimTimer) * 2.50000000f);
-				if (LocalSingle2 > 1)
+				if (animProgress > 1)
 				{
 					this.PickUpAnim = false;
 					// The coin goes back to the pool before it is credited, so the credit happens
@@ -90,10 +86,10 @@ public class Core_CoinSc : UnityEngine.MonoBehaviour
 			{
 				// Target is 0.11 above the character. The speed is the run speed plus 0.5, so the
 				// coin can catch a running player.
-				UnityEngine.Vector3 LocalVector35 = GameInfo.CharT.position + new UnityEngine.Vector3((float)0, 0.11f, (float)0);
-				this.transform.position = UnityEngine.Vector3.MoveTowards(this.transform.position, LocalVector35, UnityEngine.Time.deltaTime * (GameInfo.PlayerSc.RunSpeed + 0.5f));
+				UnityEngine.Vector3 target = GameInfo.CharT.position + new UnityEngine.Vector3(0f, 0.11f, 0f);
+				this.transform.position = UnityEngine.Vector3.MoveTowards(this.transform.position, target, UnityEngine.Time.deltaTime * (GameInfo.PlayerSc.RunSpeed + 0.5f));
 				// 0.025 squared equals a distance of about 0.16 units.
-				if ((LocalVector35 - this.transform.position).sqrMagnitude < 0.02500000f)
+				if ((target - this.transform.position).sqrMagnitude < 0.02500000f)
 				{
 					Sound.PlayCoin();
 					this.PickUpAnim = true;
@@ -102,7 +98,7 @@ public class Core_CoinSc : UnityEngine.MonoBehaviour
 					// The character's position on screen is mapped into the GUI camera's space, so
 					// the coin looks as if it leaves the player and flies to the on-screen
 					// counter.
-					this.transform.position = this.GuiCam.ViewportToWorldPoint(this.MainCam.WorldToViewportPoint(GameInfo.CharT.position + new UnityEngine.Vector3((float)0, 0.11f, (float)0)));
+					this.transform.position = this.GuiCam.ViewportToWorldPoint(this.MainCam.WorldToViewportPoint(GameInfo.CharT.position + new UnityEngine.Vector3(0f, 0.11f, 0f)));
 					this.AnimStartPont = this.transform.position;
 					this.AnimEndPont = this.GuiCam.ViewportToWorldPoint(GameInfo.Coin_CoinAnimTrg);
 				}
@@ -145,9 +141,8 @@ public class Core_CoinSc : UnityEngine.MonoBehaviour
 		{
 			// Once a coin is more than 1 unit behind on the player's local x axis, it goes back to
 			// the pool.
-			UnityEngine.Vector3 LocalVector3 = GameInfo.PlayerT.InverseTransformPoint(this.transform.position);
-			float LocalSingle = LocalVector3.x;
-			if (LocalSingle < -1)
+			float localX = GameInfo.PlayerT.InverseTransformPoint(this.transform.position).x;
+			if (localX < -1)
 			{
 				GameInfo.CoinControl.ReturnCoin(this);
 			}
@@ -185,7 +180,7 @@ public class Core_CoinSc : UnityEngine.MonoBehaviour
 			Sound.PlayCoin();
 			this.PickUpAnim = true;
 			this.AnimTimer = UnityEngine.Time.time;
-			this.transform.position = this.GuiCam.ViewportToWorldPoint(this.MainCam.WorldToViewportPoint(GameInfo.CharT.position + new UnityEngine.Vector3((float)0, 0.11f, (float)0)));
+			this.transform.position = this.GuiCam.ViewportToWorldPoint(this.MainCam.WorldToViewportPoint(GameInfo.CharT.position + new UnityEngine.Vector3(0f, 0.11f, 0f)));
 			this.AnimStartPont = this.transform.position;
 			this.AnimEndPont = this.GuiCam.ViewportToWorldPoint(GameInfo.Coin_CoinAnimTrg);
 		}
