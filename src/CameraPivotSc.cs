@@ -25,8 +25,7 @@ public class CameraPivotSc : MonoBehaviour
 	{
 		CC = GameObject.Find("CharacterController").transform;
 		CCs = (Core_CharacterControllerSc)CC.GetComponent(typeof(Core_CharacterControllerSc));
-		Vector3 eulerAngles = transform.eulerAngles;
-		YLerp = eulerAngles.y;
+		YLerp = transform.eulerAngles.y;
 	}
 
 	public void LateUpdate()
@@ -38,16 +37,14 @@ public class CameraPivotSc : MonoBehaviour
 		}
 		else
 		{
-			Vector3 eulerAngles = CC.eulerAngles;
-			float x = eulerAngles.x;
-			Vector3 eulerAngles2 = transform.eulerAngles;
-			eulerAngles2.x = x;
-			transform.eulerAngles = eulerAngles2;
-			Vector3 eulerAngles3 = CC.eulerAngles;
-			float z = eulerAngles3.z;
-			Vector3 eulerAngles4 = transform.eulerAngles;
-			eulerAngles4.z = z;
-			transform.eulerAngles = eulerAngles4;
+			float x = CC.eulerAngles.x;
+			Vector3 eulerAngles = transform.eulerAngles;
+			eulerAngles.x = x;
+			transform.eulerAngles = eulerAngles;
+			float z = CC.eulerAngles.z;
+			eulerAngles = transform.eulerAngles;
+			eulerAngles.z = z;
+			transform.eulerAngles = eulerAngles;
 			if (CCs.RefRails != null && GameInfo.RunPath_Main.Count > 0)
 			{
 				if (GameInfo.RunPath_Main[0].CurrentRails.Length > 2)
@@ -59,10 +56,10 @@ public class CameraPivotSc : MonoBehaviour
 				{
 					// On side rails the rate moves toward 60 by a curve of movement position, and
 					// it only ever rises here.
-					float num = Mathf.Lerp(YFollowSpeed, 60f, Time.deltaTime * CornerSmooth.Evaluate(CCs.Movment_Pos));
-					if (!(num <= YFollowSpeed))
+					float raisedSpeed = Mathf.Lerp(YFollowSpeed, 60f, Time.deltaTime * CornerSmooth.Evaluate(CCs.Movment_Pos));
+					if (!(raisedSpeed <= YFollowSpeed))
 					{
-						YFollowSpeed = num;
+						YFollowSpeed = raisedSpeed;
 					}
 				}
 				else
@@ -71,14 +68,11 @@ public class CameraPivotSc : MonoBehaviour
 					YFollowSpeed = Mathf.Lerp(YFollowSpeed, 15f, Time.deltaTime * 1f);
 				}
 			}
-			float yLerp = YLerp;
-			Vector3 eulerAngles6 = CC.eulerAngles;
 			// LerpAngle wraps at 360 degrees, so a turn from 350 to 10 goes the short way.
-			YLerp = Mathf.LerpAngle(yLerp, eulerAngles6.y, Time.deltaTime * YFollowSpeed);
-			float yLerp2 = YLerp;
-			Vector3 eulerAngles7 = transform.eulerAngles;
-			eulerAngles7.y = yLerp2;
-			transform.eulerAngles = eulerAngles7;
+			YLerp = Mathf.LerpAngle(YLerp, CC.eulerAngles.y, Time.deltaTime * YFollowSpeed);
+			eulerAngles = transform.eulerAngles;
+			eulerAngles.y = YLerp;
+			transform.eulerAngles = eulerAngles;
 		}
 	}
 
@@ -91,8 +85,7 @@ public class CameraPivotSc : MonoBehaviour
 		Vector3 eulerAngles = transform.eulerAngles;
 		eulerAngles.y = y;
 		transform.eulerAngles = eulerAngles;
-		Vector3 eulerAngles2 = transform.eulerAngles;
-		YLerp = eulerAngles2.y;
+		YLerp = transform.eulerAngles.y;
 	}
 
 	public void Main()

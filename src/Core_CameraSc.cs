@@ -73,28 +73,27 @@ public class Core_CameraSc : MonoBehaviour
 			position = MyPivot.position;
 			eulerAngles = MyPivot.eulerAngles;
 		}
-		Vector3 vector = default(Vector3);
-		vector.x = position.x;
-		vector.z = position.z;
+		Vector3 cameraPos = default(Vector3);
+		cameraPos.x = position.x;
+		cameraPos.z = position.z;
 		// Only height is smoothed; x and z snap to the target every frame.
-		vector.y = Mathf.Lerp(base.transform.position.y, position.y, Time.deltaTime * 20f);
+		cameraPos.y = Mathf.Lerp(base.transform.position.y, position.y, Time.deltaTime * 20f);
 		if (ShakeFactor > 0f)
 		{
 			// Shake grows with time flow and weakens while slow motion is active.
 			float shake = ShakeFactor * GameInfo.TimeFlow * (1f - GameInfo.TimeSlowMo);
-			vector.x += UnityEngine.Random.Range(-0.05f, 0.05f) * shake;
-			vector.z += UnityEngine.Random.Range(-0.05f, 0.05f) * shake;
-			vector.y += UnityEngine.Random.Range(-0.05f, 0.05f) * shake;
+			cameraPos.x += UnityEngine.Random.Range(-0.05f, 0.05f) * shake;
+			cameraPos.z += UnityEngine.Random.Range(-0.05f, 0.05f) * shake;
+			cameraPos.y += UnityEngine.Random.Range(-0.05f, 0.05f) * shake;
 			// Easing toward -0.1 rather than 0 lets ShakeFactor drop below zero, which ends the
 			// shake.
 			ShakeFactor = Mathf.Lerp(ShakeFactor, -0.1f, Time.deltaTime * 3f);
 		}
-		base.transform.position = vector;
+		base.transform.position = cameraPos;
 		base.transform.eulerAngles = eulerAngles;
-		float x = base.transform.eulerAngles.x + slowMoCamerarot;
-		Vector3 eulerAngles2 = base.transform.eulerAngles;
-		eulerAngles2.x = x;
-		base.transform.eulerAngles = eulerAngles2;
+		Vector3 tiltedAngles = base.transform.eulerAngles;
+		tiltedAngles.x += slowMoCamerarot;
+		base.transform.eulerAngles = tiltedAngles;
 		if (trig)
 		{
 			trig = false;
