@@ -41,7 +41,7 @@ public class FxControlSc : MonoBehaviour
 	/// </summary>
 	public Color GetFxColor()
 	{
-		if (!(bool)CR)
+		if (!CR)
 		{
 			CR = (Core_CharacteReaderSc)GameObject.Find("CharacterReader").GetComponent(typeof(Core_CharacteReaderSc));
 		}
@@ -50,7 +50,7 @@ public class FxControlSc : MonoBehaviour
 
 	public float GetFxScale()
 	{
-		if (!(bool)CR)
+		if (!CR)
 		{
 			CR = (Core_CharacteReaderSc)GameObject.Find("CharacterReader").GetComponent(typeof(Core_CharacteReaderSc));
 		}
@@ -64,23 +64,20 @@ public class FxControlSc : MonoBehaviour
 	/// </summary>
 	public Vector3 GetAnchorPos(int trgAnchore)
 	{
-		if ((bool)CC)
+		if (CC)
 		{
-			Vector3 position;
 			if (AnchorsCharScan)
 			{
 				if (!CC.Morfed || !(CC.ActiveBoostTime >= 0.001f))
 				{
-					position = AnchorsChar[trgAnchore].position;
-					return position;
+					return AnchorsChar[trgAnchore].position;
 				}
 			}
 			if (AnchorsMorfScan)
 			{
 				if (CC.Morfed || !(CC.ActiveBoostTime <= 0f))
 				{
-					position = AnchorsMorf[trgAnchore].position;
-					return position;
+					return AnchorsMorf[trgAnchore].position;
 				}
 			}
 		}
@@ -92,23 +89,20 @@ public class FxControlSc : MonoBehaviour
 	/// </summary>
 	public Vector3 GetAnchorRot(int trgAnchore)
 	{
-		if ((bool)CC)
+		if (CC)
 		{
-			Vector3 eulerAngles;
 			if (AnchorsCharScan)
 			{
 				if (!CC.Morfed || !(CC.ActiveBoostTime >= 0.001f))
 				{
-					eulerAngles = AnchorsChar[trgAnchore].eulerAngles;
-					return eulerAngles;
+					return AnchorsChar[trgAnchore].eulerAngles;
 				}
 			}
 			if (AnchorsMorfScan)
 			{
 				if (CC.Morfed || !(CC.ActiveBoostTime <= 0f))
 				{
-					eulerAngles = AnchorsMorf[trgAnchore].eulerAngles;
-					return eulerAngles;
+					return AnchorsMorf[trgAnchore].eulerAngles;
 				}
 			}
 		}
@@ -122,11 +116,11 @@ public class FxControlSc : MonoBehaviour
 	/// </summary>
 	public void ScanRig(Transform CharRigRoot, Transform MorfRigRoot)
 	{
-		if (!(bool)CS)
+		if (!CS)
 		{
 			CS = (Core_CharacterSubSc)GameObject.Find("CharacterSubController").GetComponent(typeof(Core_CharacterSubSc));
 		}
-		if (!(bool)CC)
+		if (!CC)
 		{
 			CC = (Core_CharacterControllerSc)GameObject.Find("CharacterController").GetComponent(typeof(Core_CharacterControllerSc));
 		}
@@ -134,69 +128,69 @@ public class FxControlSc : MonoBehaviour
 		AnchorsMorfScan = false;
 		FxColor = GetFxColor();
 		FxScale = GetFxScale();
-		for (int i = 0; i < Extensions.get_length((Array)AnchorsChar); i++)
+		for (int i = 0; i < Extensions.get_length(AnchorsChar); i++)
 		{
 			AnchorsChar[i] = null;
 		}
-		for (int j = 0; j < Extensions.get_length((Array)AnchorsMorf); j++)
+		for (int j = 0; j < Extensions.get_length(AnchorsMorf); j++)
 		{
 			AnchorsMorf[j] = null;
 		}
-		if ((bool)CharRigRoot)
+		if (CharRigRoot)
 		{
 			TraverseHierarchy(CharRigRoot, true);
-			bool flag = false;
-			int num = 0;
-			while (num < Extensions.get_length((Array)AnchorsChar))
+			bool missingAnchor = false;
+			int slot = 0;
+			while (slot < Extensions.get_length(AnchorsChar))
 			{
-				if ((bool)AnchorsChar[num])
+				if (AnchorsChar[slot])
 				{
-					num++;
+					slot++;
 					continue;
 				}
-				flag = true;
+				missingAnchor = true;
 				break;
 			}
-			if (!flag)
+			if (!missingAnchor)
 			{
 				AnchorsCharScan = true;
 			}
 			else
 			{
-				Debug.LogWarning((object)"FxContainer: Insufficient anchor points in current Character rig.");
+				Debug.LogWarning("FxContainer: Insufficient anchor points in current Character rig.");
 			}
 		}
 		else
 		{
-			Debug.LogError((object)"FxContainer: Charater Transfrm is Null.");
+			Debug.LogError("FxContainer: Charater Transfrm is Null.");
 		}
-		if ((bool)MorfRigRoot)
+		if (MorfRigRoot)
 		{
 			TraverseHierarchy(MorfRigRoot, false);
-			bool flag2 = false;
-			int num2 = 0;
-			while (num2 < Extensions.get_length((Array)AnchorsMorf))
+			bool missingAnchor = false;
+			int slot = 0;
+			while (slot < Extensions.get_length(AnchorsMorf))
 			{
-				if ((bool)AnchorsMorf[num2])
+				if (AnchorsMorf[slot])
 				{
-					num2++;
+					slot++;
 					continue;
 				}
-				flag2 = true;
+				missingAnchor = true;
 				break;
 			}
-			if (!flag2)
+			if (!missingAnchor)
 			{
 				AnchorsMorfScan = true;
 			}
 			else
 			{
-				Debug.LogWarning((object)"FxContainer: Insufficient anchor points in current Morf rig.");
+				Debug.LogWarning("FxContainer: Insufficient anchor points in current Morf rig.");
 			}
 		}
 		else
 		{
-			Debug.LogError((object)"FxContainer: Morf Transfrm is Null.");
+			Debug.LogError("FxContainer: Morf Transfrm is Null.");
 		}
 	}
 
@@ -228,35 +222,35 @@ public class FxControlSc : MonoBehaviour
 	/// </summary>
 	public void CheckNameForAnchore(Transform bone, bool isChar)
 	{
-		string text = bone.name;
-		string text2 = null;
-		string[] array = bone.name.Split(new char[]
+		string boneName = bone.name;
+		string rigBoneName = null;
+		string[] nameParts = bone.name.Split(new char[]
 		{
 			':'
 		});
-		if (array.Length > 1)
+		if (nameParts.Length > 1)
 		{
-			text2 = array[1];
+			rigBoneName = nameParts[1];
 		}
 		if (isChar)
 		{
-			if (text == "Base HumanSpine4" || (!string.IsNullOrEmpty(text2) && text2 == "Base_HumanSpine4"))
+			if (boneName == "Base HumanSpine4" || (!string.IsNullOrEmpty(rigBoneName) && rigBoneName == "Base_HumanSpine4"))
 			{
 				AnchorsChar[0] = bone;
 			}
-			else if (text == "Base HumanLDigit11" || (!string.IsNullOrEmpty(text2) && text2 == "Base_HumanLDigit11"))
+			else if (boneName == "Base HumanLDigit11" || (!string.IsNullOrEmpty(rigBoneName) && rigBoneName == "Base_HumanLDigit11"))
 			{
 				AnchorsChar[1] = bone;
 			}
 			else
 			{
-				if (!(text == "Base HumanRDigit11"))
+				if (!(boneName == "Base HumanRDigit11"))
 				{
-					if (string.IsNullOrEmpty(text2))
+					if (string.IsNullOrEmpty(rigBoneName))
 					{
 						return;
 					}
-					if (!(text2 == "Base_HumanRDigit11"))
+					if (!(rigBoneName == "Base_HumanRDigit11"))
 					{
 						return;
 					}
@@ -266,17 +260,17 @@ public class FxControlSc : MonoBehaviour
 			return;
 		}
 		// Morph bones match whole names only, one name per supported rig for each slot.
-		if (text == "DogSpine3" || text == "PantherSpine3" || text == "Horse001Spine3" || text == "bigfoot-bones-41" || text == "lion-bones-45" || text == "Base HumanSpine3" || text == "CATRigSpine3")
+		if (boneName == "DogSpine3" || boneName == "PantherSpine3" || boneName == "Horse001Spine3" || boneName == "bigfoot-bones-41" || boneName == "lion-bones-45" || boneName == "Base HumanSpine3" || boneName == "CATRigSpine3")
 		{
 			AnchorsMorf[0] = bone;
 		}
-		else if (text == "DogLLegDigit01" || text == "PantherLLegDigit01" || text == "Horse001LRearHoof" || text == "bigfoot-bones-49" || text == "lion-bones-13" || text == "Base HumanLDigit11" || text == "CATRigTail3")
+		else if (boneName == "DogLLegDigit01" || boneName == "PantherLLegDigit01" || boneName == "Horse001LRearHoof" || boneName == "bigfoot-bones-49" || boneName == "lion-bones-13" || boneName == "Base HumanLDigit11" || boneName == "CATRigTail3")
 		{
 			AnchorsMorf[1] = bone;
 		}
 		else
 		{
-			if (!(text == "DogRLegDigit01") && !(text == "PantherRLegDigit01") && !(text == "Horse001RRearHoof") && !(text == "bigfoot-bones-45") && !(text == "lion-bones-37") && !(text == "Base HumanRDigit11") && !(text == "CATRigTail4"))
+			if (!(boneName == "DogRLegDigit01") && !(boneName == "PantherRLegDigit01") && !(boneName == "Horse001RRearHoof") && !(boneName == "bigfoot-bones-45") && !(boneName == "lion-bones-37") && !(boneName == "Base HumanRDigit11") && !(boneName == "CATRigTail4"))
 			{
 				return;
 			}
