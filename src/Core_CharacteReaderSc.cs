@@ -36,8 +36,8 @@ public class Core_CharacteReaderSc : MonoBehaviour
 	{
 		string avatarTexture = CharacterData[index].AvatarTexture;
 		Texture2D texture2D = (Texture2D)Resources.Load("Characters/Avatars/" + avatarTexture, typeof(Texture2D));
-		object result;
-		if ((bool)texture2D)
+		Texture2D result;
+		if (texture2D)
 		{
 			result = texture2D;
 		}
@@ -46,7 +46,7 @@ public class Core_CharacteReaderSc : MonoBehaviour
 			Debug.Log("Character avatar texture not found! index:" + index);
 			result = null;
 		}
-		return (Texture2D)result;
+		return result;
 	}
 
 	public void LoadPlayerCharacters()
@@ -64,24 +64,24 @@ public class Core_CharacteReaderSc : MonoBehaviour
 
 	public void LoadCharacterDatabase()
 	{
-		GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("CharacterManifest"));
-		gameObject.transform.parent = base.transform;
-		gameObject.transform.name = "Loaded Character Data";
-		Character[] gameCharacters = ((CharacterManifestSc)gameObject.GetComponent(typeof(CharacterManifestSc))).GameCharacters;
+		GameObject manifestObject = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("CharacterManifest"));
+		manifestObject.transform.parent = base.transform;
+		manifestObject.transform.name = "Loaded Character Data";
+		Character[] gameCharacters = ((CharacterManifestSc)manifestObject.GetComponent(typeof(CharacterManifestSc))).GameCharacters;
 		CharacterData = new Character[gameCharacters.Length];
 		for (int i = 0; i < gameCharacters.Length; i++)
 		{
 			CharacterData[i] = gameCharacters[i];
 		}
-		string[] array = new string[CharacterData.Length];
-		for (int j = 0; j < array.Length; j++)
+		string[] names = new string[CharacterData.Length];
+		for (int j = 0; j < names.Length; j++)
 		{
-			array[j] = CharacterData[j].Name;
+			names[j] = CharacterData[j].Name;
 		}
 		// Both task types turn a numeric value into a name by indexing this array, so it must
 		// follow manifest order.
-		SubTaskAnimal.valueToStr = array;
-		SubTaskCharacter.valueToStr = array;
+		SubTaskAnimal.valueToStr = names;
+		SubTaskCharacter.valueToStr = names;
 	}
 
 	public void LoadCharacter(int CharNo)
@@ -92,33 +92,33 @@ public class Core_CharacteReaderSc : MonoBehaviour
 		ActiveChar = CharNo;
 		CharSubControler.CharacterPivot = GameObject.Find("CharacterPivot").transform;
 		PlayerPrefs.SetInt("lastCharacter", CharNo);
-		Transform transform = (Transform)UnityEngine.Object.Instantiate((Transform)Resources.Load("Characters/" + CharacterData[CharNo].MainMesh, typeof(Transform)), base.transform.position, base.transform.rotation);
-		transform.name = CharacterData[CharNo].MainMesh;
-		transform.parent = CharSubControler.CharacterPivot;
-		transform.localPosition = Vector3.zero;
-		CharSubControler.CharacterMesh = transform;
+		Transform charMesh = (Transform)UnityEngine.Object.Instantiate((Transform)Resources.Load("Characters/" + CharacterData[CharNo].MainMesh, typeof(Transform)), base.transform.position, base.transform.rotation);
+		charMesh.name = CharacterData[CharNo].MainMesh;
+		charMesh.parent = CharSubControler.CharacterPivot;
+		charMesh.localPosition = Vector3.zero;
+		CharSubControler.CharacterMesh = charMesh;
 		// The prefab must have a first child that holds the animation and a "Renderer" child;
 		// "heropoint" is optional.
-		CharSubControler.CharacterAnim = transform.GetChild(0).animation;
-		CharSubControler.CharacterMat = ((Renderer)transform.GetChild(0).Find("Renderer").GetComponent(typeof(Renderer))).material;
-		CharSubControler.CharacterRen = transform.GetChild(0).Find("Renderer").renderer;
-		if ((bool)transform.GetChild(0).Find("heropoint"))
+		CharSubControler.CharacterAnim = charMesh.GetChild(0).animation;
+		CharSubControler.CharacterMat = ((Renderer)charMesh.GetChild(0).Find("Renderer").GetComponent(typeof(Renderer))).material;
+		CharSubControler.CharacterRen = charMesh.GetChild(0).Find("Renderer").renderer;
+		if (charMesh.GetChild(0).Find("heropoint"))
 		{
-			CharSubControler.CharacterMat02Obj = transform.GetChild(0).Find("heropoint").gameObject;
+			CharSubControler.CharacterMat02Obj = charMesh.GetChild(0).Find("heropoint").gameObject;
 		}
-		string text = "Characters/" + CharacterData[CharNo].MorfMesh;
+		string morfPath = "Characters/" + CharacterData[CharNo].MorfMesh;
 		if (!string.IsNullOrEmpty(CharacterData[CharNo].MorfMesh))
 		{
-			Transform transform2 = (Transform)UnityEngine.Object.Instantiate((Transform)Resources.Load("Characters/" + CharacterData[CharNo].MorfMesh, typeof(Transform)), base.transform.position, base.transform.rotation);
-			transform2.name = text;
-			transform2.parent = CharSubControler.CharacterPivot;
+			Transform morfMesh = (Transform)UnityEngine.Object.Instantiate((Transform)Resources.Load("Characters/" + CharacterData[CharNo].MorfMesh, typeof(Transform)), base.transform.position, base.transform.rotation);
+			morfMesh.name = morfPath;
+			morfMesh.parent = CharSubControler.CharacterPivot;
 			// The morph mesh starts hidden and is shown by the sub controller.
-			transform2.gameObject.SetActive(false);
-			transform2.localPosition = Vector3.zero;
-			CharSubControler.MorfMesh = transform2;
-			CharSubControler.MorfAnim = transform2.GetChild(0).animation;
-			CharSubControler.MorfMat = transform2.GetChild(0).Find("Renderer").renderer.material;
-			CharSubControler.MorfRen = transform2.GetChild(0).Find("Renderer").renderer;
+			morfMesh.gameObject.SetActive(false);
+			morfMesh.localPosition = Vector3.zero;
+			CharSubControler.MorfMesh = morfMesh;
+			CharSubControler.MorfAnim = morfMesh.GetChild(0).animation;
+			CharSubControler.MorfMat = morfMesh.GetChild(0).Find("Renderer").renderer.material;
+			CharSubControler.MorfRen = morfMesh.GetChild(0).Find("Renderer").renderer;
 		}
 		CharSubControler.LoadSubChar();
 		// OneStartGame is cleared here, so the start-character UI is set up only once.
@@ -131,11 +131,11 @@ public class Core_CharacteReaderSc : MonoBehaviour
 
 	public void UnloadActiveCharacter()
 	{
-		if ((bool)CharSubControler.CharacterMesh)
+		if (CharSubControler.CharacterMesh)
 		{
 			UnityEngine.Object.Destroy(CharSubControler.CharacterMesh.gameObject);
 		}
-		if ((bool)CharSubControler.MorfMesh)
+		if (CharSubControler.MorfMesh)
 		{
 			UnityEngine.Object.Destroy(CharSubControler.MorfMesh.gameObject);
 		}
