@@ -509,7 +509,7 @@ using UnityEngine;
                     if (TC.TutorialActive)
                     {
                         Debug.Log("Tutorial ressurection call");
-                        Set11();
+                        BlockPauseButton();
                         StartCoroutine(Resurrect());
                         TC.ScenarioFail();
                         yield break;
@@ -576,16 +576,16 @@ using UnityEngine;
 		}
 	}
 
-    public void Set11()
+    public void BlockPauseButton()
     {
          
         PlayPanelManager.instance.pause.GetComponent<UnityEngine.UI.Button>().enabled = false;
-        StartCoroutine(Set22());
+        StartCoroutine(UnblockPauseButtonLater());
     }
 
    
 
-    IEnumerator Set22()
+    IEnumerator UnblockPauseButtonLater()
     {
         yield return new WaitForSeconds(2.2f);
         PlayPanelManager.instance.pause.GetComponent<UnityEngine.UI.Button>().enabled = true;
@@ -822,21 +822,20 @@ using UnityEngine;
 		ResetTile();
 		
 		transform.position = RefRails[0];
-		float up = transform.position.y;
+		float railY = transform.position.y;
         Vector3 tmp;
         tmp = CST.position;
-        tmp.y = up;
+        tmp.y = railY;
         CST.position = tmp;
 		CS.CharacterPivot.position = CST.position;
 		
-        float tra = CST.eulerAngles.y;
+        float yaw = CST.eulerAngles.y;
         tmp = CS.CharacterPivot.eulerAngles;
-        tmp.y = tra;
+        tmp.y = yaw;
         CS.CharacterPivot.eulerAngles = tmp;
 		
-		int hh = 0;
         tmp = CS.rigidbody.velocity;
-        tmp.y = hh;
+        tmp.y = 0;
         CS.rigidbody.velocity = tmp;
 		// UpdateZ is run several times so that the lateral smoothing settles before the camera is
 		// snapped.
