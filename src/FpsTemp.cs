@@ -21,7 +21,7 @@ public class FpsTemp : MonoBehaviour
 
 	public void Start()
 	{
-		if (!(bool)((Component)this).GetComponent<GUIText>())
+		if (!this.GetComponent<GUIText>())
 		{
 			print("FramesPerSecond needs a GUIText component!");
 			enabled = false;
@@ -43,7 +43,7 @@ public class FpsTemp : MonoBehaviour
 		frames++;
 		if (!(timeleft > 0f))
 		{
-			((Component)this).GetComponent<GUIText>().text = string.Empty + (accum / (float)frames).ToString("f2");
+			this.GetComponent<GUIText>().text = string.Empty + (accum / frames).ToString("f2");
 			timeleft = updateInterval;
 			accum = 0f;
 			frames = 0;

@@ -20,7 +20,7 @@ public class RessurectFx : MonoBehaviour
     {
         this.FX = (FxControlSc) this.transform.parent.GetComponent(typeof (FxControlSc));
         this.MyParticleSys = (ParticleSystem) this.transform.FindChild("Particle System").GetComponent(typeof (ParticleSystem));
-        if (!(bool) ((UnityEngine.Object) this.CR))
+        if (!this.CR)
         {
             this.CR = (Core_CharacteReaderSc) GameObject.Find("CharacterReader").GetComponent(typeof (Core_CharacteReaderSc));
         }
@@ -44,14 +44,14 @@ public class RessurectFx : MonoBehaviour
     /// </summary>
     public void Animate()
     {
-        if (!(bool) ((UnityEngine.Object) this.CS))
+        if (!this.CS)
         {
             this.CS = (Core_CharacterSubSc) GameObject.Find("CharacterSubController").GetComponent(typeof (Core_CharacterSubSc));
         }
 
         // When the animation target is the regular character, its mesh is used; otherwise the
         // morphed mesh is.
-        if ((UnityEngine.Object) this.CS.AnimTrg == (UnityEngine.Object) this.CS.CharacterAnim)
+        if (this.CS.AnimTrg == this.CS.CharacterAnim)
         {
             this.TraverseHierarchy(this.CS.CharacterMesh);
         }
@@ -78,7 +78,7 @@ public class RessurectFx : MonoBehaviour
             {
                 // Deeper bones get smaller, shorter-lived particles: at depth 3, size drops by
                 // 0.03 and lifetime by 0.3 from the start values.
-                this.MyParticleSys.Emit(transform.position, Vector3.zero, this.MyParticleSys.startSize - (float) depth * 0.01f, this.MyParticleSys.startLifetime - (float) depth * 0.1f, (Color32) this.FX.FxColor);
+                this.MyParticleSys.Emit(transform.position, Vector3.zero, this.MyParticleSys.startSize - depth * 0.01f, this.MyParticleSys.startLifetime - depth * 0.1f, (Color32) this.FX.FxColor);
             }
 
             this.TraverseHierarchy(transform, depth + 1);

@@ -36,17 +36,17 @@ public class SkipBtn : MonoBehaviour
     /// </summary>
     public void OnEnable()
     {
-        if (!(bool) ((UnityEngine.Object) this.PopC))
+        if (!this.PopC)
         {
             this.PopC = (PopUpControlSc) GameObject.Find("PopupControl").GetComponent(typeof (PopUpControlSc));
         }
 
-        if (!(bool) ((UnityEngine.Object) this.SSC))
+        if (!this.SSC)
         {
             this.SSC = (Core_SesStatControlSc) GameObject.Find("SceneControl").GetComponent(typeof (Core_SesStatControlSc));
         }
 
-        if (!(bool) ((UnityEngine.Object) this.mMenu))
+        if (!this.mMenu)
         {
             this.mMenu = (Menu_MainSc) GameObject.Find("MenuControl").GetComponent(typeof (Menu_MainSc));
         }
@@ -58,7 +58,7 @@ public class SkipBtn : MonoBehaviour
 
         // In the pause menu, the gem button is moved off-screen to y -0.2 when there aren't enough
         // gems. In the main menu it always stays visible.
-        if ((UnityEngine.Object) this.tempPauseBtn != (UnityEngine.Object) null)
+        if (this.tempPauseBtn != null)
         {
             this.tmpLocapos = this.Btns[1].transform.localPosition;
             this.tmpLocapos.y = (double) this.SSC.Cur_Gems >= (double) this.gemsCost ? -0.005f : -0.2f;
@@ -147,7 +147,7 @@ public class SkipBtn : MonoBehaviour
             ChallengeController.Instance.challenge.isSkiped[taskIndex] = 1;
             this.MakeCloseChalangeWindow();
             this.MakeCloseCurrentWindow();
-            if ((UnityEngine.Object) this.tempPauseBtn != (UnityEngine.Object) null)
+            if (this.tempPauseBtn != null)
             {
                 this.tempPauseBtn.IniPauseMenu();
             }
@@ -163,7 +163,7 @@ public class SkipBtn : MonoBehaviour
     public void MakeCloseCurrentWindow()
     {
         this.PopC = (PopUpControlSc) GameObject.Find("PopupControl").GetComponent(typeof (PopUpControlSc));
-        if ((UnityEngine.Object) this.tempPauseBtn == (UnityEngine.Object) null && (UnityEngine.Object) this.PopC != (UnityEngine.Object) null)
+        if (this.tempPauseBtn == null && this.PopC != null)
         {
             this.StartCoroutine(this.PopC.ClosePopUp());
         }
@@ -175,7 +175,7 @@ public class SkipBtn : MonoBehaviour
 
     public void MakeCloseChalangeWindow()
     {
-        if ((UnityEngine.Object) this.tempPauseBtn != (UnityEngine.Object) null)
+        if (this.tempPauseBtn != null)
         {
             this.tempPauseBtn.ReOpenChallange();
         }
