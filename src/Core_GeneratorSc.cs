@@ -374,8 +374,7 @@ public class Core_GeneratorSc : MonoBehaviour
         }
         for (int i = 0; i < PartCapASM; i++)
         {
-            Vector3 InitCheck = new Vector3();
-            Vector3 TileNext = InitCheck;
+            Vector3 TileNext = new Vector3();
             bool CleanTile = false;
             if (CornerTimer <= CornerCounter)
             {
@@ -471,8 +470,7 @@ public class Core_GeneratorSc : MonoBehaviour
                 else
                 {
                     DebugLog += "Calculated Depth " + OpDepth[0] + " " + OpDepth[1] + " " + OpDepth[2] + " \n";
-                    int Depth = 0;
-                    Depth = OpDepth[0];
+                    int Depth = OpDepth[0];
                     Special = 0;
                     if (Depth < OpDepth[1])
                     {

@@ -37,10 +37,8 @@ public class Core_GolemSc : MonoBehaviour {
 	
 	public void ResMove ()
 	{
-	    Vector3 t;
         // Snaps 0.8 units behind the character's local X, matching the inactive gap.
-        t = CT.TransformPoint(new Vector3(-0.8f, 0f, 0f));
-        transform.position = t;
+        transform.position = CT.TransformPoint(new Vector3(-0.8f, 0f, 0f));
 	}
 	
 	public void Start () {
@@ -104,25 +102,25 @@ public class Core_GolemSc : MonoBehaviour {
 		ActiveDistance = Mathf.Lerp(ActiveDistance, 0.3f, Time.deltaTime * 3f);
 		}
 		
-		Vector3 t;
+		Vector3 followPoint;
 		
 		// Jump height follows JumpAnim only while the time since JumpTimer is within the curve's
 		// last key. Afterwards the offset is flat, so the curve should end at zero height.
 		if(JumpAnim.keys[JumpAnim.length - 1].time > Time.time - JumpTimer)
 		{
-        t = CT.TransformPoint(new Vector3(-ActiveDistance, JumpAnim.Evaluate(Time.time - JumpTimer), 0f));
+        followPoint = CT.TransformPoint(new Vector3(-ActiveDistance, JumpAnim.Evaluate(Time.time - JumpTimer), 0f));
 		}
 		else
 		{
-        t = CT.TransformPoint(new Vector3(-ActiveDistance, 0f, 0f));
+        followPoint = CT.TransformPoint(new Vector3(-ActiveDistance, 0f, 0f));
 		}
 		
         Vector3 pos = transform.position;
         // Horizontal follow uses rate 12 and vertical uses 25, so jump heights are tracked more
         // tightly than ground position.
-        pos.x = Mathf.Lerp(pos.x, t.x, Time.deltaTime * 12f);
-        pos.z = Mathf.Lerp(pos.z, t.z, Time.deltaTime * 12f);
-        pos.y = Mathf.Lerp(pos.y, t.y, Time.deltaTime * 25f);
+        pos.x = Mathf.Lerp(pos.x, followPoint.x, Time.deltaTime * 12f);
+        pos.z = Mathf.Lerp(pos.z, followPoint.z, Time.deltaTime * 12f);
+        pos.y = Mathf.Lerp(pos.y, followPoint.y, Time.deltaTime * 25f);
         transform.position = pos;
 		transform.eulerAngles = CT.eulerAngles;
 	}

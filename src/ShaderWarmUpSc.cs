@@ -22,9 +22,8 @@ public class ShaderWarmUpSc : MonoBehaviour {
         // degrees on X.
         this.warmPlane.position = this.trgCam.ViewportToWorldPoint(new Vector3(0.5f, 0.5f, 0.5f));
         this.warmPlane.LookAt(this.trgCam.transform);
-        float angleX = this.warmPlane.eulerAngles.x + 90f;
         Vector3 angles = this.warmPlane.eulerAngles;
-        angles.x = angleX;
+        angles.x += 90f;
         this.warmPlane.eulerAngles = angles;
         // Sets each shader for one frame so it gets used once; afterwards the object destroys
         // itself.
