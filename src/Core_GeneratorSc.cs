@@ -38,19 +38,19 @@ public class Core_GeneratorSc : MonoBehaviour
 
     public void Start()
     {
-        CoinC = ((Core_CoinControlSc)GameObject.Find("CoinControl").GetComponent(typeof(Core_CoinControlSc)));
+        CoinC = (Core_CoinControlSc)GameObject.Find("CoinControl").GetComponent(typeof(Core_CoinControlSc));
         GameObject Helper = new GameObject();
         GenHelper = Helper.transform;
         GenHelper.name = "MainBranch";
         // Clones of the first helper give each branch its own transform to step along.
-        BranchHelper[0] = ((Transform)UnityEngine.Object.Instantiate(Helper.transform));
+        BranchHelper[0] = (Transform)UnityEngine.Object.Instantiate(Helper.transform);
         BranchHelper[0].name = "LeftBranch";
-        BranchHelper[1] = ((Transform)UnityEngine.Object.Instantiate(Helper.transform));
+        BranchHelper[1] = (Transform)UnityEngine.Object.Instantiate(Helper.transform);
         BranchHelper[1].name = "RightBranch";
-        VisibilityCheckHelper = ((Transform)UnityEngine.Object.Instantiate(Helper.transform));
+        VisibilityCheckHelper = (Transform)UnityEngine.Object.Instantiate(Helper.transform);
         VisibilityCheckHelper.name = "VisibilityCheck";
-        PC = ((Core_PoolSc)GameObject.Find("PoolControl").GetComponent(typeof(Core_PoolSc)));
-        TC = ((Core_TutorialControlSc)GameObject.Find("TutorialControl").GetComponent(typeof(Core_TutorialControlSc)));
+        PC = (Core_PoolSc)GameObject.Find("PoolControl").GetComponent(typeof(Core_PoolSc));
+        TC = (Core_TutorialControlSc)GameObject.Find("TutorialControl").GetComponent(typeof(Core_TutorialControlSc));
         // Seeds the recent-tile history with x = -1 so no real tile, whose config index is never
         // negative, matches an empty slot.
         TileRepCheck[0].x = -1;
@@ -282,7 +282,7 @@ public class Core_GeneratorSc : MonoBehaviour
         // Method that determines new zone used to generate tiles on
         if (!SSC)
         {
-            SSC = ((Core_SesStatControlSc)GameObject.Find("SceneControl").GetComponent(typeof(Core_SesStatControlSc)));
+            SSC = (Core_SesStatControlSc)GameObject.Find("SceneControl").GetComponent(typeof(Core_SesStatControlSc));
         }
         bool Complete = false;
         int ZoneNew = 1;

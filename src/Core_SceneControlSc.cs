@@ -313,7 +313,7 @@ public class Core_SceneControlSc : MonoBehaviour {
             GuiC.od_animActive = false;
             GuiC.od_blendAnim = 0;
             GuiC.od_root.SetActive(false); 
-            StartCoroutine((((BlendControlSc)GameObject.Find("BlendControl").GetComponent(typeof(BlendControlSc)))).AnimateSplashOut());
+            StartCoroutine(((BlendControlSc)GameObject.Find("BlendControl").GetComponent(typeof(BlendControlSc))).AnimateSplashOut());
             GameInfo.SessionInProgress = false;
 
             Debug.Log("Session Deactivated");
