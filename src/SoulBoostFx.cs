@@ -147,30 +147,30 @@ public class SoulBoostFx : MonoBehaviour
     }
 
     /// <summary>
-    /// Uses the first particle marked Free; if none is free, _count stays at -100 and nothing is
+    /// Uses the first particle marked Free; if none is free, freeIndex stays at -100 and nothing is
     /// spawned.
     /// </summary>
     public void SpwnSoulParticle(int type)
     {
-        int _count = (-100);
-        int _temCount = 0;
-        while (_temCount < Particles.Length)
+        int freeIndex = -100;
+        int i = 0;
+        while (i < Particles.Length)
         {
-            if (!Particles[_temCount].Free)
+            if (!Particles[i].Free)
             {
-                _temCount++;
+                i++;
                 continue;
             }
-            _count = _temCount;
+            freeIndex = i;
             break;
         }
-        if (_count > (-1))
+        if (freeIndex > -1)
         {
             // Converts the world-space anchor to a point the GUI camera sees, so the particle
             // starts over the on-screen anchor.
             Vector3 p1 = GuiCam.ViewportToWorldPoint(MainCam.WorldToViewportPoint(FX.GetAnchorPos(0)));
             Vector3 p2 = particleTrgPoint.position;
-            Particles[_count].StartParticle(p1, p2, type);
+            Particles[freeIndex].StartParticle(p1, p2, type);
         }
     }
 

@@ -321,20 +321,20 @@ public static class Sound
 
     public static int GetCharGroup()
     {
-        int _tempgr = CR.CharacterData[CR.ActiveChar].SoundGroup;
-        int _vargr;
+        int group = CR.CharacterData[CR.ActiveChar].SoundGroup;
+        int validGroup;
         // An out-of-range group is logged and falls back to group 0, so CharactersSounds must not
         // be empty.
-        if (_tempgr >= 0 && _tempgr < SD.CharactersSounds.Length)
+        if (group >= 0 && group < SD.CharactersSounds.Length)
         {
-            _vargr = _tempgr;
+            validGroup = group;
         }
         else
         {
             Debug.LogError("Sound Group Exeption.");
-            _vargr = 0;
+            validGroup = 0;
         }
-        return _vargr;
+        return validGroup;
     }
 
     public static void UpdateFootstepsSwitch()

@@ -266,9 +266,9 @@ public class TempPauseBtn : MonoBehaviour
         // same on-screen size at any zoom.
         float scale = SourceScale.localScale.x * Cam.orthographicSize;
         Menu_BackPlate.localScale = new Vector3(scale, scale, scale);
-        float zp = (SourceScale.localPosition.y) * Cam.orthographicSize;
+        float plateY = (SourceScale.localPosition.y) * Cam.orthographicSize;
         Vector3 localPos = Menu_BackPlate.localPosition;
-        localPos.y = zp;
+        localPos.y = plateY;
         Menu_BackPlate.localPosition = localPos;
     }
 
