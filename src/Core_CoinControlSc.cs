@@ -154,13 +154,13 @@ public class Core_CoinControlSc : UnityEngine.MonoBehaviour
 			{
 				current = Boo.Lang.Runtime.RuntimeServices.Coerce(current, typeof(UnityEngine.Transform));
 			}
-			UnityEngine.Transform o = (UnityEngine.Transform)current;
+			UnityEngine.Transform coinTransform = (UnityEngine.Transform)current;
 			// Inactive children are already in the pool and are skipped, so a coin is not added to
 			// the pool a second time here.
-			if (o.gameObject.active)
+			if (coinTransform.gameObject.active)
 			{
-				this.ReturnCoin((Core_CoinSc)o.GetComponent(typeof(Core_CoinSc)));
-				UnityScript.Lang.UnityRuntimeServices.Update(enumerator, o);
+				this.ReturnCoin((Core_CoinSc)coinTransform.GetComponent(typeof(Core_CoinSc)));
+				UnityScript.Lang.UnityRuntimeServices.Update(enumerator, coinTransform);
 			}
 		}
 		this.BP.ReturnAllBirds();

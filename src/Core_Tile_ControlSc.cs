@@ -86,10 +86,9 @@ public class Core_Tile_ControlSc : MonoBehaviour {
 				this.SoulShardPos = this.transform.FindChild("SoulShardSpawn").transform;
 			}
 		}
-		StepInfo stepInfo;
 		// Rails must be set before this call. The world paths are recomputed here because a pooled
 		// tile may have moved since it was last used.
-		stepInfo = this.Rails.UpdateRails();
+		StepInfo stepInfo = this.Rails.UpdateRails();
 		this.CurrentRails = this.Rails.LocalPath;
 		// The tile is recycled once the player passes the last point of the main path.
 		this.DestroyPoint = this.Rails.LocalPath[this.Rails.LocalPath.Length - 1];
@@ -135,8 +134,7 @@ public class Core_Tile_ControlSc : MonoBehaviour {
 	/// </summary>
 	public void SlowUpdate() {
 		if (this.gameObject.active) {
-			float destroyPointDistance;
-			destroyPointDistance = GameInfo.PlayerT.InverseTransformPoint(this.DestroyPoint).x;
+			float destroyPointDistance = GameInfo.PlayerT.InverseTransformPoint(this.DestroyPoint).x;
 			if (this.Branch == 0) {
 				// For branch 0 the threshold moves one unit further back. For example, a point at
 				// local x = -1.5 is kept, while x = -2.5 is returned.
@@ -159,8 +157,7 @@ public class Core_Tile_ControlSc : MonoBehaviour {
 				}
 			}
 			if (this.TileHaveAnimatedObject && !(this.AnimatedThisSpwn) && this.Animator) {
-				float distance;
-				distance = (this.Animator.transform.position - GameInfo.PlayerT.position).magnitude;
+				float distance = (this.Animator.transform.position - GameInfo.PlayerT.position).magnitude;
 				// Plays once per spawn when the player comes within TriggerDistance (3 by default)
 				// of the animated object.
 				if (!(distance >= this.TriggerDistance)) {

@@ -202,16 +202,16 @@ public class FxControlSc : MonoBehaviour
 		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(root);
 		while (enumerator.MoveNext())
 		{
-			object obj = enumerator.Current;
-			if (!(obj is Transform))
+			object current = enumerator.Current;
+			if (!(current is Transform))
 			{
-				obj = RuntimeServices.Coerce(obj, typeof(Transform));
+				current = RuntimeServices.Coerce(current, typeof(Transform));
 			}
-			Transform transform = (Transform)obj;
-			CheckNameForAnchore(transform, isChar);
-			UnityRuntimeServices.Update(enumerator, transform);
-			TraverseHierarchy(transform, isChar);
-			UnityRuntimeServices.Update(enumerator, transform);
+			Transform child = (Transform)current;
+			CheckNameForAnchore(child, isChar);
+			UnityRuntimeServices.Update(enumerator, child);
+			TraverseHierarchy(child, isChar);
+			UnityRuntimeServices.Update(enumerator, child);
 		}
 	}
 
