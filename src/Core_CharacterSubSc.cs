@@ -148,15 +148,15 @@ public class Core_CharacterSubSc : MonoBehaviour
 
 	public void Start()
 	{
-		if (!(bool)CC)
+		if (!CC)
 		{
 			CC = (Core_CharacterControllerSc)GameObject.Find("CharacterController").GetComponent(typeof(Core_CharacterControllerSc));
 		}
-		if (!(bool)FX)
+		if (!FX)
 		{
 			FX = (FxControlSc)GameObject.Find("FXContainer").GetComponent(typeof(FxControlSc));
 		}
-		if (!(bool)CR)
+		if (!CR)
 		{
 			CR = (Core_CharacteReaderSc)GameObject.Find("CharacterReader").GetComponent(typeof(Core_CharacteReaderSc));
 		}
@@ -207,20 +207,20 @@ public class Core_CharacterSubSc : MonoBehaviour
 
 	public void LoadSubChar()
 	{
-		if (!(bool)CC)
+		if (!CC)
 		{
 			CC = (Core_CharacterControllerSc)GameObject.Find("CharacterController").GetComponent(typeof(Core_CharacterControllerSc));
 		}
-		if (!(bool)FX)
+		if (!FX)
 		{
 			FX = (FxControlSc)GameObject.Find("FXContainer").GetComponent(typeof(FxControlSc));
 		}
-		if (!(bool)CR)
+		if (!CR)
 		{
 			CR = (Core_CharacteReaderSc)GameObject.Find("CharacterReader").GetComponent(typeof(Core_CharacteReaderSc));
 		}
 		// Morphing is only enabled for characters that have an animal-form mesh.
-		if ((bool)MorfMesh)
+		if (MorfMesh)
 		{
 			CC.CanMorf = true;
 		}
@@ -228,7 +228,7 @@ public class Core_CharacterSubSc : MonoBehaviour
 		{
 			CC.CanMorf = false;
 		}
-		if ((bool)MorfMesh)
+		if (MorfMesh)
 		{
 			// Two separate morph materials are built, one per form, each taking that form's
 			// current main texture.
@@ -370,9 +370,8 @@ public class Core_CharacterSubSc : MonoBehaviour
 				fxAnim = 0.5f + fxAnim * 0.5f;
 				MorfFx.localScale = new Vector3(fxAnim, fxAnim, fxAnim);
 				// Spins the effect mesh at 150 degrees per second about its local Y.
-				float fxMeshY = FxMesh.localEulerAngles.y + Time.deltaTime * 150f;
 				Vector3 fxMeshAngles = FxMesh.localEulerAngles;
-				fxMeshAngles.y = fxMeshY;
+				fxMeshAngles.y += Time.deltaTime * 150f;
 				FxMesh.localEulerAngles = fxMeshAngles;
 				// Leaving the session aborts the morph mid-way; the code after the loop then
 				// restores the human form with the idle clip.
@@ -461,9 +460,8 @@ public class Core_CharacterSubSc : MonoBehaviour
 			FxMat.SetFloat("_Blend", fxAnim);
 			fxAnim = 0.5f + fxAnim * 0.5f;
 			MorfFx.localScale = new Vector3(fxAnim, fxAnim, fxAnim);
-			float fxMeshY = FxMesh.localEulerAngles.y + Time.deltaTime * 150f;
 			Vector3 fxMeshAngles = FxMesh.localEulerAngles;
-			fxMeshAngles.y = fxMeshY;
+			fxMeshAngles.y += Time.deltaTime * 150f;
 			FxMesh.localEulerAngles = fxMeshAngles;
 			if (!GameInfo.SessionInProgress)
 			{
@@ -595,7 +593,6 @@ public class Core_CharacterSubSc : MonoBehaviour
 			CharacterMat02Obj.SetActive(false);
 		}
 		float changeAnim = 0f;
-		changeAnim = 0f;
 		while (changeAnim < 1f)
 		{
 			CharacterMat.SetFloat("_VertexPush", Mathf.Lerp(0.003f * CR.CharacterData[CR.ActiveChar].FxScale, 0.001f, changeAnim));
@@ -655,28 +652,22 @@ public class Core_CharacterSubSc : MonoBehaviour
 			Vector3 position = CharacterPivot.position;
 			// Only height is smoothed, at a rate from the run-speed curve; X, Z and yaw follow
 			// this object exactly.
-			float y = Mathf.Lerp(position.y, transform.position.y, Time.deltaTime * RunSpeedToYSmooth.Evaluate(CC.RunSpeed));
-			Vector3 position2 = CharacterPivot.position;
-			position2.y = y;
-			CharacterPivot.position = position2;
-			Vector3 position3 = CharacterPivot.position;
-			float x = transform.position.x;
-			position3.x = x;
-			CharacterPivot.position = position3;
-			float z = transform.position.z;
-			Vector3 position4 = CharacterPivot.position;
-			position4.z = z;
-			CharacterPivot.position = position4;
-			float y2 = transform.eulerAngles.y;
-			Vector3 position5 = CharacterPivot.eulerAngles;
-			position5.y = y2;
-			CharacterPivot.eulerAngles = position5;
+			position.y = Mathf.Lerp(position.y, transform.position.y, Time.deltaTime * RunSpeedToYSmooth.Evaluate(CC.RunSpeed));
+			CharacterPivot.position = position;
+			position = CharacterPivot.position;
+			position.x = transform.position.x;
+			CharacterPivot.position = position;
+			position = CharacterPivot.position;
+			position.z = transform.position.z;
+			CharacterPivot.position = position;
+			Vector3 eulerAngles = CharacterPivot.eulerAngles;
+			eulerAngles.y = transform.eulerAngles.y;
+			CharacterPivot.eulerAngles = eulerAngles;
 			// The target tilt is the negated CharX value scaled by XAngleFactor, then eased in at
 			// a rate from the run-speed curve.
-			float num = 0f - Mathf.LerpAngle(0f, CharX_targetX, XAngleFactor);
-			float x2 = Mathf.LerpAngle(CharacterPivot.eulerAngles.x, num, Time.deltaTime * RunSpeedToXAngleSpeed.Evaluate(CC.RunSpeed));
-			Vector3 eulerAngles = CharacterPivot.eulerAngles;
-			eulerAngles.x = x2;
+			float targetTilt = 0f - Mathf.LerpAngle(0f, CharX_targetX, XAngleFactor);
+			eulerAngles = CharacterPivot.eulerAngles;
+			eulerAngles.x = Mathf.LerpAngle(eulerAngles.x, targetTilt, Time.deltaTime * RunSpeedToXAngleSpeed.Evaluate(CC.RunSpeed));
 			CharacterPivot.eulerAngles = eulerAngles;
 			// This block runs when RunSpeed changes by 1E-05 or more from the stored value, so the
 			// Run clip speed follows the run speed, e.g. RunSpeed 2 gives 0.8 + 2 * 0.2 = 1.2.
@@ -701,11 +692,8 @@ public class Core_CharacterSubSc : MonoBehaviour
 			}
 			Vector3 velocity = transform.rigidbody.velocity;
 			// Vertical speed is kept between -2 and 2.5 so jumps and falls stay bounded.
-			float num2 = Mathf.Clamp(velocity.y, -2f, 2.5f);
-			Vector3 velocity2 = transform.rigidbody.velocity;
-			velocity2.y = num2;
-			Rigidbody body = transform.rigidbody;
-			body.velocity = velocity2;
+			velocity.y = Mathf.Clamp(velocity.y, -2f, 2.5f);
+			transform.rigidbody.velocity = velocity;
 		}
 		if (!Active)
 		{
@@ -715,11 +703,9 @@ public class Core_CharacterSubSc : MonoBehaviour
 			// In the menu the pivot eases toward a point scaled by the menu swipe state at about
 			// one unit of lerp per second; Y is then taken from this object.
 			CharacterPivot.position = Vector3.Lerp(CharacterPivot.position, new Vector3(0.2f, 0f, 1f) * GameInfo.MainMenu.SipeStatus, Time.deltaTime * 1f);
-			Vector3 position6 = transform.position;
-			float y2 = position6.y;
-			Vector3 position7 = CharacterPivot.position;
-			position7.y = y2;
-			CharacterPivot.position = position7;
+			Vector3 position = CharacterPivot.position;
+			position.y = transform.position.y;
+			CharacterPivot.position = position;
 			// While idle the menu shader is re-applied whenever something else has replaced it.
 			if (idleShaderCheck && CharacterMat.shader != shader_Menu)
 			{
@@ -790,7 +776,7 @@ public class Core_CharacterSubSc : MonoBehaviour
 
 	public void UpdateParticelse()
 	{
-		if (CanPlayAnim && (bool)AnimTrg)
+		if (CanPlayAnim && AnimTrg)
 		{
 			if (AnimTrg.IsPlaying("Slide"))
 			{
