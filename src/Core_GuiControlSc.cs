@@ -556,7 +556,7 @@ public class Core_GuiControlSc : MonoBehaviour
 			if(!RevivePanelManager.instance.revivePanel.activeInHierarchy){
 				PlayPanelManager.instance.SetGemsTextActive(false);
 				PlayPanelManager.instance.SetMeterTextActive(true);
-				PlayPanelManager.instance.HideTopMessage(0);
+				PlayPanelManager.instance.HideTopMessage((int)playPanelMessage.Meter);
 			}
 			if (pointer <= CurrentMilestone) {
 				db_displayValue = pointer;	

@@ -69,46 +69,43 @@ public class Menu_GuiRessurectSc : MonoBehaviour
             MainTask currentObjective = this.OT.GetCurrentObjective(0);
             // Both operands are floats or the ratio would truncate. A limmit of 0 gives infinity
             // or NaN, and Clamp01 maps those to 1 or 0, which falls outside the note range.
-            float num = Mathf.Clamp01(currentObjective.counter / currentObjective.limmit);
-            if (num > 0.45f && num < 0.999f)
+            float progress = Mathf.Clamp01(currentObjective.counter / currentObjective.limmit);
+            if (progress > 0.45f && progress < 0.999f)
             {
-                AlmostThereNote almostThereNote = new AlmostThereNote();
-                almostThereNote.Icon = this.note_objectiveIcon;
-                AlmostThereNote almostThereNote2 = almostThereNote;
+                AlmostThereNote note = new AlmostThereNote();
+                note.Icon = this.note_objectiveIcon;
                 text = currentObjective.GetMessage();
                 text = this.ResolveTextSize(text, 30);
-                almostThereNote2.Descr = text;
-                this.totalNotes.Add(almostThereNote2);
+                note.Descr = text;
+                this.totalNotes.Add(note);
             }
         }
         if (!this.OT.GetObjectiveStatus(1))
         {
             MainTask currentObjective2 = this.OT.GetCurrentObjective(1);
-            float num2 = Mathf.Clamp01(currentObjective2.counter / currentObjective2.limmit);
-            if (num2 > 0.45f && num2 < 0.999f)
+            float progress = Mathf.Clamp01(currentObjective2.counter / currentObjective2.limmit);
+            if (progress > 0.45f && progress < 0.999f)
             {
-                AlmostThereNote almostThereNote3 = new AlmostThereNote();
-                almostThereNote3.Icon = this.note_objectiveIcon;
-                AlmostThereNote almostThereNote4 = almostThereNote3;
+                AlmostThereNote note = new AlmostThereNote();
+                note.Icon = this.note_objectiveIcon;
                 text = currentObjective2.GetMessage();
                 text = this.ResolveTextSize(text, 30);
-                almostThereNote4.Descr = text;
-                this.totalNotes.Add(almostThereNote4);
+                note.Descr = text;
+                this.totalNotes.Add(note);
             }
         }
         if (!this.OT.GetObjectiveStatus(2))
         {
             MainTask currentObjective3 = this.OT.GetCurrentObjective(2);
-            float num3 = Mathf.Clamp01(currentObjective3.counter / currentObjective3.limmit);
-            if (num3 > 0.45f && num3 < 0.999f)
+            float progress = Mathf.Clamp01(currentObjective3.counter / currentObjective3.limmit);
+            if (progress > 0.45f && progress < 0.999f)
             {
-                AlmostThereNote almostThereNote5 = new AlmostThereNote();
-                almostThereNote5.Icon = this.note_objectiveIcon;
-                AlmostThereNote almostThereNote6 = almostThereNote5;
+                AlmostThereNote note = new AlmostThereNote();
+                note.Icon = this.note_objectiveIcon;
                 text = currentObjective3.GetMessage();
                 text = this.ResolveTextSize(text, 30);
-                almostThereNote6.Descr = text;
-                this.totalNotes.Add(almostThereNote6);
+                note.Descr = text;
+                this.totalNotes.Add(note);
             }
         }
         // The header fade only starts when at least one note exists; otherwise the panel is told
@@ -235,27 +232,25 @@ public class Menu_GuiRessurectSc : MonoBehaviour
     /// </summary>
     public int GetLineCount(string input, int lineLength)
     {
-        string[] array = input.Split(" "[0]);
-        string text = string.Empty;
-        int num = 1;
-        int num2 = 0;
-        string[] array2 = array;
-        int num3 = array2.Length;
-        while (num2 < num3)
+        string[] words = input.Split(" "[0]);
+        string line = string.Empty;
+        int lineCount = 1;
+        int i = 0;
+        while (i < words.Length)
         {
-            string text2 = text + " " + array2[num2];
-            if (text2.Length > lineLength)
+            string longerLine = line + " " + words[i];
+            if (longerLine.Length > lineLength)
             {
-                text = array2[num2];
-                num++;
+                line = words[i];
+                lineCount++;
             }
             else
             {
-                text = text2;
+                line = longerLine;
             }
-            num2++;
+            i++;
         }
-        return num;
+        return lineCount;
     }
 
     /// <summary>
@@ -264,52 +259,50 @@ public class Menu_GuiRessurectSc : MonoBehaviour
     /// </summary>
     public string ResolveTextSize(string input, int lineLength)
     {
-        string[] array = input.Split(" "[0]);
-        string text = string.Empty;
-        string text2 = string.Empty;
-        int num = 0;
-        int num2 = 0;
-        string[] array2 = array;
-        int num3 = array2.Length;
-        while (num2 < num3)
+        string[] words = input.Split(" "[0]);
+        string result = string.Empty;
+        string line = string.Empty;
+        int lineWidth = 0;
+        int i = 0;
+        while (i < words.Length)
         {
-            string text3 = text2 + " " + array2[num2];
-            int num4 = 0;
+            string longerLine = line + " " + words[i];
+            int tagChars = 0;
             int tagDepth = 0;
-            foreach (char character in array2[num2])
+            foreach (char character in words[i])
             {
-                string text4 = character.ToString();
-                if (text4 == "<")
+                string symbol = character.ToString();
+                if (symbol == "<")
                 {
                     tagDepth++;
                 }
                 if (tagDepth > 0)
                 {
-                    num4++;
+                    tagChars++;
                 }
-                if (text4 == ">")
+                if (symbol == ">")
                 {
                     tagDepth--;
                 }
             }
             // For "<b>Run</b> far", "<b>Run</b>" adds 10 + 1 - 7 = 4.
-            num += array2[num2].Length + 1 - num4;
-            if (num > lineLength)
+            lineWidth += words[i].Length + 1 - tagChars;
+            if (lineWidth > lineLength)
             {
-                text = text + text2 + "\n";
-                text2 = array2[num2];
-                num = array2[num2].Length + 1 - num4;
+                result = result + line + "\n";
+                line = words[i];
+                lineWidth = words[i].Length + 1 - tagChars;
             }
             else
             {
-                text2 = text3;
+                line = longerLine;
             }
-            num2++;
+            i++;
         }
-        text = text + text2;
+        result = result + line;
         // Drops the leading space added before the first word. This assumes the first word fits;
         // otherwise the result starts with "\n" and that is removed instead.
-        return text.Substring(1, text.Length - 1);
+        return result.Substring(1, result.Length - 1);
     }
 
     /// <summary>
@@ -409,33 +402,33 @@ public class Menu_GuiRessurectSc : MonoBehaviour
     /// </summary>
     public void ShowInterstitial(float delay)
     {
-        bool flag = false;
+        bool taskUnfinished = false;
         MainTask[] tasks = Singleton<ChallengeController>.Instance.challenge.tasks;
         for (int i = 0; i < 3; i++)
         {
             if (tasks[i] == null || tasks[i].GetTaskProgress() < 1f)
             {
-                flag = true;
+                taskUnfinished = true;
                 break;
             }
         }
         shows++;
-        bool flag2 = false;
+        bool enoughDeaths = false;
         if (LC.PlayerLevel < 5)
         {
-            flag2 = shows >= 2 + deathMinMax;
+            enoughDeaths = shows >= 2 + deathMinMax;
         }
         else if (LC.PlayerLevel < 7)
         {
-            flag2 = shows >= 1 + deathMinMax;
+            enoughDeaths = shows >= 1 + deathMinMax;
         }
         else
         {
-            flag2 = true;
+            enoughDeaths = true;
         }
-        if (flag || deathMinMax < 0)
+        if (taskUnfinished || deathMinMax < 0)
         {
-            if (flag2)
+            if (enoughDeaths)
             {
                 shows = 0;
                 // Reseeds the threshold offset to 0 or 1; the upper bound of the int Range is
@@ -620,7 +613,7 @@ public class Menu_GuiRessurectSc : MonoBehaviour
             StartCoroutine_Auto(this.Ressurect());
             PlayerPrefs.SetInt("FirstFreeResurrect", 0);
             RevivePanelManager.instance.ShowRevivePanel(false);
-            PlayPanelManager.instance.HideTopMessage(1);
+            PlayPanelManager.instance.HideTopMessage((int)playPanelMessage.Gem);
         }, null);
     }
 
@@ -630,7 +623,7 @@ public class Menu_GuiRessurectSc : MonoBehaviour
         {
             StartCoroutine_Auto(Ressurect());
             RevivePanelManager.instance.ShowRevivePanel(false);
-            PlayPanelManager.instance.HideTopMessage(1);
+            PlayPanelManager.instance.HideTopMessage((int)playPanelMessage.Gem);
         }
     }
 

@@ -54,7 +54,7 @@ public class PlayPanelManager : MonoBehaviour
         }
         if (CC == null)
         {
-            CC = CC = (Core_CharacterControllerSc)GameObject.Find("CharacterController").GetComponent(typeof(Core_CharacterControllerSc));
+            CC = (Core_CharacterControllerSc)GameObject.Find("CharacterController").GetComponent(typeof(Core_CharacterControllerSc));
         }
         if (Uimain == null)
         {
