@@ -36,7 +36,7 @@ public class Core_TutorialControlSc : MonoBehaviour
 	public bool	_start;
 
 
-	bool haha = false;
+	bool tiltShown = false;
 	
 	public float _up_time	;
 	public float _up_2_time	;
@@ -163,9 +163,9 @@ public class Core_TutorialControlSc : MonoBehaviour
 		Debug.Log ("ScenarioFail");
 		
 		TutGenArr.Clear();
-        TutTile TTTTEMP = new TutTile ();
-        TTTTEMP.TileIndex = new Vector3 (1, 1, 2);
-        TutGenArr.Add (TTTTEMP);
+        TutTile firstTile = new TutTile ();
+        firstTile.TileIndex = new Vector3 (1, 1, 2);
+        TutGenArr.Add (firstTile);
         
 		LoadScenario (ActieScenario);
 		
@@ -306,7 +306,6 @@ public class Core_TutorialControlSc : MonoBehaviour
 		Color TextColor = TutAnimStuff [0].GetComponent<TextMesh>().color;
 		TextColor.a = TextAlpha;
 		TutAnimStuff [0].GetComponent<TextMesh>().color = TextColor;
-		Vector3 transformVec;
 		// The text position is reset to zero every frame, so each curve value is an absolute
 		// offset, not a cumulative one.
 		TutAnimStuff [0].localPosition = Vector3.zero;
@@ -314,24 +313,24 @@ public class Core_TutorialControlSc : MonoBehaviour
 			
 		}else if(TextAnimType == 1){
 			float TextPos = TextPosAnim_1.Evaluate ((Time.time - TextTrgAlphaAnimT) / TextAnimLength);
-			Vector3 temp1 = TutAnimStuff [0].localPosition;
-			temp1.y = TextPos;
-			TutAnimStuff [0].localPosition = transformVec = temp1;
+			Vector3 textPosition = TutAnimStuff [0].localPosition;
+			textPosition.y = TextPos;
+			TutAnimStuff [0].localPosition = textPosition;
 		}else if(TextAnimType == 2){
 			float TextPos = TextPosAnim_2.Evaluate ((Time.time - TextTrgAlphaAnimT) / TextAnimLength);
-			Vector3 temp1 = TutAnimStuff [0].localPosition;
-			temp1.x = TextPos;
-			TutAnimStuff [0].localPosition = transformVec = temp1;
+			Vector3 textPosition = TutAnimStuff [0].localPosition;
+			textPosition.x = TextPos;
+			TutAnimStuff [0].localPosition = textPosition;
 		}else if(TextAnimType == 3){
 			float TextPos = -TextPosAnim_2.Evaluate ((Time.time - TextTrgAlphaAnimT) / TextAnimLength);
-			Vector3 temp1 = TutAnimStuff [0].localPosition;
-			temp1.x = TextPos;
-			TutAnimStuff [0].localPosition = transformVec = temp1;
+			Vector3 textPosition = TutAnimStuff [0].localPosition;
+			textPosition.x = TextPos;
+			TutAnimStuff [0].localPosition = textPosition;
 		}else if(TextAnimType == 4){
 			float TextPos = -TextPosAnim_1.Evaluate ((Time.time - TextTrgAlphaAnimT) / TextAnimLength);
-			Vector3 temp1 = TutAnimStuff [0].localPosition;
-			temp1.y = TextPos;
-			TutAnimStuff [0].localPosition = transformVec = temp1;
+			Vector3 textPosition = TutAnimStuff [0].localPosition;
+			textPosition.y = TextPos;
+			TutAnimStuff [0].localPosition = textPosition;
 		}
 		
 		//=============Enable=====================================
@@ -381,9 +380,9 @@ public class Core_TutorialControlSc : MonoBehaviour
 			
 			//abv. data
 			float TextPos = TextPosAnim_1.Evaluate ((Time.time - TextTrgAlphaAnimT) / TextAnimLength);
-			Vector3 temp1 = TutAnimStuff [1].localPosition;
-			temp1.x = TextPos;
-			TutAnimStuff [1].localPosition = transformVec =temp1;
+			Vector3 arrowPosition = TutAnimStuff [1].localPosition;
+			arrowPosition.x = TextPos;
+			TutAnimStuff [1].localPosition = arrowPosition;
 			//bel. data
 			TutAnimStuff [1].GetComponent<Renderer>().material.SetFloat ("_Blend", TextAanim.Evaluate ((Time.time - TextTrgAlphaAnimT) / TextAnimLength));
             TutAnimStuff [1].localEulerAngles = new Vector3 (0, 90 , 90);
@@ -398,9 +397,9 @@ public class Core_TutorialControlSc : MonoBehaviour
             
 			//abv. data
 			float TextPos2 = -TextPosAnim_1.Evaluate ((Time.time - TextTrgAlphaAnimT) / TextAnimLength);
-			Vector3 temp2 = TutAnimStuff [1].localPosition;
-			temp2.x = TextPos2;
-			TutAnimStuff [1].localPosition = transformVec =temp2;
+			Vector3 arrowPosition = TutAnimStuff [1].localPosition;
+			arrowPosition.x = TextPos2;
+			TutAnimStuff [1].localPosition = arrowPosition;
 			//bel. data
 			TutAnimStuff [1].GetComponent<Renderer>().material.SetFloat ("_Blend", TextAanim.Evaluate ((Time.time - TextTrgAlphaAnimT) / TextAnimLength));
             TutAnimStuff [1].localEulerAngles = new Vector3 (0, 270, 270);
@@ -423,9 +422,9 @@ public class Core_TutorialControlSc : MonoBehaviour
         	
 			//abv. data
 			float TextPos3 = TextPosAnim_2.Evaluate ((Time.time - TextTrgAlphaAnimT) / TextAnimLength);
-			Vector3 temp3 = TutAnimStuff [1].localPosition;
-			temp3.y = TextPos3;
-			TutAnimStuff [1].localPosition = transformVec =temp3;
+			Vector3 arrowPosition = TutAnimStuff [1].localPosition;
+			arrowPosition.y = TextPos3;
+			TutAnimStuff [1].localPosition = arrowPosition;
 			//bel. data
 			TutAnimStuff [1].GetComponent<Renderer>().material.SetFloat ("_Blend", TextAanim.Evaluate ((Time.time - TextTrgAlphaAnimT) / TextAnimLength));
 			TutAnimStuff [1].localEulerAngles = new Vector3 (270, 180, 0);
@@ -441,16 +440,16 @@ public class Core_TutorialControlSc : MonoBehaviour
         	
 			//abv. data
 			float TextPos4 = -TextPosAnim_2.Evaluate ((Time.time - TextTrgAlphaAnimT) / TextAnimLength);
-			Vector3 temp4 = TutAnimStuff [1].localPosition;
-			temp4.y = TextPos4;
-			TutAnimStuff [1].localPosition = transformVec =temp4;
+			Vector3 arrowPosition = TutAnimStuff [1].localPosition;
+			arrowPosition.y = TextPos4;
+			TutAnimStuff [1].localPosition = arrowPosition;
 			//bel. data
 			TutAnimStuff [1].GetComponent<Renderer>().material.SetFloat ("_Blend", TextAanim.Evaluate ((Time.time - TextTrgAlphaAnimT) / TextAnimLength));
 			TutAnimStuff [1].localEulerAngles = new Vector3 (90, 0, 0);
 
         }else if (IAnim == TutAnim.DeviceTilt) {
-        	if (!haha) {
-        	haha = true;
+        	if (!tiltShown) {
+        	tiltShown = true;
 			PlayPanelManager.instance.ShowGuideProcess(4);
 			
 			_up_2 = true;
@@ -462,10 +461,10 @@ public class Core_TutorialControlSc : MonoBehaviour
 			// PingPong(Time.time*70, 50) - 25 swings between -25 and 25 degrees. LerpAngle eases
 			// toward it at 3x deltaTime, so the tilt icon rocks smoothly.
 			angle = Mathf.LerpAngle (TutAnimStuff [3].localEulerAngles.z, Mathf.PingPong (Time.time * 70, 50) - 25, Time.deltaTime * 3);
-			Vector3 temp5 = TutAnimStuff [3].localEulerAngles;
-            temp5.z = angle;
+			Vector3 tiltAngles = TutAnimStuff [3].localEulerAngles;
+            tiltAngles.z = angle;
 
-            TutAnimStuff [3].localEulerAngles = transformVec = temp5;
+            TutAnimStuff [3].localEulerAngles = tiltAngles;
 
         }else if (IAnim == TutAnim.FingerTap) {
 			// Blend pulses between 0.4 and 1.0, scaled by the fade curve, so the tap hint flashes
