@@ -37,7 +37,7 @@ public class BirdSc : MonoBehaviour
 	/// </summary>
 	public void IniBird(Transform trgTransform)
 	{
-		if (!(bool)myAnim)
+		if (!myAnim)
 		{
 			myAnim = transform.FindChild("Bird").animation;
 		}
@@ -49,20 +49,18 @@ public class BirdSc : MonoBehaviour
 		transform.collider.enabled = true;
 		transform.position = trgTransform.position;
 		transform.rotation = trgTransform.rotation;
-		Vector3 position = transform.position;
 		// The flight curve is added to this height, so it must be stored after the move.
-		initialY = position.y;
+		initialY = transform.position.y;
 	}
 
 	public void SlowUpdate()
 	{
 		if (gameObject.active)
 		{
-			Vector3 vector = GameInfo.PlayerT.InverseTransformPoint(transform.position);
-			float num = vector.x;
+			float localX = GameInfo.PlayerT.InverseTransformPoint(transform.position).x;
 			// A bird more than 1 unit behind the player on the player's local x axis goes back to
 			// the pool.
-			if (!(num >= -1f))
+			if (!(localX >= -1f))
 			{
 				BP.ReturnBird(this);
 			}
@@ -86,15 +84,14 @@ public class BirdSc : MonoBehaviour
 	{
 		if (flyanim)
 		{
-			float time = yanim.Evaluate(Time.time - flyAnimtime);
+			float height = yanim.Evaluate(Time.time - flyAnimtime);
 			// Speed rises 0.05 each frame and is capped at 1, so it reaches full speed after 20
 			// frames.
 			speed += 0.05f;
 			speed = Mathf.Clamp01(speed);
 			transform.Translate(Vector3.forward * Time.deltaTime * speed);
-			float num = initialY + time;
 			Vector3 position = transform.position;
-			position.y = num;
+			position.y = initialY + height;
 			transform.position = position;
 		}
 	}

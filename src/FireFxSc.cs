@@ -36,7 +36,7 @@ public class FireFxSc : MonoBehaviour
 			{
 				CurTex = 0;
 			}
-			((Component)transform).GetComponent<Renderer>().material.SetTexture("_MainTex", TextureSequence[CurTex]);
+			transform.GetComponent<Renderer>().material.SetTexture("_MainTex", TextureSequence[CurTex]);
 		}
 	}
 

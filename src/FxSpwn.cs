@@ -28,7 +28,7 @@ public class FxSpwn : MonoBehaviour
 	/// </summary>
 	public IEnumerator AnimateSpwn()
 	{
-		((Component)GlowTr).gameObject.SetActive(true);
+		GlowTr.gameObject.SetActive(true);
 		animated = true;
 		float changeAnim = 0f;
 		while (changeAnim < 1f)
@@ -38,7 +38,7 @@ public class FxSpwn : MonoBehaviour
 			animated = false;
 			yield return null;
 		}
-		((Component)GlowTr).gameObject.SetActive(false);
+		GlowTr.gameObject.SetActive(false);
 		animated = false;
 		yield return null;
 	}
@@ -49,8 +49,8 @@ public class FxSpwn : MonoBehaviour
 
 	public void Start()
 	{
-		FX = (FxControlSc)((Component)transform.parent).GetComponent(typeof(FxControlSc));
-		GlowMat = ((Component)GlowTr).GetComponent<Renderer>().material;
+		FX = (FxControlSc)transform.parent.GetComponent(typeof(FxControlSc));
+		GlowMat = GlowTr.GetComponent<Renderer>().material;
 		// Queue 3005 draws after the default transparent queue of 3000.
 		GlowMat.renderQueue = 3005;
 	}

@@ -31,12 +31,12 @@ public class ShieldFx : MonoBehaviour
     {
         this.FX = (FxControlSc) this.transform.parent.GetComponent(typeof (FxControlSc));
         this.CC = (Core_CharacterControllerSc) GameObject.Find("CharacterController").GetComponent(typeof (Core_CharacterControllerSc));
-        if (!(bool) ((UnityEngine.Object) this.CR))
+        if (!this.CR)
         {
             this.CR = (Core_CharacteReaderSc) GameObject.Find("CharacterReader").GetComponent(typeof (Core_CharacteReaderSc));
         }
 
-        this.Root = ((Component) this.transform.FindChild("Shield")).gameObject;
+        this.Root = this.transform.FindChild("Shield").gameObject;
         this.CharPivot = GameObject.Find("CharacterPivot").transform;
         this.ShieldMat.renderQueue = 3006;
         this.ShieldGlowMat.renderQueue = 3007;

@@ -20,7 +20,7 @@ public class SkipOrHellInCode : MonoBehaviour
         this.showUp = false;
         // Snaps to the hidden z.
         Vector3 newPosition = this.transform.localPosition;
-        newPosition.z = (float) -0.786;
+        newPosition.z = -0.786f;
         this.transform.localPosition = newPosition;
     }
 
@@ -60,7 +60,7 @@ public class SkipOrHellInCode : MonoBehaviour
         {
             this.showUp = true;
         }
-        else if (PlayerPrefs.GetInt("Tut_3", 0) == 1 && (double) this.showUpTimer < 9.0)
+        else if (PlayerPrefs.GetInt("Tut_3", 0) == 1 && this.showUpTimer < 9f)
         {
             this.showUpTimer = 9f;
         }
@@ -70,24 +70,20 @@ public class SkipOrHellInCode : MonoBehaviour
             this.showUpTimer += Time.deltaTime;
             // For the first 9 seconds the button eases toward z -0.567; after that it eases toward
             // -0.786. At 15 seconds the script disables itself.
-            if ((double) this.showUpTimer > 9.0)
+            if (this.showUpTimer > 9f)
             {
-                Vector3 currentPosition = this.transform.localPosition;
-                float value = Mathf.Lerp(currentPosition.z, (float) -0.786, (float) 0.075);
                 Vector3 newPosition = this.transform.localPosition;
-                newPosition.z = value;
+                newPosition.z = Mathf.Lerp(newPosition.z, -0.786f, 0.075f);
                 this.transform.localPosition = newPosition;
             }
             else
             {
-                Vector3 currentPosition = this.transform.localPosition;
-                float value = Mathf.Lerp(currentPosition.z, (float) -0.567, (float) 0.075);
                 Vector3 newPosition = this.transform.localPosition;
-                newPosition.z = value;
+                newPosition.z = Mathf.Lerp(newPosition.z, -0.567f, 0.075f);
                 this.transform.localPosition = newPosition;
             }
 
-            if ((double) this.showUpTimer > 15.0)
+            if (this.showUpTimer > 15f)
             {
                 this.enabled = false;
             }

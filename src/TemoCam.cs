@@ -16,10 +16,8 @@ public class TemoCam : MonoBehaviour
         // PingPong over 6 gives 0 to 6, and shifting by -3 centres it on zero, so one full swing
         // takes 12 seconds.
         float y = -3 + Mathf.PingPong(Time.time, 6);
-        Vector3 temp = transform.eulerAngles;
-        float to = Mathf.LerpAngle(temp.y, y, Time.deltaTime);
-        Vector3 temp1 = transform.eulerAngles;
-        temp1.y = to;
-        transform.eulerAngles = temp1;
+        Vector3 angles = transform.eulerAngles;
+        angles.y = Mathf.LerpAngle(angles.y, y, Time.deltaTime);
+        transform.eulerAngles = angles;
     }
 }
