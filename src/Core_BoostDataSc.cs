@@ -78,7 +78,7 @@ public class Core_BoostDataSc : MonoBehaviour
 	/// </summary>
 	public PickUpData GetPickUpData(LRevard TrgType)
 	{
-		object result;
+		PickUpData result;
 		switch (TrgType)
 		{
 		case LRevard.Magnet:
@@ -106,12 +106,12 @@ public class Core_BoostDataSc : MonoBehaviour
 			result = null;
 			break;
 		}
-		return (PickUpData)result;
+		return result;
 	}
 
 	public PickUpData GetPickUpData(PickUpType TrgType)
 	{
-		object result;
+		PickUpData result;
 		switch (TrgType)
 		{
 		case PickUpType.Magnet:
@@ -130,7 +130,7 @@ public class Core_BoostDataSc : MonoBehaviour
 			result = null;
 			break;
 		}
-		return (PickUpData)result;
+		return result;
 	}
 
 	public PickUpData GetMultiplierData()
@@ -177,15 +177,15 @@ public class Core_BoostDataSc : MonoBehaviour
 	/// </summary>
 	public List<BoostData> GetNextLevelBoost(int currentLevel)
 	{
-		List<BoostData> availableBoost = GetAvailableBoost(currentLevel);
-		List<BoostData> availableBoost2 = GetAvailableBoost(currentLevel + 1);
+		List<BoostData> currentBoosts = GetAvailableBoost(currentLevel);
+		List<BoostData> nextBoosts = GetAvailableBoost(currentLevel + 1);
 		List<BoostData> list = new List<BoostData>();
 		int i = 0;
-		while (i < availableBoost2.Count)
+		while (i < nextBoosts.Count)
 		{
-			if (!availableBoost.Contains(availableBoost2[i]))
+			if (!currentBoosts.Contains(nextBoosts[i]))
 			{
-				list.Add(availableBoost2[i]);
+				list.Add(nextBoosts[i]);
 			}
 			i++;
 		}
