@@ -97,9 +97,9 @@ public class Core_GuiControlSc : MonoBehaviour
 		// Anchors each GUI group to a screen corner or edge of the GUI camera at a fixed depth, so
 		// the layout follows the aspect ratio.
 		GuiParts [0].position = cam.ViewportToWorldPoint (new Vector3 (0, 1, 1f));
-		Vector3 v0 = GuiParts [0].position;
-		v0.x = v0.x - 0.001f;
-		GuiParts [0].position = v0;
+		Vector3 topLeft = GuiParts [0].position;
+		topLeft.x = topLeft.x - 0.001f;
+		GuiParts [0].position = topLeft;
 
 		GuiParts [1].position = cam.ViewportToWorldPoint (new Vector3 (1, 0, 1f));
 		GuiParts [2].position = cam.ViewportToWorldPoint (new Vector3 (1, 1, 1f));
@@ -108,14 +108,14 @@ public class Core_GuiControlSc : MonoBehaviour
 		// The distance panel is pushed 0.2 back from the top centre, and that offset becomes
 		// dm_pos, the resting depth it slides out from.
 		GuiParts [5].position = cam.ViewportToWorldPoint (new Vector3 (0.5f, 1, 0.4f));
-		Vector3 v2 = GuiParts [5].localPosition;
-		v2.z = v2.z + -0.2f;
-		GuiParts [5].localPosition = v2;
+		Vector3 distancePosition = GuiParts [5].localPosition;
+		distancePosition.z = distancePosition.z + -0.2f;
+		GuiParts [5].localPosition = distancePosition;
 
 		skipPlane.transform.position = cam.ViewportToWorldPoint (new Vector3 (0.5f, 1, 0.4f));
-		Vector3 v4 = skipPlane.transform.localPosition;
-		v4.z = v4.z + -0.2f;
-		skipPlane.transform.localPosition = v4;
+		Vector3 skipPosition = skipPlane.transform.localPosition;
+		skipPosition.z = skipPosition.z + -0.2f;
+		skipPlane.transform.localPosition = skipPosition;
 
 		dm_pos = GuiParts [5].localPosition.z;
 
@@ -151,12 +151,12 @@ public class Core_GuiControlSc : MonoBehaviour
 		
 		if (activeBoostArray > 0) {
 			PlayPanelManager.instance.SetAbilityIcon(activeBoostArray);
-			Transform TT;
-			TT = Instantiate (BoostIconsFormat [activeBoostArray - 1]) as Transform;
-			TT.parent = BoostRoot;
-			TT.localPosition = Vector3.zero;
-			TT.localEulerAngles = new Vector3 (90, 180, 0);
-			Transform iTT;
+			Transform layout;
+			layout = Instantiate (BoostIconsFormat [activeBoostArray - 1]) as Transform;
+			layout.parent = BoostRoot;
+			layout.localPosition = Vector3.zero;
+			layout.localEulerAngles = new Vector3 (90, 180, 0);
+			Transform icon;
 			int j;
 			string texturePath;
 			Texture2D tex;
@@ -165,12 +165,12 @@ public class Core_GuiControlSc : MonoBehaviour
 				j = i + 1;
 				// The layout instance was just parented to BoostRoot. DeactivateGameGui destroys
 				// it again, so it is expected to be child 0.
-				iTT = BoostRoot.GetChild (0).FindChild ("BoostIcon_" + j.ToString ());
+				icon = BoostRoot.GetChild (0).FindChild ("BoostIcon_" + j.ToString ());
 				texturePath = BD.BoostData [BD.SearchBoostData (CC.ActiveBoostPowers [i])].BoostTexture;
 				
 				tex = Resources.Load ("Menu/BoostIcons/" + texturePath) as Texture2D;
 				
-				iTT.renderer.material.SetTexture ("_MainTex", tex);
+				icon.renderer.material.SetTexture ("_MainTex", tex);
 			}
 			
 		}
@@ -394,11 +394,11 @@ public class Core_GuiControlSc : MonoBehaviour
 			if (CurrentBoostMetr != CC.Boost)
 			{
 				CurrentBoostMetr = CC.Boost;	
-				Vector3 v2 =  BoostIndiT.localScale;
+				Vector3 meterScale =  BoostIndiT.localScale;
                 // Boost runs on a 0 to 100 scale. Lerp clamps the result, so 50 gives a scale of
                 // 0.5 and anything above 100 gives 1.
-                v2.z = Mathf.Lerp (0f, 1f, CC.Boost * 0.01f);
-				BoostIndiT.localScale = v2;
+                meterScale.z = Mathf.Lerp (0f, 1f, CC.Boost * 0.01f);
+				BoostIndiT.localScale = meterScale;
                 PlayPanelManager.instance.SetSlider(Mathf.Lerp (0f, 1f, CC.Boost * 0.01f));
 			}
 
@@ -413,11 +413,11 @@ public class Core_GuiControlSc : MonoBehaviour
 				
 		if (CC.ActiveBoostTime > 0) {
 				boostParticle.emissionRate = 10f;
-				Vector3 v4 = boostParticle.transform.localPosition;
+				Vector3 particlePosition = boostParticle.transform.localPosition;
 				// The particle travels between the empty and full ends of the meter, with a small
 				// forward offset.
-				v4.z = Mathf.Lerp (0.5609894f, 0.1655731f, CC.Boost * 0.01f) + 0.005f;
-				boostParticle.transform.localPosition = v4;
+				particlePosition.z = Mathf.Lerp (0.5609894f, 0.1655731f, CC.Boost * 0.01f) + 0.005f;
+				boostParticle.transform.localPosition = particlePosition;
 			} else {
 				boostParticle.emissionRate = 0f;		
 			}
@@ -603,9 +603,9 @@ public class Core_GuiControlSc : MonoBehaviour
 		// The panel slides up to 0.2 along z from its resting depth. Position writes are skipped
 		// once the slide has settled.
 		if (dm_posA > 0.0001f && dm_posA < 0.9999f) {
-			Vector3 v6 = GuiParts [5].localPosition;
-            v6.z = dm_pos + (0.2f * dm_posA);
-			GuiParts [5].localPosition = v6;
+			Vector3 meterPosition = GuiParts [5].localPosition;
+            meterPosition.z = dm_pos + (0.2f * dm_posA);
+			GuiParts [5].localPosition = meterPosition;
 		}
 
 		if (dm_posA > 0.0001f) {
@@ -687,12 +687,12 @@ public class Core_GuiControlSc : MonoBehaviour
 			od_backplateMat.SetFloat ("_Blend", od_blendAnim);
 			od_avatar.SetFloat ("_Blend", od_blendAnim);
 
-			Color v8 = od_headerText.color;
-            v8.a = od_blendAnim;
-			od_headerText.color = v8;
-			Color v9 = od_dicrText.color;
-            v9.a = od_blendAnim;
-			od_dicrText.color = v9;
+			Color headerColor = od_headerText.color;
+            headerColor.a = od_blendAnim;
+			od_headerText.color = headerColor;
+			Color descrColor = od_dicrText.color;
+            descrColor.a = od_blendAnim;
+			od_dicrText.color = descrColor;
 
 		}
 
