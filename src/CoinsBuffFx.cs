@@ -40,17 +40,16 @@ public class CoinsBuffFx : MonoBehaviour
 		}
 		for (int j = 0; j < coinCount; j++)
 		{
-			float count = coinCount;
 			// Even spacing: with ten coins the start positions are 0, 0.1, 0.2 ... 0.9.
-			PosArr[j] = (float)j * (1f / count);
-			Transform transform = (Transform)UnityEngine.Object.Instantiate(CoinPrefab);
+			PosArr[j] = j * (1f / coinCount);
+			Transform coin = (Transform)UnityEngine.Object.Instantiate(CoinPrefab);
 			// x holds a random roll angle in whole degrees (0 to 359), y a random uniform scale
 			// between 0.25 and 0.4.
-			coinRotScale[j] = new Vector3((float)UnityEngine.Random.Range(0, 360), UnityEngine.Random.Range(0.25f, 0.4f), 0f);
-			transform.parent = base.transform;
-			transform.position = Spline.InterpConstantSpeed(locCoinPath, PosArr[j], EasingType.Sine, true, true);
-			transform.localScale = new Vector3(coinRotScale[j].y, coinRotScale[j].y, coinRotScale[j].y);
-			TransArr[j] = transform;
+			coinRotScale[j] = new Vector3(UnityEngine.Random.Range(0, 360), UnityEngine.Random.Range(0.25f, 0.4f), 0f);
+			coin.parent = base.transform;
+			coin.position = Spline.InterpConstantSpeed(locCoinPath, PosArr[j], EasingType.Sine, true, true);
+			coin.localScale = new Vector3(coinRotScale[j].y, coinRotScale[j].y, coinRotScale[j].y);
+			TransArr[j] = coin;
 		}
 	}
 

@@ -35,9 +35,7 @@ public class PiramidFx : MonoBehaviour
 		// or NaN.
 		if (SST.Cur_Souls != 0 && SoulsBalance != 0)
 		{
-		    float  SL = SST.Cur_Souls.GetValue();
-		    float  LV = SoulsBalance;
-			AnimStatus = (SL) / (LV);
+			AnimStatus = (float)SST.Cur_Souls.GetValue() / SoulsBalance;
 		}
 		else AnimStatus = 0;
 
