@@ -20,24 +20,24 @@ public class Core_ObjectiveTrackerSc : MonoBehaviour
 		{
 			LC = GameObject.Find("SceneControl").GetComponent(typeof(Core_LevelControlSc)) as Core_LevelControlSc;
 		}
-       MainTask tmp = null;
+       MainTask shardsTask = null;
        // Objectives always refer to PlayerLevel + 1, the level being played for. Only the first
        // shards task among tasks 0 to 2 is checked.
        if(LC.GetLevelData(LC.PlayerLevel + 1 ).LevelChallange.tasks[0].type == MainTask.Type.TASK_SHARDS)
        {
-            tmp = LC.GetLevelData(LC.PlayerLevel + 1 ).LevelChallange.tasks[0];
+            shardsTask = LC.GetLevelData(LC.PlayerLevel + 1 ).LevelChallange.tasks[0];
        }
        else if(LC.GetLevelData(LC.PlayerLevel + 1 ).LevelChallange.tasks[1].type == MainTask.Type.TASK_SHARDS)
        {
-            tmp = LC.GetLevelData(LC.PlayerLevel + 1 ).LevelChallange.tasks[1];
+            shardsTask = LC.GetLevelData(LC.PlayerLevel + 1 ).LevelChallange.tasks[1];
        }
        else if(LC.GetLevelData(LC.PlayerLevel + 1 ).LevelChallange.tasks[2].type == MainTask.Type.TASK_SHARDS)
        {
-            tmp = LC.GetLevelData(LC.PlayerLevel + 1 ).LevelChallange.tasks[2];
+            shardsTask = LC.GetLevelData(LC.PlayerLevel + 1 ).LevelChallange.tasks[2];
        }
 
         // True only while a shards task exists and has not reached its limit.
-        return (tmp != null && tmp.limmit > tmp.counter ) ? true : false;
+        return (shardsTask != null && shardsTask.limmit > shardsTask.counter ) ? true : false;
    }
 
     public MainTask GetCurrentObjective(int index)
@@ -54,9 +54,9 @@ public class Core_ObjectiveTrackerSc : MonoBehaviour
 		{
 			LC = GameObject.Find("SceneControl").GetComponent(typeof(Core_LevelControlSc)) as Core_LevelControlSc;
 		}
-        float tmp = LC.GetLevelData(LC.PlayerLevel + 1).LevelChallange.tasks[index].GetTaskProgress();
+        float progress = LC.GetLevelData(LC.PlayerLevel + 1).LevelChallange.tasks[index].GetTaskProgress();
         // Progress of 1 or more counts as complete.
-        return  (tmp < 1) ? false : true; 
+        return  (progress < 1) ? false : true; 
     }
     public bool GetObjectiveAlreadyCompleted(int index)
     {
@@ -64,10 +64,10 @@ public class Core_ObjectiveTrackerSc : MonoBehaviour
 		{
 			LC = GameObject.Find("SceneControl").GetComponent(typeof(Core_LevelControlSc)) as Core_LevelControlSc;
 		}
-       MainTask tmpMainTask = LC.GetLevelData(LC.PlayerLevel + 1).LevelChallange.tasks[index];
+       MainTask task = LC.GetLevelData(LC.PlayerLevel + 1).LevelChallange.tasks[index];
        // Unlike GetObjectiveStatus, this needs progress exactly 1; progress past 1 reads as not
        // completed.
-       return (tmpMainTask.GetTaskProgress() != 1) ? false : true;
+       return (task.GetTaskProgress() != 1) ? false : true;
     }
     /// <summary>
     /// Returns 0 to 3 and marks each finished objective in PlayerPrefs; an objective is never
@@ -83,36 +83,36 @@ public class Core_ObjectiveTrackerSc : MonoBehaviour
 		{
 			LC = GameObject.Find("SceneControl").GetComponent(typeof(Core_LevelControlSc)) as Core_LevelControlSc;
 		}
-        int tmp = 0;
+        int completed = 0;
         if (GetObjectiveStatus(0))
         {
             PlayerPrefs.SetInt("Obj_1", 1);
-            tmp = tmp + 1;
+            completed = completed + 1;
             Debug.Log("Objective 1 is Completed");
         }
         if (GetObjectiveStatus(1))
         {
             PlayerPrefs.SetInt("Obj_2", 1);
-            tmp = tmp + 1;
+            completed = completed + 1;
             Debug.Log("Objective 2 is Completed");
 
         }
         if (GetObjectiveStatus(2))
         {
             PlayerPrefs.SetInt("Obj_3", 1);
-            tmp = tmp + 1;
+            completed = completed + 1;
             Debug.Log("Objective 3 is Completed");
 
         }
-        return tmp;
+        return completed;
     }
     public void UpdateProgress()
     {
-        int tmp = GetProgress();
+        int completed = GetProgress();
 		// LC is set by GetProgress above, so that call must stay first.
 		Singleton<ChallengeController>.Instance.UpdateAndClearData(LC.PlayerLevel+1);
         // The level advances only when all three objectives are done.
-        if (tmp == 3)
+        if (completed == 3)
         {
             LC.NextLevel();
             Singleton<ChallengeController>.Instance.ClearTmpData();

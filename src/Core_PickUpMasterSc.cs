@@ -107,27 +107,27 @@ public class Core_PickUpMasterSc : MonoBehaviour
 
     public bool PrepereSpawn(int _mod)
     {
-        bool tmp = false;
+        bool spawn = false;
         // Gems always spawn during the tutorial; otherwise Random.Range(0, 10) > 3 gives 6 chances
         // in 10.
         if (_mod == 4)
         {
             if (Tutorial.TutorialActive)
             {
-                tmp = true;
+                spawn = true;
             }
             else
                 if (Random.Range(0, 10) > 3)
                 {
-                    tmp = true;
+                    spawn = true;
                 }
         }
         else
             if (BD.PickUpData[_mod].CurrentLevel != 0)
             {
-                tmp = true;
+                spawn = true;
             }
-        if (tmp)
+        if (spawn)
         {
             Mod = _mod;
             for (int i = 0; i < PickPrefabRef.Length; i++)
