@@ -158,36 +158,30 @@ public class Core_PoolSc : MonoBehaviour
         {
             if (Random.Range(0, 10) >= 5)
             {
-                int Rnd = 1;
-                TrgPart.localScale = new Vector3(TrgPart.localScale.x, TrgPart.localScale.y, Rnd);
+                TrgPart.localScale = new Vector3(TrgPart.localScale.x, TrgPart.localScale.y, 1);
             }
             else
             {
-                int Rnd = -1;
-                TrgPart.localScale = new Vector3(TrgPart.localScale.x, TrgPart.localScale.y, Rnd);
+                TrgPart.localScale = new Vector3(TrgPart.localScale.x, TrgPart.localScale.y, -1);
             }
         }
         if (Mod == 3)
         {
             if (Random.Range(0, 10) >= 5)
             {
-                int Rnd = 1;
-                TrgPart.localScale = new Vector3(Rnd, TrgPart.localScale.y, TrgPart.localScale.z);
+                TrgPart.localScale = new Vector3(1, TrgPart.localScale.y, TrgPart.localScale.z);
             }
             else
             {
-                int Rnd = -1;
-                TrgPart.localScale = new Vector3(Rnd, TrgPart.localScale.y, TrgPart.localScale.z);
+                TrgPart.localScale = new Vector3(-1, TrgPart.localScale.y, TrgPart.localScale.z);
             }
             if (Random.Range(0, 10) >= 5)
             {
-                int Rnd = 1;
-                TrgPart.localScale = new Vector3(TrgPart.localScale.x, TrgPart.localScale.y, Rnd);
+                TrgPart.localScale = new Vector3(TrgPart.localScale.x, TrgPart.localScale.y, 1);
             }
             else
             {
-                int Rnd = -1;
-                TrgPart.localScale = new Vector3(TrgPart.localScale.x, TrgPart.localScale.y, Rnd);
+                TrgPart.localScale = new Vector3(TrgPart.localScale.x, TrgPart.localScale.y, -1);
             }
         }
 	}

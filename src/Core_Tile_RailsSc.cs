@@ -83,8 +83,7 @@ public class Core_Tile_RailsSc : MonoBehaviour {
 		// position is overwritten on every call.
 		GameInfo.LookatHelper.position = Spline.InterpConstantSpeed(rails, 0.9f, EasingType.Sine, true, true);
 		GameInfo.LookatHelper.LookAt(this.NextStep.position);
-		Vector3 angles;
-		angles = GameInfo.LookatHelper.eulerAngles;
+		Vector3 angles = GameInfo.LookatHelper.eulerAngles;
 		// Subtracting 90 degrees turns the look direction into the tile's yaw, because the path
 		// runs along the tile's local x axis, as the destroy check also assumes.
 		this.NextStep.rotation = angles.y - 90.0f;
