@@ -453,7 +453,7 @@ public class Gui_InRunInappSc : MonoBehaviour
 			InAppMenus [index].MenuBtn [i].transform.FindChild ("btnText").GetComponent<TextMesh>().text = curMenuOptions [i].btnDescr;
 
 			TextMesh mainOption = InAppMenus [index].MenuText [i];
-			TextMesh subOption = ((TextMesh)InAppMenus [index].MenuText [i].transform.FindChild ("SubrText").GetComponent (typeof(TextMesh)));
+			TextMesh subOption = (TextMesh)InAppMenus [index].MenuText [i].transform.FindChild ("SubrText").GetComponent (typeof(TextMesh));
 
 			mainOption.text = curMenuOptions [i].mainDescr;
 			subOption.text = curMenuOptions [i].subDescr;
@@ -467,22 +467,18 @@ public class Gui_InRunInappSc : MonoBehaviour
 			}
 			subOption.anchor = TextAnchor.UpperLeft;
 
-				float buffZ = 0.001f;
 				Vector3 buffV = mainOption.transform.localPosition;
-				buffV.z = buffZ;
+				buffV.z = 0.001f;
 				mainOption.transform.localPosition = buffV;
 
 				buffV = mainOption.transform.localPosition;
 				// Shifts the main text 0.01 left from its current position, so each call moves it
 				// again.
-				float buffX = buffV.x - 0.01f;
-				buffV = mainOption.transform.localPosition;
-				buffV.x = buffX;
+				buffV.x = buffV.x - 0.01f;
 				mainOption.transform.localPosition = buffV;
 
-				buffX = 0;
 				buffV = subOption.transform.localPosition;
-				buffV.y = buffX;
+				buffV.y = 0;
 				subOption.transform.localPosition = buffV;
 
 				if (curMenuOptions [i].Type == MenuOptionType.inApp) {
