@@ -80,9 +80,8 @@ public class Core_PickUpMasterSc : MonoBehaviour
     public void ResRemove()
     {
         // Moved far below the track so it cannot trigger again before it is reused.
-        int tmpOut = -1000;
         Vector3 TmpPos = transform.position;
-        TmpPos.y = tmpOut;
+        TmpPos.y = -1000;
         transform.position = TmpPos;
         transform.DetachChildren();
         for (int i = 0; i < PickPrefabRef.Length; i++)
@@ -155,9 +154,8 @@ public class Core_PickUpMasterSc : MonoBehaviour
 
             // The previous model is detached before the chosen one is parented and centred.
             transform.DetachChildren();
-            int tmpOut = -1000;
             Vector3 TmpPos = transform.position;
-            TmpPos.y = tmpOut;
+            TmpPos.y = -1000;
             transform.position = TmpPos;
             MiniPool[Mod].SetActive(true);
             MiniPool[Mod].transform.parent = transform;

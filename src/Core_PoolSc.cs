@@ -48,7 +48,7 @@ public class Core_PoolSc : MonoBehaviour
 				Debug.LogError ("No Tile - " + TileName);
 
 			}
-			ReturnTrans = ((Transform)Instantiate((Transform)Resources.Load("Environment/TileSet_" + Config.ToString() + "/" + TileName, typeof(Transform)), transform.position, transform.rotation));
+			ReturnTrans = (Transform)Instantiate((Transform)Resources.Load("Environment/TileSet_" + Config.ToString() + "/" + TileName, typeof(Transform)), transform.position, transform.rotation);
             ReturnTrans.name = TileName;
             Core_Tile_ControlSc ptr = (Core_Tile_ControlSc)ReturnTrans.GetComponent(typeof(Core_Tile_ControlSc));
             // Every instance ever created is kept in InfoPool, active or pooled, which

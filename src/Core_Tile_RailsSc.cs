@@ -130,10 +130,8 @@ public class Core_Tile_RailsSc : MonoBehaviour {
 			for (int i = 1; i < this.LocalPath.Length; ++i) {
 				Debug.DrawLine(this.LocalPath[i - 1], this.LocalPath[i], Color.red);
 			}
-			float segments;
-			float step;
-			segments = 60.0f;
-			step = 1.0f / segments;
+			float segments = 60.0f;
+			float step = 1.0f / segments;
 			for (int i = 1; i <= segments; ++i) {
 				Debug.DrawLine(Spline.InterpConstantSpeed(this.LocalPath, step * (i - 1), EasingType.Sine, true, true), Spline.InterpConstantSpeed(this.LocalPath, step * i, EasingType.Sine, true, true), Color.green);
 			}
