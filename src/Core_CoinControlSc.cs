@@ -88,7 +88,7 @@ public class Core_CoinControlSc : UnityEngine.MonoBehaviour
 	{
 		// Seconds between coin batches; Update adds up to one second of jitter either way, so the
 		// default of 8 gives gaps of 7 to 9 seconds.
-		this.CoinSpwnRate = 8.00000000f;
+		this.CoinSpwnRate = 8f;
 		this.CoinPool = new System.Collections.Generic.List<Core_CoinSc>();
 		this.ShardPool = new System.Collections.Generic.List<UnityEngine.GameObject>();
 	}
@@ -463,7 +463,7 @@ public class Core_CoinControlSc : UnityEngine.MonoBehaviour
 				{
 					break;
 				}
-				if (jumpArc && this.Path_Pos >= 0.30000001f)
+				if (jumpArc && this.Path_Pos >= 0.3f)
 				{
 					break;
 				}
@@ -471,11 +471,11 @@ public class Core_CoinControlSc : UnityEngine.MonoBehaviour
 				// LastMovment is the gap left between the last coin and the end of the previous
 				// tile's path. Taking it off the first step keeps the spacing even across the tile
 				// seam; it is cleared right after.
-				this.CoinDispenser.position = Spline.MoveOnPath(TrgPath, this.CoinDispenser.position, ref this.Path_Pos, ref pathRotation, (this.CoinDispence_Distanse - this.LastMovment) / UnityEngine.Time.deltaTime, 100.00000000f, EasingType.Sine, true, true);
+				this.CoinDispenser.position = Spline.MoveOnPath(TrgPath, this.CoinDispenser.position, ref this.Path_Pos, ref pathRotation, (this.CoinDispence_Distanse - this.LastMovment) / UnityEngine.Time.deltaTime, 100f, EasingType.Sine, true, true);
 				this.LastMovment = 0;
 				Core_CoinSc coin = this.FetchCoin();
 				this.CoinsForPlasement = this.CoinsForPlasement - 1;
-				coin.transform.position = this.CoinDispenser.position + new UnityEngine.Vector3(0f, 0.15000001f, 0f);
+				coin.transform.position = this.CoinDispenser.position + new UnityEngine.Vector3(0f, 0.15f, 0f);
 				if (jumpArc)
 				{
 					coin.transform.position = coin.transform.position + new UnityEngine.Vector3(0f, this.CoinDispence_DefaultJump.Evaluate(this.Path_Pos), 0f);
@@ -567,7 +567,7 @@ public class Core_CoinControlSc : UnityEngine.MonoBehaviour
 				// Side rails get 5 extra coins from the shared backlog. The -0.15 start makes the
 				// first step 0.15 longer than the normal spacing.
 				this.CoinsForPlasement = this.CoinsForPlasement + 5;
-				this.LastMovment = -0.15000001f;
+				this.LastMovment = -0.15f;
 				TrgPath = TrgTile.TileInfo.CurrentRails_SubL;
 				if (this.CoinsForPlasement > 0)
 				{
@@ -575,11 +575,11 @@ public class Core_CoinControlSc : UnityEngine.MonoBehaviour
 					this.Path_Pos = 0;
 					while (!((this.CoinDispenser.position - TrgPath[TrgPath.Length - 1]).magnitude <= this.CoinDispence_Distanse) && this.CoinsForPlasement > 0)
 					{
-						this.CoinDispenser.position = Spline.MoveOnPath(TrgPath, this.CoinDispenser.position, ref this.Path_Pos, ref pathRotation, (this.CoinDispence_Distanse - this.LastMovment) / UnityEngine.Time.deltaTime, 100.00000000f, EasingType.Sine, true, true);
+						this.CoinDispenser.position = Spline.MoveOnPath(TrgPath, this.CoinDispenser.position, ref this.Path_Pos, ref pathRotation, (this.CoinDispence_Distanse - this.LastMovment) / UnityEngine.Time.deltaTime, 100f, EasingType.Sine, true, true);
 						this.LastMovment = 0;
 						Core_CoinSc coin = this.FetchCoin();
 						this.CoinsForPlasement = this.CoinsForPlasement - 1;
-						coin.transform.position = this.CoinDispenser.position + new UnityEngine.Vector3(0f, 0.15000001f, 0f);
+						coin.transform.position = this.CoinDispenser.position + new UnityEngine.Vector3(0f, 0.15f, 0f);
 						if (this.CoinDispence_CurveAffectRot)
 						{
 							coin.transform.eulerAngles = pathRotation.eulerAngles;
@@ -609,7 +609,7 @@ public class Core_CoinControlSc : UnityEngine.MonoBehaviour
 			if (fillRight)
 			{
 				this.CoinsForPlasement = this.CoinsForPlasement + 5;
-				this.LastMovment = -0.15000001f;
+				this.LastMovment = -0.15f;
 				TrgPath = TrgTile.TileInfo.CurrentRails_SubR;
 				if (this.CoinsForPlasement > 0)
 				{
@@ -617,11 +617,11 @@ public class Core_CoinControlSc : UnityEngine.MonoBehaviour
 					this.Path_Pos = 0;
 					while (!((this.CoinDispenser.position - TrgPath[TrgPath.Length - 1]).magnitude <= this.CoinDispence_Distanse) && this.CoinsForPlasement > 0)
 					{
-						this.CoinDispenser.position = Spline.MoveOnPath(TrgPath, this.CoinDispenser.position, ref this.Path_Pos, ref pathRotation, (this.CoinDispence_Distanse - this.LastMovment) / UnityEngine.Time.deltaTime, 100.00000000f, EasingType.Sine, true, true);
+						this.CoinDispenser.position = Spline.MoveOnPath(TrgPath, this.CoinDispenser.position, ref this.Path_Pos, ref pathRotation, (this.CoinDispence_Distanse - this.LastMovment) / UnityEngine.Time.deltaTime, 100f, EasingType.Sine, true, true);
 						this.LastMovment = 0;
 						Core_CoinSc coin = this.FetchCoin();
 						this.CoinsForPlasement = this.CoinsForPlasement - 1;
-						coin.transform.position = this.CoinDispenser.position + new UnityEngine.Vector3(0f, 0.15000001f, 0f);
+						coin.transform.position = this.CoinDispenser.position + new UnityEngine.Vector3(0f, 0.15f, 0f);
 						if (this.CoinDispence_CurveAffectRot)
 						{
 							coin.transform.eulerAngles = pathRotation.eulerAngles;

@@ -71,8 +71,8 @@ public class Core_CoinSc : UnityEngine.MonoBehaviour
 			{
 				// The fly-to-counter animation takes 0.4 seconds (factor 2.5). Lerp clamps at the
 				// end point until the coin is returned.
-				float animProgress = (UnityEngine.Time.time - this.AnimTimer) * 2.50000000f;
-				this.transform.position = UnityEngine.Vector3.Lerp(this.AnimStartPont, this.AnimEndPont, (UnityEngine.Time.time - this.AnimTimer) * 2.50000000f);
+				float animProgress = (UnityEngine.Time.time - this.AnimTimer) * 2.5f;
+				this.transform.position = UnityEngine.Vector3.Lerp(this.AnimStartPont, this.AnimEndPont, (UnityEngine.Time.time - this.AnimTimer) * 2.5f);
 				if (animProgress > 1)
 				{
 					this.PickUpAnim = false;
@@ -89,7 +89,7 @@ public class Core_CoinSc : UnityEngine.MonoBehaviour
 				UnityEngine.Vector3 target = GameInfo.CharT.position + new UnityEngine.Vector3(0f, 0.11f, 0f);
 				this.transform.position = UnityEngine.Vector3.MoveTowards(this.transform.position, target, UnityEngine.Time.deltaTime * (GameInfo.PlayerSc.RunSpeed + 0.5f));
 				// 0.025 squared equals a distance of about 0.16 units.
-				if ((target - this.transform.position).sqrMagnitude < 0.02500000f)
+				if ((target - this.transform.position).sqrMagnitude < 0.025f)
 				{
 					Sound.PlayCoin();
 					this.PickUpAnim = true;
@@ -152,7 +152,7 @@ public class Core_CoinSc : UnityEngine.MonoBehaviour
 		if (!this.MagnetSwitch && !(GameInfo.Coin_BoostMagnet <= 0))
 		{
 			this.MagnetSwitch = true;
-			this.MyCollider.radius = 2.00000000f;
+			this.MyCollider.radius = 2f;
 		}
 		if (this.MagnetSwitch && GameInfo.Coin_BoostMagnet == 0)
 		{
