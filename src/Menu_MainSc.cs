@@ -93,8 +93,8 @@ public class Menu_MainSc : MonoBehaviour
     {
         // Counts launches and marks this one as a session start for the code that reads these
         // keys.
-        int num = PlayerPrefs.GetInt("SessionCount", 0);
-        PlayerPrefs.SetInt("SessionCount", num + 1);
+        int sessionCount = PlayerPrefs.GetInt("SessionCount", 0);
+        PlayerPrefs.SetInt("SessionCount", sessionCount + 1);
         PlayerPrefs.SetInt("SessionStart", 1);
         PlayerPrefs.SetInt("LateGPC", 0);
         PlayerPrefs.Save();
@@ -136,9 +136,9 @@ public class Menu_MainSc : MonoBehaviour
         {
             isFontPreloaded = true;
             yield return null;
-            SubM.GetCharMenu(((Transform)((Component)MainMenuBtns[3]).transform).position);
+            SubM.GetCharMenu(MainMenuBtns[3].transform.position);
             yield return null;
-            SubM.GetCharMenu(((Transform)((Component)MainMenuBtns[3]).transform).position);
+            SubM.GetCharMenu(MainMenuBtns[3].transform.position);
         }
         yield return null;
         // Rest positions are captured once. The slide animations move the elements relative to
@@ -150,11 +150,11 @@ public class Menu_MainSc : MonoBehaviour
             {
                 MenuElRootPos[i] = MenuRootEl[i].position;
             }
-            yield return (object)new WaitForSeconds(0.2f);
+            yield return new WaitForSeconds(0.2f);
             MenuElementsActive = true;
             UpperMenu = true;
         }
-        yield return (object)new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(0.5f);
         bool isCrossAllowed = true;
         if (isCrossAllowed)
         {
@@ -164,7 +164,7 @@ public class Menu_MainSc : MonoBehaviour
         // The counters start from the stored balances, so the first menu view shows no roll-up.
         lastSouls = IntEnc.DeSerializeFromStr("Player_Souls", 0).GetValue();
         lastGems = IntEnc.DeSerializeFromStr("Player_Gems", 0).GetValue();
-        yield return (object)new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(0.5f);
     }
 
     /// <summary>
@@ -228,7 +228,7 @@ public class Menu_MainSc : MonoBehaviour
 
     public void ReOpenChallange()
     {
-        SubM.GetCharMenu(((Component)MainMenuBtns[3]).transform.position);
+        SubM.GetCharMenu(MainMenuBtns[3].transform.position);
     }
 
     /// <summary>
@@ -240,14 +240,14 @@ public class Menu_MainSc : MonoBehaviour
     {
         if (PlayerPrefs.GetInt("KarnelSd", 0) != 1)
         {
-            int num = PlayerPrefs.GetInt("Global Souls");
-            if (num > 1000000) num = 0;
-            ((IntEnc)num).SerializeStr("Player_Souls");
-            int num2 = PlayerPrefs.GetInt("Global Gems");
-            if (num2 > 100000) num2 = 0;
-            ((IntEnc)num2).SerializeStr("Player_Gems");
-            int num3 = PlayerPrefs.GetInt("lvl");
-            ((IntEnc)num3).SerializeStr("Player_Level");
+            int souls = PlayerPrefs.GetInt("Global Souls");
+            if (souls > 1000000) souls = 0;
+            ((IntEnc)souls).SerializeStr("Player_Souls");
+            int gems = PlayerPrefs.GetInt("Global Gems");
+            if (gems > 100000) gems = 0;
+            ((IntEnc)gems).SerializeStr("Player_Gems");
+            int level = PlayerPrefs.GetInt("lvl");
+            ((IntEnc)level).SerializeStr("Player_Level");
             PlayerPrefs.SetInt("KarnelSd", 1);
         }
     }
@@ -261,19 +261,19 @@ public class Menu_MainSc : MonoBehaviour
     public void LoadMenuMesh()
     {
         MCam = (Core_CameraSc)GameObject.Find("Main Camera").GetComponent(typeof(Core_CameraSc));
-        if ((UnityEngine.Object)SceneMesh)
-            UnityEngine.Object.Destroy((UnityEngine.Object)((Component)SceneMesh).gameObject);
-        Transform transform = (Transform)UnityEngine.Object.Instantiate((UnityEngine.Object)((Transform)Resources.Load("MenuMesh", typeof(Transform))));
-        ((UnityEngine.Object)transform).name = "MenuMesh";
-        transform.parent = ((Component)this).transform;
-        transform.position = Vector3.zero;
-        SceneMesh = transform;
-        CamAnim = ((Component)transform.FindChild("CamAnim")).animation;
+        if (SceneMesh)
+            UnityEngine.Object.Destroy(SceneMesh.gameObject);
+        Transform menuMesh = (Transform)UnityEngine.Object.Instantiate((Transform)Resources.Load("MenuMesh", typeof(Transform)));
+        menuMesh.name = "MenuMesh";
+        menuMesh.parent = this.transform;
+        menuMesh.position = Vector3.zero;
+        SceneMesh = menuMesh;
+        CamAnim = menuMesh.FindChild("CamAnim").animation;
         CamAnim.Play("BasePos");
-        ((Component)MCam).camera.fieldOfView = 60f;
+        MCam.camera.fieldOfView = 60f;
         RenderSettings.fogStartDistance = 10f;
         RenderSettings.fogEndDistance = 20f;
-        MCam.PivotSwitch(((Component)CamAnim).transform.FindChild("pyramid-camera-bone").FindChild("CamFix").FindChild("MenuCamPivot"));
+        MCam.PivotSwitch(CamAnim.transform.FindChild("pyramid-camera-bone").FindChild("CamFix").FindChild("MenuCamPivot"));
     }
 
     /// <summary>
@@ -286,7 +286,7 @@ public class Menu_MainSc : MonoBehaviour
         LoadMenuMesh();
         SSC.UpdateCurrentStats();
         LC.UpdateLevel();
-        ((Behaviour)MenuCam).enabled = true;
+        MenuCam.enabled = true;
         MenuElementsActive = false;
         UpperMenu = true;
         DI.UpdateIndi();
@@ -315,7 +315,7 @@ public class Menu_MainSc : MonoBehaviour
             TimeToBlockBtn = Time.realtimeSinceStartup;
             // The arrow switches to the play state only after the same delay that blocks the
             // score-screen button.
-            yield return (object)new WaitForSeconds(timeToDelayPlayBtnLock);
+            yield return new WaitForSeconds(timeToDelayPlayBtnLock);
             Arrow.AnimateTo(1);
         }
         else
@@ -370,7 +370,7 @@ public class Menu_MainSc : MonoBehaviour
         {
             // Leaving the score screen is blocked for timeToDelayPlayBtnLock seconds after it
             // opens, so a tap carried over from the run cannot skip it.
-            if (TimeToBlockBtn + (float)timeToDelayPlayBtnLock <= Time.realtimeSinceStartup)
+            if (TimeToBlockBtn + timeToDelayPlayBtnLock <= Time.realtimeSinceStartup)
             {
                 PlayPanelManager.instance.Uimain.gameObject.SetActive(true);
                 StartCoroutine(AdTool.ShowAdAndVideoDelay(AdTool.AdShowType.TableScreenAd01, AdMangager.Instance.mainmdelaytime, null, null));
@@ -576,98 +576,56 @@ public class Menu_MainSc : MonoBehaviour
         // 6 slide in sideways by 0.3 to reach their rest positions.
         if (MenuElAnim < 0.99999f && MenuElAnim > 1E-05f)
         {
-            float num = Mathf.Lerp(MenuElRootPos[0].y - 0.5f, MenuElRootPos[0].y, MenuElAnim);
             Vector3 position = MenuRootEl[0].position;
-            position.y = num;
-            Transform val = MenuRootEl[0];
-            Vector3 pos = position;
-            val.position = pos;
-            float num2 = Mathf.Lerp(MenuElRootPos[2].y - 0.5f, MenuElRootPos[2].y, MenuElAnim);
-            Vector3 position2 = MenuRootEl[2].position;
-            position2.y = num2;
-            Transform val2 = MenuRootEl[2];
-            pos = position2;
-            val2.position = pos;
-            float num3 = Mathf.Lerp(MenuElRootPos[3].y + 0.5f, MenuElRootPos[3].y, MenuElAnim);
-            Vector3 position3 = MenuRootEl[3].position;
-            position3.y = num3;
-            Transform val3 = MenuRootEl[3];
-            pos = position3;
-            val3.position = pos;
-            float num4 = Mathf.Lerp(MenuElRootPos[4].y + 0.5f, MenuElRootPos[4].y, MenuElAnim);
-            Vector3 position4 = MenuRootEl[4].position;
-            position4.y = num4;
-            Transform val4 = MenuRootEl[4];
-            pos = position4;
-            val4.position = pos;
-            float num5 = Mathf.Lerp(MenuElRootPos[5].x - 0.3f, MenuElRootPos[5].x, MenuElAnim);
-            Vector3 position5 = MenuRootEl[5].position;
-            position5.x = num5;
-            Transform val5 = MenuRootEl[5];
-            pos = position5;
-            val5.position = pos;
-            float num6 = Mathf.Lerp(MenuElRootPos[6].x + 0.3f, MenuElRootPos[6].x, MenuElAnim);
-            Vector3 position6 = MenuRootEl[6].position;
-            position6.x = num6;
-            Transform val6 = MenuRootEl[6];
-            pos = position6;
-            val6.position = pos;
+            position.y = Mathf.Lerp(MenuElRootPos[0].y - 0.5f, MenuElRootPos[0].y, MenuElAnim);
+            MenuRootEl[0].position = position;
+            position = MenuRootEl[2].position;
+            position.y = Mathf.Lerp(MenuElRootPos[2].y - 0.5f, MenuElRootPos[2].y, MenuElAnim);
+            MenuRootEl[2].position = position;
+            position = MenuRootEl[3].position;
+            position.y = Mathf.Lerp(MenuElRootPos[3].y + 0.5f, MenuElRootPos[3].y, MenuElAnim);
+            MenuRootEl[3].position = position;
+            position = MenuRootEl[4].position;
+            position.y = Mathf.Lerp(MenuElRootPos[4].y + 0.5f, MenuElRootPos[4].y, MenuElAnim);
+            MenuRootEl[4].position = position;
+            position = MenuRootEl[5].position;
+            position.x = Mathf.Lerp(MenuElRootPos[5].x - 0.3f, MenuElRootPos[5].x, MenuElAnim);
+            MenuRootEl[5].position = position;
+            position = MenuRootEl[6].position;
+            position.x = Mathf.Lerp(MenuElRootPos[6].x + 0.3f, MenuElRootPos[6].x, MenuElAnim);
+            MenuRootEl[6].position = position;
         }
         if (MenuUpperAnim < 0.99999f && MenuUpperAnim > 1E-05f)
         {
-            float num7 = Mathf.Lerp(MenuElRootPos[1].y - 0.5f, MenuElRootPos[1].y, MenuUpperAnim);
-            Vector3 position7 = MenuRootEl[1].position;
-            position7.y = num7;
-            Transform val7 = MenuRootEl[1];
-            Vector3 pos = position7;
-            val7.position = pos;
+            Vector3 position = MenuRootEl[1].position;
+            position.y = Mathf.Lerp(MenuElRootPos[1].y - 0.5f, MenuElRootPos[1].y, MenuUpperAnim);
+            MenuRootEl[1].position = position;
         }
     }
 
     public void HideBeforeUi()
     {
-        float num = -3000f;
         Vector3 position = MenuRootEl[0].position;
-        position.y = num;
-        Transform val = MenuRootEl[0];
-        Vector3 pos = position;
-        val.position = pos;
-        float num2 = -2f;
-        Vector3 position2 = MenuRootEl[2].position;
-        position2.y = num2;
-        Transform val3 = MenuRootEl[2];
-        pos = position2;
-        val3.position = pos;
-        float num3 = 2f;
-        Vector3 position3 = MenuRootEl[3].position;
-        position3.y = num3;
-        Transform val5 = MenuRootEl[3];
-        pos = position3;
-        val5.position = pos;
-        float num4 = 2f;
-        Vector3 position4 = MenuRootEl[4].position;
-        position4.y = num4;
-        Transform val7 = MenuRootEl[4];
-        pos = position4;
-        val7.position = pos;
-        float num5 = -2f;
-        Vector3 position5 = MenuRootEl[5].position;
-        position5.x = num5;
-        Transform val9 = MenuRootEl[5];
-        pos = position5;
-        val9.position = pos;
-        float num6 = 2f;
-        Vector3 position6 = MenuRootEl[6].position;
-        position6.x = num6;
-        Transform val11 = MenuRootEl[6];
-        pos = position6;
-        val11.position = pos;
-        float num7 = -2f;
-        Vector3 position7 = MenuRootEl[1].position;
-        position7.y = num7;
-        Transform val13 = MenuRootEl[1];
-        pos = position7;
-        val13.position = pos;
+        position.y = -3000f;
+        MenuRootEl[0].position = position;
+        position = MenuRootEl[2].position;
+        position.y = -2f;
+        MenuRootEl[2].position = position;
+        position = MenuRootEl[3].position;
+        position.y = 2f;
+        MenuRootEl[3].position = position;
+        position = MenuRootEl[4].position;
+        position.y = 2f;
+        MenuRootEl[4].position = position;
+        position = MenuRootEl[5].position;
+        position.x = -2f;
+        MenuRootEl[5].position = position;
+        position = MenuRootEl[6].position;
+        position.x = 2f;
+        MenuRootEl[6].position = position;
+        position = MenuRootEl[1].position;
+        position.y = -2f;
+        MenuRootEl[1].position = position;
     }
 
     /// <summary>
@@ -702,11 +660,9 @@ public class Menu_MainSc : MonoBehaviour
             // lastSouls starts at -1000, so the first update snaps straight to the real balance
             // instead of rolling up from below zero.
             if (lastSouls < 0) lastSouls = SSC.Cur_Souls.GetValue();
-            int num = soulTick;
-            soulTick++;
             // The coin sound plays on every 4th soul step and every 2nd gem step. These thresholds
             // are set in the constructor.
-            if (num % soulTickTreshold == 0)
+            if (soulTick++ % soulTickTreshold == 0)
                 Sound.PlayCoin();
             SoulDisplayElements[0].text = lastSouls.ToString("n0");
         }
@@ -721,9 +677,7 @@ public class Menu_MainSc : MonoBehaviour
             if ((IntEnc)lastGems > SSC.Cur_Gems)
                 lastGems -= 1;
             if (lastGems < 0) lastGems = SSC.Cur_Gems.GetValue();
-            int num = gemsTick;
-            gemsTick++;
-            if (num % gemsTickTreshold == 0)
+            if (gemsTick++ % gemsTickTreshold == 0)
                 Sound.PlayCoin();
             SoulDisplayElements[1].text = lastGems.ToString("n0");
         }
@@ -735,22 +689,22 @@ public class Menu_MainSc : MonoBehaviour
     /// </summary>
     public IEnumerator DeactivateMainMenu()
     {
-        yield return (object)new WaitForSeconds(2f);
-        if ((UnityEngine.Object)SceneMesh && !CC.Dead && GameInfo.SessionInProgress)
-            UnityEngine.Object.Destroy((UnityEngine.Object)((Component)SceneMesh).gameObject);
+        yield return new WaitForSeconds(2f);
+        if (SceneMesh && !CC.Dead && GameInfo.SessionInProgress)
+            UnityEngine.Object.Destroy(SceneMesh.gameObject);
     }
 
     public void CleanMenu()
     {
-        if ((UnityEngine.Object)SceneMesh)
-            UnityEngine.Object.Destroy((UnityEngine.Object)((Component)SceneMesh).gameObject);
+        if (SceneMesh)
+            UnityEngine.Object.Destroy(SceneMesh.gameObject);
     }
 
     public void SetArrowPriceOff()
     {
         Transform btnT = GameObject.Find("StartBtn").transform;
-        ((Component)btnT.FindChild("SoulIcon")).renderer.enabled = false;
-        ((TextMesh)((Component)btnT.FindChild("Price")).GetComponent(typeof(TextMesh))).text = string.Empty;
+        btnT.FindChild("SoulIcon").renderer.enabled = false;
+        ((TextMesh)btnT.FindChild("Price").GetComponent(typeof(TextMesh))).text = string.Empty;
     }
 
     /// <summary>
@@ -815,26 +769,26 @@ public class Menu_MainSc : MonoBehaviour
                 // character switch.
                 if (i <= ActiveBoostSlots)
                 {
-                    ((Component)t.FindChild("BoostBtn_" + i)).collider.enabled = true;
+                    t.FindChild("BoostBtn_" + i).collider.enabled = true;
                 }
                 else
                 {
                     CC.ActiveBoostPowers[i] = BoostPower.None;
-                    ((Component)t.FindChild("BoostBtn_" + i)).collider.enabled = false;
+                    t.FindChild("BoostBtn_" + i).collider.enabled = false;
                 }
             }
             // The BoostPower enum value is used directly as the index into BD.BoostData.
             // BoostPower.None must map to an entry with no price and no texture.
             BoostData boostData = BD.BoostData[(int)CC.ActiveBoostPowers[i]];
-            Texture val = (Texture)Resources.Load("Menu/BoostIcons/" + boostData.BoostTexture);
-            if ((UnityEngine.Object)val)
+            Texture icon = (Texture)Resources.Load("Menu/BoostIcons/" + boostData.BoostTexture);
+            if (icon)
             {
-                ((Component)(Transform)t.FindChild("BoostIcon_" + (i + 1))).renderer.enabled = true;
-                ((Component)(Transform)t.FindChild("BoostIcon_" + (i + 1))).renderer.material.SetTexture("_MainTex", val);
+                t.FindChild("BoostIcon_" + (i + 1)).renderer.enabled = true;
+                t.FindChild("BoostIcon_" + (i + 1)).renderer.material.SetTexture("_MainTex", icon);
             }
             else
             {
-                ((Component)t.FindChild("BoostIcon_" + (i + 1))).renderer.enabled = false;
+                t.FindChild("BoostIcon_" + (i + 1)).renderer.enabled = false;
             }
             if (i != 0)
             {
@@ -842,40 +796,40 @@ public class Menu_MainSc : MonoBehaviour
                 // (boost level of at least 1 and player level of at least 4).
                 if (boostData.BoostPower == BoostPower.None && i <= ActiveBoostSlots && LC.Boostlevel >= 1 && LC.PlayerLevel >= 4)
                 {
-                    ((Component)t.FindChild("BoostPlus_" + i)).renderer.enabled = true;
+                    t.FindChild("BoostPlus_" + i).renderer.enabled = true;
                 }
                 else
                 {
-                    ((Component)t.FindChild("BoostPlus_" + i)).renderer.enabled = false;
+                    t.FindChild("BoostPlus_" + i).renderer.enabled = false;
                 }
                 if (boostData.Price > 0)
                 {
                     if (!boostData.GemPrice)
                     {
-                        ((Component)t.FindChild("SoulIcon_" + (i + 1))).renderer.enabled = true;
-                        ((Component)t.FindChild("Boost_PriceBack_" + (i + 1))).renderer.enabled = true;
-                        ((TextMesh)((Component)t.FindChild("BoostPrice_" + (i + 1))).GetComponent(typeof(TextMesh))).text = boostData.Price.ToString();
-                        ((TextMesh)((Component)t.FindChild("BoostPriceGem_" + (i + 1))).GetComponent(typeof(TextMesh))).text = string.Empty;
-                        ((Component)t.FindChild("GemIcon_" + (i + 1))).renderer.enabled = false;
+                        t.FindChild("SoulIcon_" + (i + 1)).renderer.enabled = true;
+                        t.FindChild("Boost_PriceBack_" + (i + 1)).renderer.enabled = true;
+                        ((TextMesh)t.FindChild("BoostPrice_" + (i + 1)).GetComponent(typeof(TextMesh))).text = boostData.Price.ToString();
+                        ((TextMesh)t.FindChild("BoostPriceGem_" + (i + 1)).GetComponent(typeof(TextMesh))).text = string.Empty;
+                        t.FindChild("GemIcon_" + (i + 1)).renderer.enabled = false;
                         SoulPrice += boostData.Price;
                     }
                     else
                     {
-                        ((Component)t.FindChild("SoulIcon_" + (i + 1))).renderer.enabled = false;
-                        ((Component)t.FindChild("Boost_PriceBack_" + (i + 1))).renderer.enabled = true;
-                        ((TextMesh)((Component)t.FindChild("BoostPrice_" + (i + 1))).GetComponent(typeof(TextMesh))).text = string.Empty;
-                        ((TextMesh)((Component)t.FindChild("BoostPriceGem_" + (i + 1))).GetComponent(typeof(TextMesh))).text = boostData.Price.ToString();
-                        ((Component)t.FindChild("GemIcon_" + (i + 1))).renderer.enabled = true;
+                        t.FindChild("SoulIcon_" + (i + 1)).renderer.enabled = false;
+                        t.FindChild("Boost_PriceBack_" + (i + 1)).renderer.enabled = true;
+                        ((TextMesh)t.FindChild("BoostPrice_" + (i + 1)).GetComponent(typeof(TextMesh))).text = string.Empty;
+                        ((TextMesh)t.FindChild("BoostPriceGem_" + (i + 1)).GetComponent(typeof(TextMesh))).text = boostData.Price.ToString();
+                        t.FindChild("GemIcon_" + (i + 1)).renderer.enabled = true;
                         GemPrice += boostData.Price;
                     }
                 }
                 else
                 {
-                    ((Component)t.FindChild("SoulIcon_" + (i + 1))).renderer.enabled = false;
-                    ((Component)t.FindChild("Boost_PriceBack_" + (i + 1))).renderer.enabled = false;
-                    ((TextMesh)((Component)t.FindChild("BoostPrice_" + (i + 1))).GetComponent(typeof(TextMesh))).text = string.Empty;
-                    ((TextMesh)((Component)t.FindChild("BoostPriceGem_" + (i + 1))).GetComponent(typeof(TextMesh))).text = string.Empty;
-                    ((Component)t.FindChild("GemIcon_" + (i + 1))).renderer.enabled = false;
+                    t.FindChild("SoulIcon_" + (i + 1)).renderer.enabled = false;
+                    t.FindChild("Boost_PriceBack_" + (i + 1)).renderer.enabled = false;
+                    ((TextMesh)t.FindChild("BoostPrice_" + (i + 1)).GetComponent(typeof(TextMesh))).text = string.Empty;
+                    ((TextMesh)t.FindChild("BoostPriceGem_" + (i + 1)).GetComponent(typeof(TextMesh))).text = string.Empty;
+                    t.FindChild("GemIcon_" + (i + 1)).renderer.enabled = false;
                 }
             }
         }
@@ -994,11 +948,11 @@ public class Menu_MainSc : MonoBehaviour
 
     public IEnumerator BuyCharacterAnim()
     {
-        yield return (object)new WaitForSeconds(0.2f);
+        yield return new WaitForSeconds(0.2f);
         SpwnParticle();
-        yield return (object)new WaitForSeconds(0.2f);
+        yield return new WaitForSeconds(0.2f);
         SpwnParticle();
-        yield return (object)new WaitForSeconds(0.2f);
+        yield return new WaitForSeconds(0.2f);
         SpwnParticle();
         UpdateBoostBuild();
     }
@@ -1066,7 +1020,7 @@ public class Menu_MainSc : MonoBehaviour
                 {
                     if (!CR.CharacterData[CR.ActiveChar].Bought)
                     {
-                        Debug.Log((object)"CheckCrosSPromo ACTIVATE from button");
+                        Debug.Log("CheckCrosSPromo ACTIVATE from button");
                         FreeBuy(CR.ActiveChar);
                     }
                     else
@@ -1119,7 +1073,7 @@ public class Menu_MainSc : MonoBehaviour
         {
             if (!CR.CharacterData[chrID].Bought)
             {
-                Debug.Log((object)"CheckCrosSPromo ACTIVATE from update");
+                Debug.Log("CheckCrosSPromo ACTIVATE from update");
                 FreeBuy(chrID);
             }
             else
@@ -1226,7 +1180,7 @@ public class Menu_MainSc : MonoBehaviour
                 }
                 if (CC.ActiveBoostPowers[1] == BoostPower.InviRunBoost || CC.ActiveBoostPowers[2] == BoostPower.InviRunBoost || CC.ActiveBoostPowers[3] == BoostPower.InviRunBoost)
                 {
-                    Debug.Log((object)"SpiritRun reported");
+                    Debug.Log("SpiritRun reported");
                     ((AnalyticsSc)GameObject.Find("Analytics").GetComponent(typeof(AnalyticsSc))).ReportGemExperiment();
                 }
                 ((GameServiceEventsSc)GameObject.Find("InAppControl").GetComponent(typeof(GameServiceEventsSc))).ReportEvent(GSEventType.RunStarted, 1);
@@ -1249,7 +1203,7 @@ public class Menu_MainSc : MonoBehaviour
                 {
                     StartCoroutine(Arrow.AnimatrSoulConsume());
                     SpwnParticle();
-                    yield return (object)new WaitForSeconds(0.6f);
+                    yield return new WaitForSeconds(0.6f);
                     StartCoroutine(SC.ActivateGameSession());
                     CS.Anim_Spawn();
                     CamAnim.Play("Switch");
@@ -1259,8 +1213,8 @@ public class Menu_MainSc : MonoBehaviour
                     // The menu camera stays on for the first quarter of the "Switch" clip. The
                     // main camera then eases to the run pivot over 30% of the clip length.
                     // Example: a 2 s clip gives 0.5 s, then a 0.6 s blend.
-                    yield return (object)new WaitForSeconds(CamAnim["Switch"].length * 0.25f);
-                    ((Behaviour)MenuCam).enabled = false;
+                    yield return new WaitForSeconds(CamAnim["Switch"].length * 0.25f);
+                    MenuCam.enabled = false;
                     MCam.PivotSwitchSmooth(GameObject.Find("CamPivot").transform, Time.time + CamAnim["Switch"].length * 0.3f);
                     int oldVal = PlayerPrefs.GetInt("Obj BoostSpent");
                     // Adds up soul boost spending across runs. Gem spending is not counted here.
@@ -1271,15 +1225,15 @@ public class Menu_MainSc : MonoBehaviour
                 }
                 else
                 {
-                    yield return (object)new WaitForSeconds(0.5f);
+                    yield return new WaitForSeconds(0.5f);
                     StartCoroutine(SC.ActivateGameSession());
                     CS.Anim_Spawn();
                     CamAnim.Play("Switch");
                     CamAnim["Switch"].speed = 0.9f;
                     MenuElementsActive = false;
                     UpperMenu = false;
-                    yield return (object)new WaitForSeconds(CamAnim["Switch"].length * 0.25f);
-                    ((Behaviour)MenuCam).enabled = false;
+                    yield return new WaitForSeconds(CamAnim["Switch"].length * 0.25f);
+                    MenuCam.enabled = false;
                     MCam.PivotSwitchSmooth(GameObject.Find("CamPivot").transform, Time.time + CamAnim["Switch"].length * 0.3f);
                     int oldVal = PlayerPrefs.GetInt("Obj BoostSpent");
                     PlayerPrefs.SetInt("Obj BoostSpent", oldVal + BoostPrice);
@@ -1292,25 +1246,25 @@ public class Menu_MainSc : MonoBehaviour
 
     public void SpawnGemParricle()
     {
-        if (!(UnityEngine.Object)MainCam)
+        if (!MainCam)
         {
             MainCam = GameObject.Find("Main Camera").camera;
         }
         // Particles start at the bottom-right corner of the screen, 0.1 units in front of the
         // camera, and fly to just above the player.
         Transform t = (Transform)UnityEngine.Object.Instantiate(menuGemsParticles, MainCam.ViewportToWorldPoint(new Vector3(1f, 0f, 0.1f)), menuParticles.rotation);
-        MenuSoulParticleFx script = (MenuSoulParticleFx)((Component)t).GetComponent(typeof(MenuSoulParticleFx));
+        MenuSoulParticleFx script = (MenuSoulParticleFx)t.GetComponent(typeof(MenuSoulParticleFx));
         script.StartParticle(MainCam.ViewportToWorldPoint(new Vector3(1f, 0f, 0.1f)), GameInfo.PlayerT.position + new Vector3(0f, 0.25f, 0f));
     }
 
     public void SpwnParticle()
     {
-        if (!(UnityEngine.Object)MainCam)
+        if (!MainCam)
         {
             MainCam = GameObject.Find("Main Camera").camera;
         }
         Transform t = (Transform)UnityEngine.Object.Instantiate(menuParticles, MainCam.ViewportToWorldPoint(new Vector3(1f, 0f, 0.1f)), menuParticles.rotation);
-        MenuSoulParticleFx script = (MenuSoulParticleFx)((Component)t).GetComponent(typeof(MenuSoulParticleFx));
+        MenuSoulParticleFx script = (MenuSoulParticleFx)t.GetComponent(typeof(MenuSoulParticleFx));
         script.StartParticle(MainCam.ViewportToWorldPoint(new Vector3(1f, 0f, 0.1f)), GameInfo.PlayerT.position + new Vector3(0f, 0.25f, 0f));
     }
 
@@ -1324,12 +1278,12 @@ public class Menu_MainSc : MonoBehaviour
         {
             if (BoostBtns[i].Active)
             {
-                SubM.GetBoost(1 + i, ((Component)BoostBtns[i]).transform.position);
+                SubM.GetBoost(1 + i, BoostBtns[i].transform.position);
             }
         }
         if (MainMenuBtns[3].Active)
         {
-            SubM.GetCharMenu(((Component)MainMenuBtns[3]).transform.position);
+            SubM.GetCharMenu(MainMenuBtns[3].transform.position);
             MessagePanelManager.instance.ShowOrHidePanel();
         }
         if (!SubM.SubBaseActive && !BuyBoostlock)
@@ -1341,7 +1295,7 @@ public class Menu_MainSc : MonoBehaviour
                 BuyBoostlock = true;
                 StartCoroutine(CR.ChengeCharacter(false));
                 StartCoroutine(AltarFx.AnimateCharChange());
-                yield return (object)new WaitForSeconds(0.5f);
+                yield return new WaitForSeconds(0.5f);
                 BuyBoostlock = false;
             }
             if (MainMenuBtns[2].Active)
@@ -1349,7 +1303,7 @@ public class Menu_MainSc : MonoBehaviour
                 BuyBoostlock = true;
                 StartCoroutine(CR.ChengeCharacter(true));
                 StartCoroutine(AltarFx.AnimateCharChange());
-                yield return (object)new WaitForSeconds(0.5f);
+                yield return new WaitForSeconds(0.5f);
                 BuyBoostlock = false;
             }
         }
@@ -1359,7 +1313,7 @@ public class Menu_MainSc : MonoBehaviour
         }
         if (MainMenuBtns[5].Active)
         {
-            SubM.GetInAppMenu(((Component)MainMenuBtns[5]).transform.position);
+            SubM.GetInAppMenu(MainMenuBtns[5].transform.position);
         }
         // Leaderboards, achievements and gift box need a connection, then a game-service sign-in.
         // The popups used are 5 for offline and 15 for not signed in.
@@ -1367,7 +1321,7 @@ public class Menu_MainSc : MonoBehaviour
         {
             if (SubM.ActiveMenu != 0)
                 SubM.CloseMenus();
-            if ((bool)ANReciver.gameServiceSigned)
+            if (ANReciver.gameServiceSigned)
             {
                 ANReciver.GetLeaderboards();
             }
@@ -1384,7 +1338,7 @@ public class Menu_MainSc : MonoBehaviour
         {
             if (SubM.ActiveMenu != 0)
                 SubM.CloseMenus();
-            if ((bool)ANReciver.gameServiceSigned)
+            if (ANReciver.gameServiceSigned)
             {
                 ANReciver.GetAchivements();
             }
@@ -1401,7 +1355,7 @@ public class Menu_MainSc : MonoBehaviour
         {
             if (SubM.ActiveMenu != 0)
                 SubM.CloseMenus();
-            if ((bool)ANReciver.gameServiceSigned)
+            if (ANReciver.gameServiceSigned)
             {
                 ANReciver.GetGiftBox();
             }
@@ -1416,7 +1370,7 @@ public class Menu_MainSc : MonoBehaviour
         }
         if (SubM.ActiveMenu == 0 && MainMenuBtns[9].Active && IPC.connectionEstablished)
         {
-            if ((bool)ANReciver.gameServiceSigned)
+            if (ANReciver.gameServiceSigned)
             {
                 Pop.CallPopUp(10);
             }
@@ -1431,7 +1385,7 @@ public class Menu_MainSc : MonoBehaviour
         }
         if (SubM.ActiveMenu == 0 && MainMenuBtns[10].Active && IPC.connectionEstablished)
         {
-            if ((bool)ANReciver.gameServiceSigned)
+            if (ANReciver.gameServiceSigned)
             {
                 ANReciver.GetQuests();
             }
@@ -1488,8 +1442,8 @@ public class Menu_MainSc : MonoBehaviour
         if (SubM.ActiveMenu == 0 && MainMenuBtns[12].Active)
         {
             MainMenuBtns[12].Active = false;
-            Debug.Log((object)"call offers");
-            if ((bool)Singleton<CommercialController>.Instance.isInternetConnectionValid && (bool)Singleton<CommercialController>.Instance.isRewardedVideoAdvertisementLoaded)
+            Debug.Log("call offers");
+            if (Singleton<CommercialController>.Instance.isInternetConnectionValid && Singleton<CommercialController>.Instance.isRewardedVideoAdvertisementLoaded)
             {
                 CommercialController instance = Singleton<CommercialController>.Instance;
                 Core_SesStatControlSc sceneStats = (Core_SesStatControlSc)GameObject.Find("SceneControl").GetComponent(typeof(Core_SesStatControlSc));
