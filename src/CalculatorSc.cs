@@ -80,46 +80,46 @@ public class CalculatorSc : MonoBehaviour
 	/// </summary>
 	public void Calculate()
 	{
-		float num = 0f;
-		float num2 = Input_StartSpeed;
-		float num3 = 0f;
-		int num4 = 0;
-		float num5 = Const_CornerRate;
-		float num6 = Input_CoinRate;
-		int num7 = 0;
-		float num8 = 0.01f;
-		while (num < Target_Distance)
+		float distance = 0f;
+		float speed = Input_StartSpeed;
+		float time = 0f;
+		int coins = 0;
+		float nextCornerTime = Const_CornerRate;
+		float nextCoinTime = Input_CoinRate;
+		int boostCount = 0;
+		float timeStep = 0.01f;
+		while (distance < Target_Distance)
 		{
 			// Distance per tick is 3*speed*dt, so at speed 10 a tick covers 0.3.
-			num += 3f * num2 * num8;
-			num3 += num8;
+			distance += 3f * speed * timeStep;
+			time += timeStep;
 			// A boost is counted once the converted coins pass 100 + 100 * the boosts counted so
 			// far.
-			if (!(100 + 100 * num7 >= (float)num4 * Input_CoinToBoostRate))
+			if (!(100 + 100 * boostCount >= coins * Input_CoinToBoostRate))
 			{
-				num7++;
+				boostCount++;
 			}
-			if (!(num6 >= num3))
+			if (!(nextCoinTime >= time))
 			{
-				num6 = num3 + Input_CoinRate;
-				num4 += Const_CoinSpwn;
+				nextCoinTime = time + Input_CoinRate;
+				coins += Const_CoinSpwn;
 			}
-			if (!(num5 >= num3))
+			if (!(nextCornerTime >= time))
 			{
-				num5 = num3 + Const_CornerRate;
+				nextCornerTime = time + Const_CornerRate;
 				// At each corner interval the speed grows by the character's SpeedIncreaseFactor
 				// curve.
-				num2 += CC.SpeedIncreaseFactor.Evaluate(num2);
+				speed += CC.SpeedIncreaseFactor.Evaluate(speed);
 			}
 		}
-		Result_Time = num3;
-		Result_Speed = num2;
-		Result_TotalCoins = num4;
-		Result_TotalBoost = (int)((float)num4 * Input_CoinToBoostRate);
-		Result_TotalBoostCount = num7;
+		Result_Time = time;
+		Result_Speed = speed;
+		Result_TotalCoins = coins;
+		Result_TotalBoost = (int)(coins * Input_CoinToBoostRate);
+		Result_TotalBoostCount = boostCount;
 		// Score is multiplier*(distance/2 + coins*5), so 1000 distance with 50 coins at multiplier
 		// 1 gives 750.
-		Result_TotalScore = (int)Mathf.Floor((float)Const_ScoreMulti * (num * 0.5f + (float)num4 * 5f));
+		Result_TotalScore = (int)Mathf.Floor(Const_ScoreMulti * (distance * 0.5f + coins * 5f));
 	}
 
 	public void Main()

@@ -67,7 +67,7 @@ public class Menu_StatMenuSc : MonoBehaviour
 		this.SC = (Core_SceneControlSc)GameObject.Find("SceneControl").GetComponent(typeof(Core_SceneControlSc));
 		this.SSC = (Core_SesStatControlSc)GameObject.Find("SceneControl").GetComponent(typeof(Core_SesStatControlSc));
 		this.PC = (Core_CharacterControllerSc)GameObject.Find("CharacterController").GetComponent(typeof(Core_CharacterControllerSc));
-		this.BM = (Menu_BackPlateConfigSc)((Component)this.transform).GetComponent(typeof(Menu_BackPlateConfigSc));
+		this.BM = (Menu_BackPlateConfigSc)this.transform.GetComponent(typeof(Menu_BackPlateConfigSc));
 		this.GuiCam = GameObject.Find("Menu Camera").camera;
 		// Btn[0] is the start button and Btn[1..3] the three boost slots; Update relies on this
 		// order.
@@ -75,28 +75,24 @@ public class Menu_StatMenuSc : MonoBehaviour
 		MenuTrans = new GameObject().transform;
 		MenuTrans.parent = this.transform;
 		MenuTrans.position = Vector3.zero;
-		Transform charIconTrans = null;
-		charIconTrans = (Transform)UnityEngine.Object.Instantiate((UnityEngine.Object)((Transform)Resources.Load("Menu/CharacterIconBackplate", typeof(Transform))));
+		Transform charIconTrans = (Transform)UnityEngine.Object.Instantiate((Transform)Resources.Load("Menu/CharacterIconBackplate", typeof(Transform)));
 		charIconTrans.localPosition = Vector3.zero;
 		charIconTrans.localEulerAngles = new Vector3(90.0f,180.0f,0.0f);
 		charIconTrans.parent = this.MenuTrans;
-		((UnityEngine.Object)(charIconTrans)).name = "Char Icon";
+		charIconTrans.name = "Char Icon";
 		this.CharIcon = charIconTrans;
 		this.CharIcon.position = BM.BackPlateSlide[0].FindChild("WidthPoint").position;
-		Transform nameTrans = null;
-		nameTrans = (Transform)UnityEngine.Object.Instantiate((UnityEngine.Object)((Transform)Resources.Load("Menu/BasicMenuText", typeof(Transform))));
+		Transform nameTrans = (Transform)UnityEngine.Object.Instantiate((Transform)Resources.Load("Menu/BasicMenuText", typeof(Transform)));
 		nameTrans.parent = this.MenuTrans;
 		this.CharacterName = nameTrans;
-		Transform startBtnTrans = null;
-		startBtnTrans = (Transform)UnityEngine.Object.Instantiate((UnityEngine.Object)((Transform)Resources.Load("Menu/StartBtn", typeof(Transform))));
+		Transform startBtnTrans = (Transform)UnityEngine.Object.Instantiate((Transform)Resources.Load("Menu/StartBtn", typeof(Transform)));
 		startBtnTrans.localEulerAngles = new Vector3(90.0f,180.0f,0.0f);
 		startBtnTrans.parent = this.MenuTrans;
-		((UnityEngine.Object)(startBtnTrans)).name = "StartBtn";
+		startBtnTrans.name = "StartBtn";
 		this.StartBtn = startBtnTrans;
 		this.StartBtn.position = this.GuiCam.ViewportToWorldPoint(new Vector3(1.0f,0.0f,0.5f));
-		this.Btn.Add((Menu_BtnSc)((Component)this.StartBtn).GetComponent(typeof(Menu_BtnSc)));
-		Vector3 anchorViewport = default(Vector3);
-		anchorViewport = this.GuiCam.WorldToViewportPoint(this.CharIcon.FindChild("AnchorPoint").position);
+		this.Btn.Add((Menu_BtnSc)this.StartBtn.GetComponent(typeof(Menu_BtnSc)));
+		Vector3 anchorViewport = this.GuiCam.WorldToViewportPoint(this.CharIcon.FindChild("AnchorPoint").position);
 		// Moves the name halfway between the icon anchor and the right screen edge, e.g. x 0.2
 		// becomes 0.6.
 		anchorViewport.x = (1.0f+anchorViewport.x)*0.5f;
@@ -105,46 +101,39 @@ public class Menu_StatMenuSc : MonoBehaviour
 		// Nine icons are made for a 3x3 grid, but only the top row survives.
 		this.AbilAcions = new Transform[9];
 		{
-			for (int index = 0; (index < 9); ++index)
+			for (int n = 0; (n < 9); ++n)
 			{
-				int n = index;
-				Transform iconTrans = null;
-				iconTrans = (Transform)UnityEngine.Object.Instantiate((UnityEngine.Object)((Transform)Resources.Load("Menu/IconBackplate", typeof(Transform))));
+				Transform iconTrans = (Transform)UnityEngine.Object.Instantiate((Transform)Resources.Load("Menu/IconBackplate", typeof(Transform)));
 				iconTrans.localPosition = Vector3.zero;
 				iconTrans.localEulerAngles = new Vector3(90.0f,180.0f,0.0f);
 				iconTrans.parent = this.MenuTrans;
-				((UnityEngine.Object)(iconTrans)).name = "IconBackplate";
+				iconTrans.name = "IconBackplate";
 				AbilAcions[n] = iconTrans;
 				this.AbilAcions[n].localScale = new Vector3(this.AbilIconsScale,this.AbilIconsScale,this.AbilIconsScale);
 			}
 		}
-		Vector3 gridCenter = default(Vector3);
-		gridCenter = this.GuiCam.ViewportToWorldPoint(new Vector3(0.5f,0.425f,1.0f));
+		Vector3 gridCenter = this.GuiCam.ViewportToWorldPoint(new Vector3(0.5f,0.425f,1.0f));
 		int iconIndex = 0;
 		{
-			for (int xIndex = -1; (xIndex < 2); ++xIndex)
+			for (int x = -1; (x < 2); ++x)
 			{
-				int x = xIndex;
 				{
-					for (int yIndex = -1; (yIndex < 2); ++yIndex)
+					for (int y = -1; (y < 2); ++y)
 					{
-						int y = yIndex;
-						float posX = 0;
-						float posY = 0;
-						posX = gridCenter.x+this.AbilIconsDist*x;
-						posY = gridCenter.y+this.AbilIconsDist*y;
+						float posX = gridCenter.x+this.AbilIconsDist*x;
+						float posY = gridCenter.y+this.AbilIconsDist*y;
 						// Only the y == 1 row is kept, enlarged by 10 percent and spread 10
 						// percent wider; its indices are 2, 5 and 8, which UpdateBoostBuild reads.
 						if (y == 1) {
 							this.AbilAcions[iconIndex].localScale = new Vector3(this.AbilIconsScale,this.AbilIconsScale,this.AbilIconsScale)*1.1f;
 							posX = gridCenter.x+this.AbilIconsDist*1.1f*x;
 							posY = gridCenter.y+this.AbilIconsDist*1.1f*y;
-							Btn.Add((Menu_BtnSc)((Component)this.AbilAcions[iconIndex]).GetComponent(typeof(Menu_BtnSc)));
+							Btn.Add((Menu_BtnSc)this.AbilAcions[iconIndex].GetComponent(typeof(Menu_BtnSc)));
 						}
 						else {
 							// Destroy is deferred to the end of the frame, so setting the position
 							// below on the same object still succeeds.
-							UnityEngine.Object.Destroy((UnityEngine.Object)((Component)this.AbilAcions[iconIndex]).gameObject);
+							UnityEngine.Object.Destroy(this.AbilAcions[iconIndex].gameObject);
 						}
 						this.AbilAcions[iconIndex].position = new Vector3(posX,posY,1.0f);
 						iconIndex++;
@@ -154,21 +143,20 @@ public class Menu_StatMenuSc : MonoBehaviour
 		}
 		// Must run after the grid is built, since it writes into icons 2, 5 and 8.
 		this.UpdateBoostBuild();
-		Transform counters = null;
-		counters = (Transform)UnityEngine.Object.Instantiate((UnityEngine.Object)((Transform)Resources.Load("Menu/StatCounter", typeof(Transform))));
+		Transform counters = (Transform)UnityEngine.Object.Instantiate((Transform)Resources.Load("Menu/StatCounter", typeof(Transform)));
 		counters.localPosition = Vector3.zero;
 		counters.parent = this.MenuTrans;
-		((UnityEngine.Object)(counters)).name = "Counters";
+		counters.name = "Counters";
 		counters.position = this.GuiCam.ViewportToWorldPoint(new Vector3(1.0f,1.0f,0.5f));
-		this.SoulText = (TextMesh)((Transform)counters.FindChild("SoulText")).GetComponent(typeof(TextMesh));
-		this.GemText = (TextMesh)((Transform)counters.FindChild("GemText")).GetComponent(typeof(TextMesh));
+		this.SoulText = (TextMesh)counters.FindChild("SoulText").GetComponent(typeof(TextMesh));
+		this.GemText = (TextMesh)counters.FindChild("GemText").GetComponent(typeof(TextMesh));
 		this.SoulText.text = SSC.Cur_Souls.ToString();
 		this.GemText.text = SSC.Cur_Gems.ToString();
 	}
 	
 	public void DeactivateStatMenu()
 	{
-		UnityEngine.Object.Destroy((UnityEngine.Object)((Component)this.MenuTrans).gameObject);
+		UnityEngine.Object.Destroy(this.MenuTrans.gameObject);
 	}
 	
 	/// <summary>
@@ -184,28 +172,27 @@ public class Menu_StatMenuSc : MonoBehaviour
 		{
 			for (int slot = 0; (slot < 3); ++slot)
 			{
-				int n = slot;
 				TextMesh nameText = null;
 				TextMesh priceText = null;
-				if (n == 0) {
-					nameText = (TextMesh)((Transform)AbilAcions[2].FindChild("Text")).GetComponent(typeof(TextMesh));
-					priceText = (TextMesh)((Transform)AbilAcions[2].FindChild("Price")).GetComponent(typeof(TextMesh));
+				if (slot == 0) {
+					nameText = (TextMesh)AbilAcions[2].FindChild("Text").GetComponent(typeof(TextMesh));
+					priceText = (TextMesh)AbilAcions[2].FindChild("Price").GetComponent(typeof(TextMesh));
 				}
-				if (n == 1) {
-					nameText = (TextMesh)((Transform)AbilAcions[5].FindChild("Text")).GetComponent(typeof(TextMesh));
-					priceText = (TextMesh)((Transform)AbilAcions[5].FindChild("Price")).GetComponent(typeof(TextMesh));
+				if (slot == 1) {
+					nameText = (TextMesh)AbilAcions[5].FindChild("Text").GetComponent(typeof(TextMesh));
+					priceText = (TextMesh)AbilAcions[5].FindChild("Price").GetComponent(typeof(TextMesh));
 				}
-				if (n == 2) {
-					nameText = (TextMesh)((Transform)AbilAcions[8].FindChild("Text")).GetComponent(typeof(TextMesh));
-					priceText = (TextMesh)((Transform)AbilAcions[8].FindChild("Price")).GetComponent(typeof(TextMesh));
+				if (slot == 2) {
+					nameText = (TextMesh)AbilAcions[8].FindChild("Text").GetComponent(typeof(TextMesh));
+					priceText = (TextMesh)AbilAcions[8].FindChild("Price").GetComponent(typeof(TextMesh));
 				}
-				int powerIndex = (int)ActiveBoostPowers[n];
+				int powerIndex = (int)ActiveBoostPowers[slot];
 				nameText.text = this.BoostPowerData[powerIndex].Name;
 				priceText.text = this.BoostPowerData[powerIndex].SoulPrice.ToString();
 				totalCost -= this.BoostPowerData[powerIndex].SoulPrice;
 			}
 		}
-		((TextMesh)((Transform)this.StartBtn.FindChild("Price")).GetComponent(typeof(TextMesh))).text = totalCost.ToString();
+		((TextMesh)this.StartBtn.FindChild("Price").GetComponent(typeof(TextMesh))).text = totalCost.ToString();
 	}
 	
 	/// <summary>
@@ -214,14 +201,12 @@ public class Menu_StatMenuSc : MonoBehaviour
 	/// </summary>
 	public void CalculateBoostPrice()
 	{
-		IntEnc souls = null;
-		souls = IntEnc.DeSerializeFromStr("Player_Souls",0);
+		IntEnc souls = IntEnc.DeSerializeFromStr("Player_Souls",0);
 		int boostCost = 0;
 		{
 			for (int slot = 0; (slot < 3); ++slot)
 			{
-				int n = slot;
-				int powerIndex = (int)ActiveBoostPowers[n];
+				int powerIndex = (int)ActiveBoostPowers[slot];
 				boostCost += this.BoostPowerData[powerIndex].SoulPrice;
 			}
 		}
@@ -240,20 +225,17 @@ public class Menu_StatMenuSc : MonoBehaviour
 		BoostMenuHolder.localPosition = Vector3.zero;
 		this.BoostMenuActive = true;
 		this.TrgSlot = TrgS;
-		Vector3 startPos = default(Vector3);
-		startPos = this.GuiCam.ViewportToWorldPoint(new Vector3(0.05f,0.45f,0.55f));
+		Vector3 startPos = this.GuiCam.ViewportToWorldPoint(new Vector3(0.05f,0.45f,0.55f));
 		{
-			for (int index = 0; (index < BoostPowerData.Length); ++index)
+			for (int i = 0; (i < BoostPowerData.Length); ++i)
 			{
-				int i = index;
-				Transform entry = null;
-				entry = (Transform)UnityEngine.Object.Instantiate((UnityEngine.Object)((Transform)Resources.Load("Menu/TempBoostBackplate", typeof(Transform))));
+				Transform entry = (Transform)UnityEngine.Object.Instantiate((Transform)Resources.Load("Menu/TempBoostBackplate", typeof(Transform)));
 				entry.localPosition = startPos+new Vector3(0.0f,-0.11f,0.0f)*i;
 				entry.parent = this.BoostMenuHolder;
-				((UnityEngine.Object)(entry)).name = "BoostMenu";
-				((TextMesh)((Transform)entry.FindChild("Text")).GetComponent(typeof(TextMesh))).text = this.BoostPowerData[i].Name;
-				((TextMesh)((Transform)entry.FindChild("Price")).GetComponent(typeof(TextMesh))).text = this.BoostPowerData[i].SoulPrice.ToString();
-				BoostBtns.Add((Menu_BtnSc)((Component)entry).GetComponent(typeof(Menu_BtnSc)));
+				entry.name = "BoostMenu";
+				((TextMesh)entry.FindChild("Text").GetComponent(typeof(TextMesh))).text = this.BoostPowerData[i].Name;
+				((TextMesh)entry.FindChild("Price").GetComponent(typeof(TextMesh))).text = this.BoostPowerData[i].SoulPrice.ToString();
+				BoostBtns.Add((Menu_BtnSc)entry.GetComponent(typeof(Menu_BtnSc)));
 			}
 		}
 	}
@@ -263,7 +245,7 @@ public class Menu_StatMenuSc : MonoBehaviour
 		// Cleared before the holder is destroyed so Update stops reading buttons on objects about
 		// to go.
 		BoostBtns.Clear();
-		UnityEngine.Object.Destroy((UnityEngine.Object)((Component)this.BoostMenuHolder).gameObject);
+		UnityEngine.Object.Destroy(this.BoostMenuHolder.gameObject);
 		this.BoostMenuActive = false;
 	}
 	
@@ -279,9 +261,8 @@ public class Menu_StatMenuSc : MonoBehaviour
 				this.DeactivateStatMenu();
 			}
 			{
-				for (int index = 1; (index < 4); ++index)
+				for (int i = 1; (i < 4); ++i)
 				{
-					int i = index;
 					if (Btn[i].Active) {
 						Btn[i].Active = false;
 						// Btn index 1..3 maps to slot 0..2.
@@ -292,9 +273,8 @@ public class Menu_StatMenuSc : MonoBehaviour
 		}
 		if (BoostMenuActive) {
 			{
-				for (int index = 0; (index < BoostBtns.Count); ++index)
+				for (int i = 0; (i < BoostBtns.Count); ++i)
 				{
-					int i = index;
 					if (BoostBtns[i].Active) {
 						BoostBtns[i].Active = false;
 						// The boost list index must match BoostPowerData order, since the chosen
