@@ -43,27 +43,27 @@ public class FreBtn : MonoBehaviour
 	/// </summary>
 	public void OnEnable()
 	{
-		if (!(bool)PopC)
+		if (!PopC)
 		{
 			PopC = (PopUpControlSc)GameObject.Find("PopupControl").GetComponent(typeof(PopUpControlSc));
 		}
-		if (!(bool)SSC)
+		if (!SSC)
 		{
 			SSC = (Core_SesStatControlSc)GameObject.Find("SceneControl").GetComponent(typeof(Core_SesStatControlSc));
 		}
-		if (!(bool)mMenu)
+		if (!mMenu)
 		{
 			mMenu = (Menu_MainSc)GameObject.Find("MenuControl").GetComponent(typeof(Menu_MainSc));
 		}
 		// Buttons 1 and 2 keep their x and z; only their local y is set.
-		tmpLocapos = ((Component)Btns[1]).transform.localPosition;
+		tmpLocapos = Btns[1].transform.localPosition;
 		tmpLocapos.y = -0.005f;
-		((Component)Btns[1]).transform.localPosition = tmpLocapos;
-		tmpLocapos = ((Component)Btns[2]).transform.localPosition;
+		Btns[1].transform.localPosition = tmpLocapos;
+		tmpLocapos = Btns[2].transform.localPosition;
 		// Button 2 sits at y -0.2 while no rewarded video is loaded and at -0.005 once one is.
 		// BtnUpdate repeats this every frame so the button follows ad loading.
 		tmpLocapos.y = !Singleton<CommercialController>.Instance.isRewardedVideoAdvertisementLoaded ? -0.2f : -0.005f;
-		((Component)Btns[2]).transform.localPosition = tmpLocapos;
+		Btns[2].transform.localPosition = tmpLocapos;
 	}
 
 	public void Update()
@@ -73,13 +73,13 @@ public class FreBtn : MonoBehaviour
 
 	public void BtnUpdate()
 	{
-		tmpLocapos = ((Component)Btns[2]).transform.localPosition;
+		tmpLocapos = Btns[2].transform.localPosition;
 		tmpLocapos.y = !Singleton<CommercialController>.Instance.isRewardedVideoAdvertisementLoaded ? -0.2f : -0.005f;
-		((Component)Btns[2]).transform.localPosition = tmpLocapos;
+		Btns[2].transform.localPosition = tmpLocapos;
 		// While the parent has more than one child, its first child is hidden every frame.
-		if (((Component)transform).transform.parent.childCount > 1)
+		if (transform.parent.childCount > 1)
 		{
-			((Component)((Component)transform).transform.parent.GetChild(0)).gameObject.SetActive(false);
+			transform.parent.GetChild(0).gameObject.SetActive(false);
 		}
 		if (Btns[0].Active)
 		{

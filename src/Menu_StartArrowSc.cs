@@ -52,7 +52,7 @@ public class Menu_StartArrowSc : MonoBehaviour
 				if (consumeAnim < 1f) {
 					consumeAnim += Time.deltaTime;
 					// Floored each frame, so 250 souls at consumeAnim 0.5 shows 125.
-					soulsAnim = Mathf.FloorToInt(Mathf.Lerp((float)(currentSouls), 0f, consumeAnim));
+					soulsAnim = Mathf.FloorToInt(Mathf.Lerp(currentSouls, 0f, consumeAnim));
 					MySoulsIndicator.text = soulsAnim.ToString();
 					yield return null;
 					continue;
@@ -83,30 +83,30 @@ public class Menu_StartArrowSc : MonoBehaviour
 		case lockPriceType.Souls:
 			LockIndi.FindChild("SoulIcon").renderer.enabled = true;
 			LockIndi.FindChild("GemIcon").renderer.enabled = false;
-			((TextMesh)LockIndi.GetComponent(typeof(TextMesh))).color = new Color32((byte)(66), (byte)(220), (byte)(247), (byte)(255));
+			((TextMesh)LockIndi.GetComponent(typeof(TextMesh))).color = new Color32(66, 220, 247, 255);
 			AnimateTo(3);
 			break;
 		case lockPriceType.Gems:
 			LockIndi.FindChild("SoulIcon").renderer.enabled = false;
 			LockIndi.FindChild("GemIcon").renderer.enabled = true;
-			((TextMesh)LockIndi.GetComponent(typeof(TextMesh))).color = new Color32((byte)(254), (byte)(96), (byte)(135), (byte)(255));
+			((TextMesh)LockIndi.GetComponent(typeof(TextMesh))).color = new Color32(254, 96, 135, 255);
 			AnimateTo(3);
 			break;
 		case lockPriceType.InApp:
 			LockIndi.FindChild("SoulIcon").renderer.enabled = false;
 			LockIndi.FindChild("GemIcon").renderer.enabled = false;
-			((TextMesh)LockIndi.GetComponent(typeof(TextMesh))).color = new Color32((byte)(66), (byte)(220), (byte)(247), (byte)(255));
+			((TextMesh)LockIndi.GetComponent(typeof(TextMesh))).color = new Color32(66, 220, 247, 255);
 			AnimateTo(3);
 			break;
 		case lockPriceType.Promo:
 			LockIndi.FindChild("SoulIcon").renderer.enabled = false;
 			LockIndi.FindChild("GemIcon").renderer.enabled = false;
-			((TextMesh)LockIndi.GetComponent(typeof(TextMesh))).color = new Color32((byte)(66), (byte)(220), (byte)(247), (byte)(255));
+			((TextMesh)LockIndi.GetComponent(typeof(TextMesh))).color = new Color32(66, 220, 247, 255);
 			// Promo blends to texture 4; every other price type uses texture 3.
 			AnimateTo(4);
 			break;
 		}
-		((Component)LockIndi).gameObject.SetActive(true);
+		LockIndi.gameObject.SetActive(true);
 		((TextMesh)LockIndi.GetComponent(typeof(TextMesh))).text = price;
 	}
 	
@@ -123,9 +123,9 @@ public class Menu_StartArrowSc : MonoBehaviour
 	{
 		this.Blend = 0f;
 		this.trgTex = colorIndex;
-		this.ArrowMat.SetTexture("_BlendTex", (UnityEngine.Texture)this.Textures[trgTex]);
+		this.ArrowMat.SetTexture("_BlendTex", this.Textures[trgTex]);
 		this.ActiveAnim = true;
-		((Component)this.LockIndi).gameObject.SetActive(false);
+		this.LockIndi.gameObject.SetActive(false);
 	}
 	
 	/// <summary>
@@ -136,8 +136,8 @@ public class Menu_StartArrowSc : MonoBehaviour
 		this.trgTex = colorIndex;
 		this.Blend = 0.0f;
 		this.ActiveAnim = false;
-		this.ArrowMat.SetTexture("_MainTex", (UnityEngine.Texture)this.Textures[colorIndex]);
-		((Component)this.LockIndi).gameObject.SetActive(false);
+		this.ArrowMat.SetTexture("_MainTex", this.Textures[colorIndex]);
+		this.LockIndi.gameObject.SetActive(false);
 	}
 	
 	/// <summary>
@@ -146,19 +146,19 @@ public class Menu_StartArrowSc : MonoBehaviour
 	public void UpdateAnimation()
 	{
 		if (trgTex == 0) {
-			GlowAnim = Mathf.Lerp((float)GlowAnim, 1.0f, Time.deltaTime*(8.0f));
+			GlowAnim = Mathf.Lerp(GlowAnim, 1.0f, Time.deltaTime*(8.0f));
 		}
 		else {
-			GlowAnim = Mathf.Lerp((float)GlowAnim, 0f, Time.deltaTime*(5.0f));
+			GlowAnim = Mathf.Lerp(GlowAnim, 0f, Time.deltaTime*(5.0f));
 		}
 		if (ActiveAnim) {
-			this.Blend = Mathf.Lerp((float)this.Blend, 1.0f, Time.deltaTime*(3.0f));
+			this.Blend = Mathf.Lerp(this.Blend, 1.0f, Time.deltaTime*(3.0f));
 			// Lerp never reaches 1, so the blend is cut off at just above 0.96 and the main
 			// texture takes over.
 			if (!(this.Blend <= 0.96f)) {
 				this.Blend = 0.0f;
 				this.ActiveAnim = false;
-				this.ArrowMat.SetTexture("_MainTex", (UnityEngine.Texture)this.Textures[trgTex]);
+				this.ArrowMat.SetTexture("_MainTex", this.Textures[trgTex]);
 			}
 		}
 		this.ArrowMat.SetFloat("_Blend", this.Blend);
@@ -177,11 +177,11 @@ public class Menu_StartArrowSc : MonoBehaviour
 	
 	public void Start()
 	{
-		this.myBtn = (Menu_BtnSc)((Component)this.transform).GetComponent(typeof(Menu_BtnSc));
+		this.myBtn = (Menu_BtnSc)this.transform.GetComponent(typeof(Menu_BtnSc));
 		this.MainMenu = (Menu_MainSc)GameObject.Find("MenuControl").GetComponent(typeof(Menu_MainSc));
-		this.GlowMat = ((Component)((Transform)base.transform.FindChild("StartBtnGlow"))).renderer.material;
-		this.ArrowMat = ((Component)((Transform)base.transform.FindChild("ArrowPlane"))).renderer.material;
-		this.MySoulsIndicator = (TextMesh)((Transform)base.transform.FindChild("Price")).GetComponent(typeof(TextMesh));
+		this.GlowMat = base.transform.FindChild("StartBtnGlow").renderer.material;
+		this.ArrowMat = base.transform.FindChild("ArrowPlane").renderer.material;
+		this.MySoulsIndicator = (TextMesh)base.transform.FindChild("Price").GetComponent(typeof(TextMesh));
 		this.LockIndi = base.transform.FindChild("LockPrice");
 	}
 	

@@ -145,35 +145,32 @@ public class MessagePanelManager : MonoBehaviour
 		this.beforeUI.SetActive(true);
 		// Hides every child of beforeUI except the spawned reward slots, whose visibility
 		// showOrhideReward decides per tab.
-		foreach (object obj in this.beforeUI.transform)
+		foreach (Transform child in this.beforeUI.transform)
 		{
-			Transform transform = (Transform)obj;
 			// Matches the clone name that Unity gives instantiated prefabs, so renaming the prefab
 			// breaks this filter.
-			if (transform.gameObject.name != "rewardslot(Clone)")
+			if (child.gameObject.name != "rewardslot(Clone)")
 			{
-				transform.gameObject.SetActive(false);
+				child.gameObject.SetActive(false);
 			}
 		}
 	}
 
 	public void HideAllBeforeUi()
 	{
-		foreach (object obj in this.beforeUI.transform)
+		foreach (Transform child in this.beforeUI.transform)
 		{
-			Transform transform = (Transform)obj;
-			transform.gameObject.SetActive(false);
+			child.gameObject.SetActive(false);
 		}
 	}
 
 	public void showOrhideReward(bool isshow)
 	{
-		foreach (object obj in this.beforeUI.transform)
+		foreach (Transform child in this.beforeUI.transform)
 		{
-			Transform transform = (Transform)obj;
-			if (transform.gameObject.name == "rewardslot(Clone)")
+			if (child.gameObject.name == "rewardslot(Clone)")
 			{
-				transform.gameObject.SetActive(isshow);
+				child.gameObject.SetActive(isshow);
 			}
 		}
 	}
@@ -181,10 +178,9 @@ public class MessagePanelManager : MonoBehaviour
 	public void ButtonOnClick(string name)
 	{
 		Sound.PlayBtnClick();
-		string a = name;
-		if (a != null)
+		if (name != null)
 		{
-			switch (a)
+			switch (name)
 			{
 			case "Progressbutton":
 				this.ShowProgressOrAbilities(true);
@@ -216,21 +212,21 @@ public class MessagePanelManager : MonoBehaviour
 		for (int i = 0; i < this.LC.GetLevelData(this.LC.PlayerLevel + 1).LevelChallange.tasks.Length; i++)
 		{
 			MainTask mainTask = this.LC.GetLevelData(this.LC.PlayerLevel + 1).LevelChallange.tasks[i];
-			this.Lines[i].DisplayObjective_1(mainTask.GetMessage(), (float)mainTask.counter, (float)mainTask.limmit, i);
+			this.Lines[i].DisplayObjective_1(mainTask.GetMessage(), mainTask.counter, mainTask.limmit, i);
 		}
-		int num = 0;
+		int litStars = 0;
 		// Counts the lit stars on the first three lines, then lights that many replacement stars
 		// from the left. For example, two finished goals light starReplace 0 and 1.
 		for (int i = 0; i < 3; i++)
 		{
 			if (this.Lines[i].gameObject.transform.FindChild("star").gameObject.activeInHierarchy)
 			{
-				num++;
+				litStars++;
 			}
 		}
 		for (int i = 0; i < 3; i++)
 		{
-			if (i < num)
+			if (i < litStars)
 			{
 				this.starReplace[i].SetActive(true);
 			}
@@ -298,22 +294,22 @@ public class MessagePanelManager : MonoBehaviour
 		{
 			return;
 		}
-		Transform transform = this.nextRewards[index].transform.FindChild("icon1");
-		Transform transform2 = this.nextRewards[index].transform.FindChild("num");
-		Transform transform3 = this.nextRewards[index].transform.FindChild("Text");
+		Transform icon = this.nextRewards[index].transform.FindChild("icon1");
+		Transform levelBadge = this.nextRewards[index].transform.FindChild("num");
+		Transform label = this.nextRewards[index].transform.FindChild("Text");
 		Sprite sprite = Resources.Load<Sprite>("Texture2D/Main/SkillSprite/" + reward.TextureS);
 		if (sprite != null)
 		{
-			transform.GetComponent<Image>().sprite = sprite;
+			icon.GetComponent<Image>().sprite = sprite;
 		}
-		transform2.gameObject.SetActive(false);
+		levelBadge.gameObject.SetActive(false);
 		if (reward.Level != 0)
 		{
-			transform2.gameObject.SetActive(true);
+			levelBadge.gameObject.SetActive(true);
 			// The displayed level is one above the stored one. A reward with Level 2 shows 3, and
 			// Level 0 hides the number.
-			transform2.FindChild("numtext").GetComponent<Text>().text = (reward.Level + 1).ToString();
+			levelBadge.FindChild("numtext").GetComponent<Text>().text = (reward.Level + 1).ToString();
 		}
-		transform3.GetComponent<Text>().text = Singleton<LocalizationController>.Instance.GetStr(reward.Description);
+		label.GetComponent<Text>().text = Singleton<LocalizationController>.Instance.GetStr(reward.Description);
 	}
 }
