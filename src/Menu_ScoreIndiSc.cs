@@ -57,10 +57,10 @@ public class Menu_ScoreIndiSc : MonoBehaviour
         this.Anim = 0f;
         // PickUpData needs at least six entries; index 5 supplies the multiplier level.
         this.multiText.text = "x" + this.BD.PickUpData[5].GetLevel(true);
-        string str = Singleton<LocalizationController>.Instance.GetStr("PROGRESS_ID");
-        string str2 = Singleton<LocalizationController>.Instance.GetStr("LEVEL_ID");
-        TextRef[3].text = str2 + " " + this.LC.PlayerLevel + " " + str + ":";    
-        TextRef[4].text = str2 + " " + this.LC.PlayerLevel + " " + str + ":";
+        string progressLabel = Singleton<LocalizationController>.Instance.GetStr("PROGRESS_ID");
+        string levelLabel = Singleton<LocalizationController>.Instance.GetStr("LEVEL_ID");
+        TextRef[3].text = levelLabel + " " + this.LC.PlayerLevel + " " + progressLabel + ":";    
+        TextRef[4].text = levelLabel + " " + this.LC.PlayerLevel + " " + progressLabel + ":";
         // Objectives come from the next level's data (PlayerLevel + 1); ObjectiveDisplay and
         // SC.startedObjectives need as many entries as there are tasks.
         for (int i = 0; i < this.LC.GetLevelData(this.LC.PlayerLevel + 1).LevelChallange.tasks.Length; i++)
@@ -68,7 +68,7 @@ public class Menu_ScoreIndiSc : MonoBehaviour
             MainTask mainTask = this.LC.GetLevelData(this.LC.PlayerLevel + 1).LevelChallange.tasks[i];
             // startedObjectives is passed as the start value, so each bar animates from its value
             // at session start.
-            this.StartCoroutine_Auto(this.ObjectiveDisplay[i].DisplayObjective(mainTask.GetMessage(), mainTask.counter, (float)mainTask.limmit, i, this.SC.startedObjectives[i]));
+            this.StartCoroutine_Auto(this.ObjectiveDisplay[i].DisplayObjective(mainTask.GetMessage(), mainTask.counter, mainTask.limmit, i, this.SC.startedObjectives[i]));
         }
     }
 
@@ -77,9 +77,9 @@ public class Menu_ScoreIndiSc : MonoBehaviour
         // Counters count up over two seconds; Lerp clamps Anim above 1, so they then hold the
         // final values.
         this.Anim += Time.deltaTime * 0.5f;
-        this.TextRef[0].text = Mathf.Lerp(0f, (float)this.SC.lastSession_Score, this.Anim).ToString("n0");
-        this.TextRef[1].text = Mathf.CeilToInt(Mathf.Lerp(0f, (float)this.SC.lastSession_Souls, this.Anim)).ToString();
-        this.TextRef[2].text = Mathf.Lerp(0f, (float)this.SC.lastSession_Distance, this.Anim).ToString("n0") + " " + Singleton<LocalizationController>.Instance.GetStr("M_ID");
+        this.TextRef[0].text = Mathf.Lerp(0f, this.SC.lastSession_Score, this.Anim).ToString("n0");
+        this.TextRef[1].text = Mathf.CeilToInt(Mathf.Lerp(0f, this.SC.lastSession_Souls, this.Anim)).ToString();
+        this.TextRef[2].text = Mathf.Lerp(0f, this.SC.lastSession_Distance, this.Anim).ToString("n0") + " " + Singleton<LocalizationController>.Instance.GetStr("M_ID");
         this.updatebtn();
     }
 
@@ -104,29 +104,23 @@ public class Menu_ScoreIndiSc : MonoBehaviour
     {
         // Side elements sit 0.11 world units in from the screen edges, but never nearer the centre
         // than local x 0.26 or -0.26.
-        float num = this.mCamera.ViewportToWorldPoint(new Vector3(0f, 0f, 0f)).x + 0.11f;
         Vector3 position = this.sideElements[0].position;
-        position.x = num;
+        position.x = this.mCamera.ViewportToWorldPoint(new Vector3(0f, 0f, 0f)).x + 0.11f;
         this.sideElements[0].position = position;
-        float num2 = this.mCamera.ViewportToWorldPoint(new Vector3(1f, 0f, 0f)).x - 0.11f;
-        Vector3 position3 = this.sideElements[1].position;
-        position3.x = num2;
-        this.sideElements[1].position = position3;
+        position = this.sideElements[1].position;
+        position.x = this.mCamera.ViewportToWorldPoint(new Vector3(1f, 0f, 0f)).x - 0.11f;
+        this.sideElements[1].position = position;
         Vector3 localPosition = this.sideElements[0].localPosition;
         if (localPosition.x < 0.26f)
         {
-            float x = 0.26f;
-            Vector3 localPosition2 = this.sideElements[0].localPosition;
-            localPosition2.x = x;
-            this.sideElements[0].localPosition = localPosition2;
+            localPosition.x = 0.26f;
+            this.sideElements[0].localPosition = localPosition;
         }
-        Vector3 localPosition4 = this.sideElements[1].localPosition;
-        if (localPosition4.x > -0.26f)
+        localPosition = this.sideElements[1].localPosition;
+        if (localPosition.x > -0.26f)
         {
-            float x2 = -0.26f;
-            Vector3 localPosition5 = this.sideElements[1].localPosition;
-            localPosition5.x = x2;
-            this.sideElements[1].localPosition = localPosition5;
+            localPosition.x = -0.26f;
+            this.sideElements[1].localPosition = localPosition;
         }
     }
 
