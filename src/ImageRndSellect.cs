@@ -30,15 +30,15 @@ public class ImageRndSellect : MonoBehaviour
 	private void Awake()
 	{
 		// An empty sprites array makes the indexing below throw.
-		int num = UnityEngine.Random.Range(0, this.sprites.Length);
-		base.GetComponent<Image>().sprite = this.sprites[num];
+		int index = UnityEngine.Random.Range(0, this.sprites.Length);
+		base.GetComponent<Image>().sprite = this.sprites[index];
 		if (this.text != null)
 		{
-			this.text.color = this.textColors[num];
+			this.text.color = this.textColors[index];
 		}
 		if (this.textShadow != null)
 		{
-			this.textShadow.color = this.textShadowColors[num];
+			this.textShadow.color = this.textShadowColors[index];
 		}
 	}
 }

@@ -193,7 +193,7 @@ public class Menu_ObjectiveDisplaySc : MonoBehaviour
                     // Five segments each worth about 0.2; 0.19999 instead of 0.2 lets float error
                     // still light segment 5 at exactly 1. The first segment lights for any
                     // progress above zero, e.g. 0.1 lights one, 0.45 lights two.
-                    if (((float)(i + 1) * 0.19999f <= CurrentProgress) || (i == 0 && CurrentProgress > 0f))
+                    if (((i + 1) * 0.19999f <= CurrentProgress) || (i == 0 && CurrentProgress > 0f))
                     {
                         this.Bar2_on[i].SetActive(true);
                         this.Bar2_off[i].SetActive(false);
@@ -232,7 +232,7 @@ public class Menu_ObjectiveDisplaySc : MonoBehaviour
             {
                 for (int b = 0; b < 5; b++)
                 {
-                    if (((float)(b + 1) * 0.19999f <= AnimatedProgerss) || (b == 0 && CurrentProgress > 0f))
+                    if (((b + 1) * 0.19999f <= AnimatedProgerss) || (b == 0 && CurrentProgress > 0f))
                     {
                         this.Bar2_on[b].SetActive(true);
                         this.Bar2_off[b].SetActive(false);
@@ -295,17 +295,14 @@ public class Menu_ObjectiveDisplaySc : MonoBehaviour
             this.SkipBtn.transform.localPosition = new Vector3(0.536f, -0.001f, -0.021f);
             this.SkipBtn.transform.localScale = Vector3.one;
             this.SkipBtnMenuSc = this.SkipBtn.GetComponentInChildren<Menu_BtnSc>();
-            IEnumerator iEnumerator = this.SkipBtn.transform.GetEnumerator();
-            while (iEnumerator.MoveNext())
+            foreach (Transform child in this.SkipBtn.transform)
             {
-                object obj = iEnumerator.Current;
-                Transform transform = (Transform)obj;
-                transform.transform.localPosition = new Vector3(0f, 0f, 0f);
+                child.localPosition = new Vector3(0f, 0f, 0f);
             }
             // Task index comes from the last character of the object name, minus one; a name
             // ending in "2" gives taskIDRef 1, and a non-digit ending makes int.Parse throw.
-            string text = base.name.Substring(base.name.Length - 1, 1);
-            this.taskIDRef = int.Parse(text) - 1;
+            string lastChar = base.name.Substring(base.name.Length - 1, 1);
+            this.taskIDRef = int.Parse(lastChar) - 1;
         }
         else
         {
@@ -318,10 +315,10 @@ public class Menu_ObjectiveDisplaySc : MonoBehaviour
         if (Singleton<ChallengeController>.Instance.challenge != null)
         {
             // Once any of the first three tasks has been skipped, no skip button is shown.
-            bool flag = Singleton<ChallengeController>.Instance.challenge.isSkiped[0] == 1;
-            bool flag2 = Singleton<ChallengeController>.Instance.challenge.isSkiped[1] == 1;
-            bool flag3 = Singleton<ChallengeController>.Instance.challenge.isSkiped[2] == 1;
-            if (flag || flag2 || flag3)
+            bool firstSkipped = Singleton<ChallengeController>.Instance.challenge.isSkiped[0] == 1;
+            bool secondSkipped = Singleton<ChallengeController>.Instance.challenge.isSkiped[1] == 1;
+            bool thirdSkipped = Singleton<ChallengeController>.Instance.challenge.isSkiped[2] == 1;
+            if (firstSkipped || secondSkipped || thirdSkipped)
             {
                 if (this.SkipBtn != null)
                 {

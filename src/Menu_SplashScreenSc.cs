@@ -13,8 +13,8 @@ public class Menu_SplashScreenSc : MonoBehaviour
 	/// down to 0, then hides the renderer.
 	/// </summary>
 	public IEnumerator AnimateOff(){
-		if((((UnityEngine.Object)myMat)==((UnityEngine.Object)null))) {
-			myMat = ((Component)this).transform.renderer.material;
+		if(myMat==null) {
+			myMat = this.transform.renderer.material;
 		}
 		float anim = 0;
 		while (true)
@@ -26,7 +26,7 @@ public class Menu_SplashScreenSc : MonoBehaviour
 				continue;
 			}
 			
-			((Component)this).transform.renderer.enabled = false;
+			this.transform.renderer.enabled = false;
 			break;
 		}
 	}
@@ -37,6 +37,6 @@ public class Menu_SplashScreenSc : MonoBehaviour
 	
 	public void Start()
 	{
-		((Component)this.transform).renderer.enabled = true;
+		this.transform.renderer.enabled = true;
 	}
 }

@@ -59,10 +59,10 @@ public class OverTask : MonoBehaviour
 		{
 			// Once any of the three tasks has been skipped, skip buttons stay hidden for every
 			// row.
-			bool flag = Singleton<ChallengeController>.Instance.challenge.isSkiped[0] == 1;
-			bool flag2 = Singleton<ChallengeController>.Instance.challenge.isSkiped[1] == 1;
-			bool flag3 = Singleton<ChallengeController>.Instance.challenge.isSkiped[2] == 1;
-			if (flag || flag2 || flag3)
+			bool firstSkipped = Singleton<ChallengeController>.Instance.challenge.isSkiped[0] == 1;
+			bool secondSkipped = Singleton<ChallengeController>.Instance.challenge.isSkiped[1] == 1;
+			bool thirdSkipped = Singleton<ChallengeController>.Instance.challenge.isSkiped[2] == 1;
+			if (firstSkipped || secondSkipped || thirdSkipped)
 			{
 				if (this.SkipBtn != null)
 				{
