@@ -106,10 +106,10 @@ public class LevelUpPanelManager :MonoBehaviour {
 		Transform numT = nextRewards[index].transform.FindChild("num");
 		Transform textT = nextRewards[index].transform.FindChild("Text");
 
-		Sprite texture = Resources.Load<Sprite>("Texture2D/Main/SkillSprite/" + reward.TextureS );
+		Sprite sprite = Resources.Load<Sprite>("Texture2D/Main/SkillSprite/" + reward.TextureS );
 
-		if(texture != null){
-		iconT.GetComponent<UnityEngine.UI.Image>().sprite = texture ;
+		if(sprite != null){
+		iconT.GetComponent<UnityEngine.UI.Image>().sprite = sprite ;
 			}
 		
 		numT.gameObject.SetActive(false);

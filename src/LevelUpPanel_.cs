@@ -117,7 +117,7 @@ public class LevelUpPanel_ : MonoBehaviour {
 	public IEnumerator UpdateRewards () {//播放升级界面上的各种图标
 		// Icons from an earlier level-up are destroyed before new ones are built, so repeat calls
 		// do not stack icons.
-		for(int i = 0; i < RewardObjects.Count; i++) {GameObject.Destroy(( (Transform)RewardObjects[i]).gameObject); }
+		for(int i = 0; i < RewardObjects.Count; i++) {GameObject.Destroy(RewardObjects[i].gameObject); }
 		RewardObjects.Clear();
 		if(RewardsAnim != null ) RewardsAnim.Clear();
 		yield return new WaitForSeconds(1.0f);
@@ -133,8 +133,8 @@ public class LevelUpPanel_ : MonoBehaviour {
 				List<BoostData> NewBoostArr = BD.GetNextLevelBoost(LC.Boostlevel - 1);
 				for(int nb=0; nb < NewBoostArr.Count; nb++){
 					RevardTicket NewBoostReward = new RevardTicket();
-					NewBoostReward.TextureS = ((BoostData)NewBoostArr[nb]).BoostTexture;
-					NewBoostReward.Description = ((BoostData)NewBoostArr[nb]).RewardDiscrition;
+					NewBoostReward.TextureS = NewBoostArr[nb].BoostTexture;
+					NewBoostReward.Description = NewBoostArr[nb].RewardDiscrition;
 					NewBoostReward.Level = 0;
 					Rewards.Add(NewBoostReward);
 				}
@@ -205,40 +205,38 @@ public class LevelUpPanel_ : MonoBehaviour {
 			// Icons off-centre by more than 0.1 are pushed a further 0.1 outward, which widens the
 			// gap around the middle.
 			if(NewRO.localPosition.x > 0.1f){
-				float shiftedRightX = (NewRO.localPosition.x + 0.1f);
 				Vector3 shiftedRightPos = NewRO.localPosition ;
-				shiftedRightPos.x = shiftedRightX;
+				shiftedRightPos.x += 0.1f;
 				NewRO.localPosition = shiftedRightPos;
 				}else if(NewRO.localPosition.x < -0.1f){
-				float shiftedLeftX = (NewRO.localPosition.x - 0.1f);
 				Vector3 shiftedLeftPos = NewRO.localPosition ;
-				shiftedLeftPos.x = shiftedLeftX;
+				shiftedLeftPos.x -= 0.1f;
 				NewRO.localPosition = shiftedLeftPos;
 			}
 			
 			
 			Texture2D Trgtex = (Texture2D)Resources.Load("Menu/BoostIcons/" + Rewards[i].TextureS ,typeof(Texture2D));
-			if(Trgtex) ((Transform)NewRO.FindChild("RewardSlotRoot")).renderer.material.SetTexture("_MainTex", Trgtex);
-			((TextMesh)((Transform)NewRO.FindChild("ObjectiveText")).GetComponent(typeof(TextMesh))).text = Singleton<LocalizationController>.Instance.GetStr(Rewards[i].Description);
-			((TextMesh)((Transform)NewRO.FindChild("ObjectiveTextShadow")).GetComponent(typeof(TextMesh))).text = Singleton<LocalizationController>.Instance.GetStr(Rewards[i].Description);
+			if(Trgtex) NewRO.FindChild("RewardSlotRoot").renderer.material.SetTexture("_MainTex", Trgtex);
+			((TextMesh)NewRO.FindChild("ObjectiveText").GetComponent(typeof(TextMesh))).text = Singleton<LocalizationController>.Instance.GetStr(Rewards[i].Description);
+			((TextMesh)NewRO.FindChild("ObjectiveTextShadow").GetComponent(typeof(TextMesh))).text = Singleton<LocalizationController>.Instance.GetStr(Rewards[i].Description);
 			
 			AnimatedRewardObject newAnimatedReward = new AnimatedRewardObject();
-			newAnimatedReward.DiscrText = (TextMesh)((Transform)NewRO.FindChild("ObjectiveText")).GetComponent(typeof(TextMesh));
-			newAnimatedReward.DiscrTextShadow = (TextMesh)((Transform)NewRO.FindChild("ObjectiveTextShadow")).GetComponent(typeof(TextMesh));
+			newAnimatedReward.DiscrText = (TextMesh)NewRO.FindChild("ObjectiveText").GetComponent(typeof(TextMesh));
+			newAnimatedReward.DiscrTextShadow = (TextMesh)NewRO.FindChild("ObjectiveTextShadow").GetComponent(typeof(TextMesh));
 			newAnimatedReward.Root = NewRO.FindChild("RewardSlotRoot");
-			newAnimatedReward.LevelText = (TextMesh)((Transform)newAnimatedReward.Root.FindChild("LevelText")).GetComponent(typeof(TextMesh));
+			newAnimatedReward.LevelText = (TextMesh)newAnimatedReward.Root.FindChild("LevelText").GetComponent(typeof(TextMesh));
 			
-			newAnimatedReward.levelBackPlate = ((Transform)newAnimatedReward.Root.FindChild("LevelPlane")).renderer.material;
-			newAnimatedReward.RewardTex = ((Transform)newAnimatedReward.Root).renderer.material;
+			newAnimatedReward.levelBackPlate = newAnimatedReward.Root.FindChild("LevelPlane").renderer.material;
+			newAnimatedReward.RewardTex = newAnimatedReward.Root.renderer.material;
 			// Anim2 starts at -i, so icon i begins fading in i seconds after the first one.
 			newAnimatedReward.Anim2 = -1 * i;
 			
 			if(Rewards[i].Level > 1){
-				((Transform)newAnimatedReward.Root.FindChild("LevelPlane")).renderer.enabled = true;
+				newAnimatedReward.Root.FindChild("LevelPlane").renderer.enabled = true;
 				newAnimatedReward.LevelText.renderer.enabled = true;
 				newAnimatedReward.LevelText.text = Rewards[i].Level.ToString();
 			}else{
-				((Transform)newAnimatedReward.Root.FindChild("LevelPlane")).renderer.enabled = false;
+				newAnimatedReward.Root.FindChild("LevelPlane").renderer.enabled = false;
 				newAnimatedReward.LevelText.renderer.enabled  = false;
 			}
 		}
@@ -254,19 +252,16 @@ public class LevelUpPanel_ : MonoBehaviour {
 			// the shadow stays at half the text's alpha.
 			if(ao.Anim2 > 0 ){
 				ao.Anim = Mathf.Lerp(ao.Anim, 1.0f, Time.deltaTime * 2.0f);
-				float Blend = ao.Anim;
 				Color DiscFade = ao.DiscrText.color;
-				DiscFade.a = Blend;
+				DiscFade.a = ao.Anim;
 				ao.DiscrText.color = DiscFade;
 				
-				float Blend2 = ao.Anim * 0.5f;
 				Color DiscFadeShadow = ao.DiscrTextShadow.color;
-				DiscFadeShadow.a = Blend2;
+				DiscFadeShadow.a = ao.Anim * 0.5f;
 				ao.DiscrTextShadow.color = DiscFadeShadow;
 				
-				float Blend3 = ao.Anim;
 				Color DiscFade2 = ao.LevelText.color;
-				DiscFade2.a = Blend3;
+				DiscFade2.a = ao.Anim;
 				ao.LevelText.color = DiscFade2;
 				
 				ao.levelBackPlate.SetFloat("_Blend", ao.Anim);

@@ -261,15 +261,15 @@ public class Menu_LevelIndiSc : MonoBehaviour
 
 
 		//Fit out Sound Buttons on screen
-		float p1 = this.MenuCam.ViewportToWorldPoint(new Vector3(0f, 0, 0)).x;
-		float pos2 = this.MenuCam.ViewportToWorldPoint(new Vector3(1, 0, 0)).x;
+		float leftEdgeX = this.MenuCam.ViewportToWorldPoint(new Vector3(0f, 0, 0)).x;
+		float rightEdgeX = this.MenuCam.ViewportToWorldPoint(new Vector3(1, 0, 0)).x;
 		
-		Vector3 a = this.characterNameInCharacterView.position;
-		a.x = p1;
-		this.characterNameInCharacterView.position = a;
-		Vector3 b = this.transform.FindChild("SounBtns").position;
-		b.x = pos2;
-		this.transform.FindChild("SounBtns").position = b;
+		Vector3 namePos = this.characterNameInCharacterView.position;
+		namePos.x = leftEdgeX;
+		this.characterNameInCharacterView.position = namePos;
+		Vector3 soundBtnsPos = this.transform.FindChild("SounBtns").position;
+		soundBtnsPos.x = rightEdgeX;
+		this.transform.FindChild("SounBtns").position = soundBtnsPos;
 	}
     public void UpdateObjectives()
     {
@@ -384,13 +384,13 @@ public class Menu_LevelIndiSc : MonoBehaviour
 
             if (iLevelReward.Type == LevelRewardObject.ObjectType.Gems)
             {
-                LevelRewardGems __levelRewardCast = (LevelRewardGems)iLevelReward;
+                LevelRewardGems levelRewardCast = (LevelRewardGems)iLevelReward;
                 RevardTicket NewGemsReward = new RevardTicket();
                 PickUpData TrgGemRewardData = BD.GetGemRewardData() as PickUpData;
                 NewGemsReward.TextureS = TrgGemRewardData.GetTexture();
                 // The gem amount is appended to the localised text. The description is looked up
                 // again by GetStr further down.
-                NewGemsReward.Description = Singleton<LocalizationController>.Instance.GetStr("GEMS_REWARD") + "\n<size=40>x" + __levelRewardCast.Value + "</size>";
+                NewGemsReward.Description = Singleton<LocalizationController>.Instance.GetStr("GEMS_REWARD") + "\n<size=40>x" + levelRewardCast.Value + "</size>";
                 NewGemsReward.Level = TrgGemRewardData.GetLevel();
                 Rewards.Add(NewGemsReward);
             }
@@ -430,7 +430,7 @@ public class Menu_LevelIndiSc : MonoBehaviour
 			Transform BoostObj = (UnityEngine.Object.Instantiate(this.RewardObj as UnityEngine.Object) as GameObject).transform;
 			this.RewardObjects.Add(BoostObj);
 			BoostObj.parent = this.submenus[0].transform;
-			BoostObj.localPosition = new Vector3(PartW * (float)(n + 1) - PosW, -0.762f, 0f);
+			BoostObj.localPosition = new Vector3(PartW * (n + 1) - PosW, -0.762f, 0f);
             
             // Icons off centre are pushed 0.1 further outward, so -1 and 1 become -1.1 and 1.1.
             // Icons within ±0.1 of the centre stay put.
@@ -442,8 +442,7 @@ public class Menu_LevelIndiSc : MonoBehaviour
             }
             else
             {
-                    Vector3 a_2 = BoostObj.localPosition;
-					if(a_2.x < -0.1f)
+					if(BoostObj.localPosition.x < -0.1f)
 					{
 					Vector3 shifted = BoostObj.localPosition;
 					shifted.x = BoostObj.localPosition.x - 0.1f;

@@ -397,21 +397,18 @@ public class Menu_LevelUpSc : MonoBehaviour
 			{
 				iA.Anim = Mathf.Lerp(iA.Anim, 1,Time.deltaTime * 2);
 				
-				var TG = iA.Anim;
 				var cO = iA.DiscrText.color;
-				cO.a = TG;
+				cO.a = iA.Anim;
 				iA.DiscrText.color = cO;
 				
-				var TG2 = iA.Anim*0.5f;
 				var cO2 = iA.DiscrTextShadow.color;
-				cO2.a = TG2;
+				cO2.a = iA.Anim*0.5f;
 				iA.DiscrTextShadow.color = cO2;
 				
 				
 				
-				var TG3 = iA.Anim;
 				var cO3 = iA.LevelText.color;
-				cO3.a = TG3;
+				cO3.a = iA.Anim;
 				iA.LevelText.color = cO3;
 				
 				iA.levelBackPlate.SetFloat("_Blend",iA.Anim);
