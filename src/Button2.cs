@@ -14,8 +14,7 @@ public class Button2 : MonoBehaviour {
 	IEnumerator PlayEffect ()	{
 		yield return new WaitForSeconds(0.4f);  // wait briefly before spawning the effect
 
-		Transform effect;
 		// Spawned with no rotation, at effectPos in world space.
-		effect = Instantiate (effectToPlay, effectPos, Quaternion.identity) as Transform;
+		Transform effect = Instantiate (effectToPlay, effectPos, Quaternion.identity) as Transform;
 	}
 }

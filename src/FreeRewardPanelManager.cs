@@ -40,11 +40,10 @@ public class FreeRewardPanelManager : MonoBehaviour
 	public void ButtonOnClick(string name)
 	{
 		Sound.PlayBtnClick();
-		string a = name;
 		// Names other than the three below are ignored.
-		if (a != null)
+		if (name != null)
 		{
-			switch (a)
+			switch (name)
 			{
 			case "FreeSoulButton":
 				// The reward runs only when the ad tool calls this action. It adds 500 to the

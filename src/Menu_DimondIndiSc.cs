@@ -52,8 +52,8 @@ public class Menu_DimondIndiSc : MonoBehaviour {
 			if (SubMenu.ActiveMenu != 0)
 				SubMenu.DeactivateAll();
 		}
-		var PC3rd = GameObject.Find("PopupControl").GetComponent<PopUpControlSc>();
-		PC3rd.CallPopUp(PopMenu.BuyGems);
+		var popupControl = GameObject.Find("PopupControl").GetComponent<PopUpControlSc>();
+		popupControl.CallPopUp(PopMenu.BuyGems);
 	}
 
 	public void UpdateBtns () {
@@ -69,8 +69,8 @@ public class Menu_DimondIndiSc : MonoBehaviour {
 				// The buy-gems popup shows only on the first opening, remembered in PlayerPrefs.
 				if (PlayerPrefs.GetInt("GemBoosterPOP") != 1) {
 					PlayerPrefs.SetInt("GemBoosterPOP", 1); 
-					var PC3rd = GameObject.Find("PopupControl").GetComponent<PopUpControlSc>();
-					PC3rd.CallPopUp(PopMenu.BuyGems);
+					var popupControl = GameObject.Find("PopupControl").GetComponent<PopUpControlSc>();
+					popupControl.CallPopUp(PopMenu.BuyGems);
 				}
 			} else {
 				MenuOpend = false;

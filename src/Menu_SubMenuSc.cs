@@ -188,7 +188,7 @@ public class Menu_SubMenuSc : UnityEngine.MonoBehaviour
             DeactivateLevelUpMenu();
             DeactivateCharMenu();
             DeactivateBoostArray();
-            if ((bool)ArrayRoot) {
+            if (ArrayRoot) {
                 var rootPos = ArrayRoot.position;
                 rootPos.y = ArrayRootStartPoint;
                 ArrayRoot.position = rootPos;
@@ -303,7 +303,7 @@ public class Menu_SubMenuSc : UnityEngine.MonoBehaviour
         // The connection is only checked while the shop is showing; once it drops, every menu is
         // closed.
         if (ActiveMenu == 5) {
-            if (!(bool)IC) {
+            if (!IC) {
                 IC = (Core_InAppControlSc)UnityEngine.GameObject.Find("InAppControl").GetComponent(typeof(Core_InAppControlSc));
             }
             if (!IC.connectionEstablished) {
@@ -319,7 +319,7 @@ public class Menu_SubMenuSc : UnityEngine.MonoBehaviour
     public void IniInAppArray()
     {
         float ArrayLowPoint = UnityEngine.GameObject.Find("ArrayLowPoint").transform.position.y;
-        if (!(bool)IC) {
+        if (!IC) {
             IC = (Core_InAppControlSc)UnityEngine.GameObject.Find("InAppControl").GetComponent(typeof(Core_InAppControlSc));
         }
         // As with the boost list, entries are only added when no slots exist yet.
@@ -355,7 +355,7 @@ public class Menu_SubMenuSc : UnityEngine.MonoBehaviour
     public void IniBoostArray()
     {
         float ArrayLowPoint = UnityEngine.GameObject.Find("ArrayLowPoint").transform.position.y;
-        if (!(bool)CC) {
+        if (!CC) {
             CC = (Core_CharacterControllerSc)UnityEngine.GameObject.Find("CharacterController").GetComponent(typeof(Core_CharacterControllerSc));
         }
         // Slots are only built when TempArray is empty, which means calling this again while the
@@ -378,11 +378,11 @@ public class Menu_SubMenuSc : UnityEngine.MonoBehaviour
                 ((UnityEngine.TextMesh)slot.FindChild("BoostName").GetComponent(typeof(UnityEngine.TextMesh))).text = Singleton<LocalizationController>.Instance.GetStr(ActiveBoostarray[i].Name);
                 ((UnityEngine.TextMesh)slot.FindChild("BoostDiscription").GetComponent(typeof(UnityEngine.TextMesh))).text = Singleton<LocalizationController>.Instance.GetStr(ActiveBoostarray[i].Discrition);
                 var icon = (UnityEngine.Texture)UnityEngine.Resources.Load("Menu/BoostIcons/" + ActiveBoostarray[i].BoostTexture);
-                if ((bool)icon) {
+                if (icon) {
                     slot.FindChild("BoostPlate").renderer.material.SetTexture("_MainTex", icon);
                 }
                 else {
-                    slot.FindChild("BoostPlate").renderer.material.SetTexture("_MainTex", (UnityEngine.Texture)null);
+                    slot.FindChild("BoostPlate").renderer.material.SetTexture("_MainTex", null);
                 }
                 if (!ActiveBoostarray[i].GemPrice) {
                     ((UnityEngine.TextMesh)slot.FindChild("BoostCost").GetComponent(typeof(UnityEngine.TextMesh))).text = ActiveBoostarray[i].Price.ToString();
@@ -506,9 +506,9 @@ public class Menu_SubMenuSc : UnityEngine.MonoBehaviour
 
     public void UpdateSlideIndi()
     {
-        if ((bool)SliderIndi) {
+        if (SliderIndi) {
             // With four or fewer slots everything fits on screen, so the scrollbar is hidden.
-            if ((bool)ArrayRoot && (TempArray.Count > 4)) {
+            if (ArrayRoot && (TempArray.Count > 4)) {
                 if (!(SliderBack.active)) {
                     SliderBack.SetActive(true);
                 }
@@ -640,7 +640,7 @@ public class Menu_SubMenuSc : UnityEngine.MonoBehaviour
         Arrow = UnityEngine.GameObject.Find("SlideM_BorderArrow").transform;
         // The root is looked up once and its first world y is stored as the scroll start; later
         // activations reuse that stored value.
-        if (!(bool)ArrayRoot) {
+        if (!ArrayRoot) {
             ArrayRoot = UnityEngine.GameObject.Find("ArrayRoot").transform;
             ArrayRootStartPoint = ArrayRoot.position.y;
             ArrayRootActivePoint = ArrayRootStartPoint;
@@ -690,9 +690,8 @@ public class Menu_SubMenuSc : UnityEngine.MonoBehaviour
         Arrow.position = pos;
         // A target y above 1000 skips the final small downward nudge of 0.041.
         if (!(TrgPos.y > 1000f)) {
-            float ArrowYValue = Arrow.position.y - 0.041f;
             pos = Arrow.position;
-            pos.y = ArrowYValue;
+            pos.y -= 0.041f;
             Arrow.position = pos;
         }
     }

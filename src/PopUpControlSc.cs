@@ -112,7 +112,7 @@ public class PopUpControlSc : MonoBehaviour
 			_i++;
 		}
 
-		if (pop_Text) { float _tempTxt = pop_amin; Color tempCol = pop_Text.color; tempCol.a = _tempTxt; pop_Text.color = tempCol; }
+		if (pop_Text) { Color tempCol = pop_Text.color; tempCol.a = pop_amin; pop_Text.color = tempCol; }
 
 		while (pop_amin < 1)
 		{
@@ -126,9 +126,9 @@ public class PopUpControlSc : MonoBehaviour
 			}
 
 			if (pop_Text)
-			{ float _tempTxt = pop_amin; Color tempCol = pop_Text.color; tempCol.a = _tempTxt; pop_Text.color = tempCol; }
+			{ Color tempCol = pop_Text.color; tempCol.a = pop_amin; pop_Text.color = tempCol; }
 			if (pop_Text2)
-			{ float _tempTxt = pop_amin; Color tempCol = pop_Text2.color; tempCol.a = _tempTxt; pop_Text2.color = tempCol; }
+			{ Color tempCol = pop_Text2.color; tempCol.a = pop_amin; pop_Text2.color = tempCol; }
 
 			yield return null;
 		}
@@ -173,9 +173,9 @@ public class PopUpControlSc : MonoBehaviour
 			}
 
 			if (pop_Text)
-			{ float _tempTxt = pop_amin2; Color tempCol = pop_Text.color; tempCol.a = _tempTxt; pop_Text.color = tempCol; }
+			{ Color tempCol = pop_Text.color; tempCol.a = pop_amin2; pop_Text.color = tempCol; }
 			if (pop_Text2)
-			{ float _tempTxt = pop_amin2; Color tempCol = pop_Text2.color; tempCol.a = _tempTxt; pop_Text2.color = tempCol; }
+			{ Color tempCol = pop_Text2.color; tempCol.a = pop_amin2; pop_Text2.color = tempCol; }
 
 			yield return null;
 		}

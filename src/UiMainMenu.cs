@@ -384,8 +384,8 @@ public class UiMainMenu : MonoBehaviour
                 }
                 break;
             case "MessageButton":
-                Menu_SubMenuSc  the = (Menu_SubMenuSc)GameObject.Find("MenuControl").GetComponent(typeof(Menu_SubMenuSc));
-                the.GetCharMenu(Msc.MainMenuBtns[3].transform.position);
+                Menu_SubMenuSc  subMenu = (Menu_SubMenuSc)GameObject.Find("MenuControl").GetComponent(typeof(Menu_SubMenuSc));
+                subMenu.GetCharMenu(Msc.MainMenuBtns[3].transform.position);
                 MessagePanelManager.instance.ShowOrHidePanel();
                 break;
             case "FreeButton":
@@ -539,12 +539,12 @@ public class UiMainMenu : MonoBehaviour
             }
             else
             {
-                Sprite p = Resources.Load<Sprite>("Texture2D/Main/SkillSprite/" + BoostingData.BoostTexture);
+                Sprite sprite = Resources.Load<Sprite>("Texture2D/Main/SkillSprite/" + BoostingData.BoostTexture);
                 // A boost with no sprite, such as an empty slot, gets the default image, shows no
                 // price and adds nothing to the total.
-                if (p)
+                if (sprite)
                 {
-                    skillBtns[i - 1].GetComponent<Image>().sprite = p;//这里要控制下层的价格显示
+                    skillBtns[i - 1].GetComponent<Image>().sprite = sprite;//这里要控制下层的价格显示
                     skillPrice[i - 1].gameObject.SetActive(true);//是否启动下层数字价格
                     skillPrice[i - 1].text = BoostingData.Price.ToString();
                     totalPrice =totalPrice + BoostingData.Price;
