@@ -20,8 +20,7 @@ public class Menu_BackPlateConfigSc : MonoBehaviour {
 	/// </summary>
 	public void IniMenuBackPlate() {
 		GuiCam = GameObject.Find("Menu Camera").camera;
-		var obj = new GameObject();
-		MenuTrans = obj.transform;
+		MenuTrans = new GameObject().transform;
 		MenuTrans.parent = transform;
 		MenuTrans.position = new Vector3(0,0,0);
 		BackPlateSlide = new Transform[2];
@@ -35,9 +34,8 @@ public class Menu_BackPlateConfigSc : MonoBehaviour {
 			 rot.x = 270;
 			 BackPlateSlide[i].localEulerAngles = rot;
 			 // Negative x scale mirrors each slide.
-			 var scale = -1;
 			 var sc = BackPlateSlide[i].localScale;
-			 sc.x = scale;
+			 sc.x = -1;
 			 BackPlateSlide[i].localScale = sc;
 			BackPlateSlide[i].parent = MenuTrans;
 			BackPlateSlide[i].name ="Menu BackSlide";
@@ -45,9 +43,8 @@ public class Menu_BackPlateConfigSc : MonoBehaviour {
 		}
 		// The bottom slide gets a negative z scale, flipping it against the top one; e.g.
 		// BackSlideScale 2 gives z -2.
-		var offsetF = -1 * BackSlideScale;
 		var SSclaeF = BackPlateSlide[1].localScale;
-		SSclaeF.z = offsetF;
+		SSclaeF.z = -1 * BackSlideScale;
 		BackPlateSlide[1].localScale = SSclaeF;
 		// Viewport (0,0) is the bottom-left, (0,1) the top-left corner, one unit in front of the
 		// camera.

@@ -16,7 +16,7 @@ public class Menu_BoostBuildBtn : MonoBehaviour {
 	public Transform MyIcon;
 	private Renderer cancelIcon;
 	private float cancelIconAnim;
-	private Core_CharacterControllerSc BoostPower;
+	private Core_CharacterControllerSc CC;
 	private Gui_InRunInappSc IM;
 
 	public IEnumerator Start() {
@@ -29,7 +29,7 @@ public class Menu_BoostBuildBtn : MonoBehaviour {
 		yield return null;
 		// The cancel icon is moved to the parent so it stays put while this slot is dragged.
 		cancelIcon.transform.parent = transform.parent;
-		BoostPower = GameObject.Find("CharacterController").GetComponent<Core_CharacterControllerSc>();
+		CC = GameObject.Find("CharacterController").GetComponent<Core_CharacterControllerSc>();
 		IM = GameObject.Find("MainM_RunInApp").GetComponent<Gui_InRunInappSc>();
 	}
 
@@ -57,7 +57,7 @@ public class Menu_BoostBuildBtn : MonoBehaviour {
 			// when this slot holds a boost.
 			if ((MouseStart - (Vector2)Input.mousePosition).sqrMagnitude > 1000) {
 				//Cancel
-				if (BoostPower.ActiveBoostPowers[BoostLink] != global::BoostPower.None) {
+				if (CC.ActiveBoostPowers[BoostLink] != BoostPower.None) {
 					MouseMovement = true;
 				}
 			}
@@ -83,7 +83,7 @@ public class Menu_BoostBuildBtn : MonoBehaviour {
 				// Releasing more than 0.1 above the start clears the boost; a shorter drag still
 				// counts as a tap if released over the slot.
 				if (transform.position.y - IniPos.y > 0.1f) {
-					BoostPower.ActiveBoostPowers[BoostLink] = global::BoostPower.None;
+					CC.ActiveBoostPowers[BoostLink] = BoostPower.None;
 					GameObject.Find("MenuControl").GetComponent<Menu_MainSc>().UpdateBoostBuild();
 				}
 				else if (collider.Raycast(r, out hit, 100)) {

@@ -37,11 +37,9 @@ public class Menu_IntroControlSc : UnityEngine.MonoBehaviour
 
 	public void ScaleRoot()
 	{
-		float vp1;
-		float vp2;
+		float vp1 = this.Cam.WorldToViewportPoint(this.scaleAnchors[0].position).y;
+		float vp2 = this.Cam.WorldToViewportPoint(this.scaleAnchors[1].position).x;
 		float localscale;
-		vp1 = this.Cam.WorldToViewportPoint(this.scaleAnchors[0].position).y;
-		vp2 = this.Cam.WorldToViewportPoint(this.scaleAnchors[1].position).x;
 		// Grows the root in steps of 0.01 within a single call, until anchor 0 reaches the top of
 		// the viewport or anchor 1 reaches its left edge.
 		while (vp1 < 1f && vp2 > 0f)
@@ -64,13 +62,11 @@ public class Menu_IntroControlSc : UnityEngine.MonoBehaviour
 
 	public System.Collections.IEnumerator StartIntro()
 	{
-		UnityEngine.TextMesh TextDispRM;
-		TextDispRM = this.TextDisp.GetComponent<UnityEngine.TextMesh>();
+		UnityEngine.TextMesh TextDispRM = this.TextDisp.GetComponent<UnityEngine.TextMesh>();
 		// Stays set until the fade-out finishes, including while the player skips.
 		GameInfo.BtnBlock = true;
 		this.Root.gameObject.SetActive(true);
-		int index;
-		index = 0;
+		int index = 0;
 		while (index < this.IntroAnim.Length)
 		{
 			// Cache each frame's material once so the per-frame loop does not fetch it again.
@@ -79,18 +75,15 @@ public class Menu_IntroControlSc : UnityEngine.MonoBehaviour
 			++index;
 		}
 		this.ScaleRoot();
-		float totalTime;
 		// Requires at least four frames. For example, if the fourth frame starts at 12 s,
 		// totalTime is 18 and the fade-out starts from 17.
-		totalTime = this.IntroAnim[3].StartTime + 6f;
-		float animTime;
-		animTime = 0f;
+		float totalTime = this.IntroAnim[3].StartTime + 6f;
+		float animTime = 0f;
 		// Plays until skipped or until totalTime has passed.
 		while (this.skip == false && animTime < totalTime)
 		{
 			animTime += UnityEngine.Time.deltaTime;
-			int frameIndex;
-			frameIndex = 0;
+			int frameIndex = 0;
 			while (frameIndex < this.IntroAnim.Length)
 			{
 				UnityEngine.Vector3 framePos = this.IntroAnim[frameIndex].FrameTr.localPosition;
