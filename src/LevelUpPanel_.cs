@@ -87,15 +87,15 @@ public class LevelUpPanel_ : MonoBehaviour {
 	/// </summary>
 	public IEnumerator UpdateObjectives () {
 		for(int i = 0; i < LC.GetLevelData(LC.PlayerLevel).LevelChallange.tasks.Length; i++){
-			MainTask Obj = LC.GetLevelData(LC.PlayerLevel).LevelChallange.tasks[i];
-			ObjectiveDisplay[i].DisplayObjective_1(Obj.GetMessage(), 0, Obj.limmit , i);
+			MainTask task = LC.GetLevelData(LC.PlayerLevel).LevelChallange.tasks[i];
+			ObjectiveDisplay[i].DisplayObjective_1(task.GetMessage(), 0, task.limmit , i);
 		}
 
 		yield return new WaitForSeconds(0.5f);
 
 		for(int i = 0; i < LC.GetLevelData(LC.PlayerLevel).LevelChallange.tasks.Length; i++){
-			MainTask Obj = LC.GetLevelData(LC.PlayerLevel).LevelChallange.tasks[i];
-			StartCoroutine(ObjectiveDisplay[i].DisplayObjective_2(Obj.GetMessage(), 10000000000f, Obj.limmit ,i, 1.2f));
+			MainTask task = LC.GetLevelData(LC.PlayerLevel).LevelChallange.tasks[i];
+			StartCoroutine(ObjectiveDisplay[i].DisplayObjective_2(task.GetMessage(), 10000000000f, task.limmit ,i, 1.2f));
 			yield return new WaitForSeconds(0.7f);
 			}
 

@@ -149,8 +149,8 @@ public class Menu_LevelUpSc : MonoBehaviour
 		// indexing throws.
 		for(int i =0;i<LC.GetLevelData(LC.PlayerLevel).LevelChallange.tasks.Length;i++)
 		{
-			MainTask Obj = LC.GetLevelData(LC.PlayerLevel).LevelChallange.tasks[i];
-			ObjectiveDisplay[i].DisplayObjective(Obj.GetMessage(),0,Obj.limmit,i);
+			MainTask task = LC.GetLevelData(LC.PlayerLevel).LevelChallange.tasks[i];
+			ObjectiveDisplay[i].DisplayObjective(task.GetMessage(),0,task.limmit,i);
 		}
 		
 		
@@ -158,10 +158,10 @@ public class Menu_LevelUpSc : MonoBehaviour
 		
 		for(int i =0;i<LC.GetLevelData(LC.PlayerLevel).LevelChallange.tasks.Length;i++)
 		{
-			MainTask Obj = LC.GetLevelData(LC.PlayerLevel).LevelChallange.tasks[i];
+			MainTask task = LC.GetLevelData(LC.PlayerLevel).LevelChallange.tasks[i];
 			// The large target value is passed to the display together with the task limit, then
 			// each task animates 0.7 seconds after the one before.
-			StartCoroutine(ObjectiveDisplay[i].DisplayObjective(Obj.GetMessage(),10000000000f,Obj.limmit,i,1.2f));
+			StartCoroutine(ObjectiveDisplay[i].DisplayObjective(task.GetMessage(),10000000000f,task.limmit,i,1.2f));
 			yield return new WaitForSeconds(0.7f); 
 		}
 		
@@ -417,8 +417,8 @@ public class Menu_LevelUpSc : MonoBehaviour
 				
 				// The scale curve is read by elapsed time, not by Anim, so its shape sets the pop
 				// timing.
-				float RSl = scaleAnim.Evaluate(iA.Anim2);
-				iA.Root.localScale = new Vector3(RSl,RSl,RSl);
+				float scale = scaleAnim.Evaluate(iA.Anim2);
+				iA.Root.localScale = new Vector3(scale,scale,scale);
 				
 				// Particles burst once per reward, 1.5 seconds after it appears.
 				if(!iA.ParticlesSpawned && iA.Anim2 > 1.5f)

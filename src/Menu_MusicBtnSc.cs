@@ -17,7 +17,7 @@ public class Menu_MusicBtnSc : UnityEngine.MonoBehaviour
 
     public void Start()
     {
-        this.myBtn = ((Menu_BtnSc)base.transform.GetComponent(typeof(Menu_BtnSc)));
+        this.myBtn = (Menu_BtnSc)base.transform.GetComponent(typeof(Menu_BtnSc));
     }
 
     public void Update()

@@ -54,9 +54,8 @@ using UnityEngine.UI;
             // Once hidden, the countdown is never shown again by this component.
             if (this.CoreInApp.IsSpecialInApp())
             {
-                object time = this.CoreInApp.GetSpecialTime();
                 // GetSpecialTime must return a string, or this cast throws.
-                this.CountTime.text = (string)time;
+                this.CountTime.text = (string)this.CoreInApp.GetSpecialTime();
             }
             else
             {
